@@ -1,0 +1,11 @@
+namespace Garlarel
+{
+    /// <summary>
+    /// A list of strings alongside their file offsets.
+    /// </summary>
+    public class Strings
+    {
+        public string[] stringsList;
+        public long[] offsetsList;
+    }
+}

@@ -1,0 +1,93 @@
+using System.Windows.Forms;
+
+namespace Dark
+{
+    /// <summary>
+    /// Edits an unsigned 4-byte integer field. The pattern matches FloatNode.
+    /// </summary>
+    public class UInt32Node : BaseNode
+    {
+        Label label,label2;
+        TextBox textbox;
+        uint val = 0;
+        public UInt32Node(Map map, StructNode Parent, string Name, string Offset, string Visible)
+        {
+            this.map = map;
+            this.Parent = Parent;
+            this.Name = Name;
+            this.Offset = int.Parse(Offset);
+            this.Visible = bool.Parse(Visible);
+            this.Size = 4;
+            NodeType = NodeType.UInt;
+        }
+        public override void InitializeControls()
+        {
+            label = new Label();
+            textbox = new TextBox();
+            label2 = new Label();
+        }
+        /// <summary>
+        /// A minus sign or a value above uint.MaxValue fails to parse, so the previous text is
+        /// restored.
+        /// </summary>
+        private void textbox_TextChanged(object sender, System.EventArgs e)
+        {
+            uint value;
+            if (uint.TryParse(textbox.Text, out value))
+            {
+                val = value;
+                textbox.Tag = textbox.Text;
+            }
+            else
+                textbox.Text = textbox.Tag.ToString();
+        }
+        public override int DisplayControls(Panel pnl, int xpos, int ypos)
+        {
+            label.AutoSize = true;
+            label.Text = "UInt32";
+            label.Left = xpos;
+            label.Top = ypos;
+            pnl.Controls.Add(label);
+
+            xpos += label.Width + 2;
+            ypos -= 3;
+            textbox.Left = xpos;
+            textbox.Top = ypos;
+            pnl.Controls.Add(textbox);
+
+            xpos += textbox.Width + 2;
+            ypos += 3;
+            label2.AutoSize = true;
+            label2.Text = Name;
+            label2.Left = xpos;
+            label2.Top = ypos;
+            pnl.Controls.Add(label2);
+
+
+            // The handler is attached only when there is no parent or the parent is enabled.
+            if (Parent == null || Parent.Enabled)
+                textbox.TextChanged += textbox_TextChanged;
+
+            return ypos + textbox.Height + 6;
+        }
+        public override void ReadValue(System.IO.BinaryReader br, int seekOffset)
+        {
+            // A seekOffset of -1 selects the current tag's MetaOffset as the base. Otherwise
+            // seekOffset itself is the base.
+            br.BaseStream.Position = (seekOffset == -1 ? map.tags.tagsList[map.tags.selectedIndex].MetaOffset : seekOffset) + Offset;
+            val = br.ReadUInt32();
+            // Tag is filled before Text so the TextChanged fallback has a value.
+            textbox.Tag = val.ToString();
+            textbox.Text = val.ToString();
+        }
+        public override void SaveChanges(System.IO.BinaryWriter bw, int seekOffset)
+        {
+            bw.BaseStream.Position = (seekOffset == -1 ? map.tags.tagsList[map.tags.selectedIndex].MetaOffset : seekOffset) + Offset;
+            bw.Write(val);
+        }
+        public override void UpdateVisibility()
+        {
+            IsVisible = Globals.MetaEditorShownItems[9];
+        }
+    }
+}

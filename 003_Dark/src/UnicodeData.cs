@@ -1,0 +1,145 @@
+using System;
+using System.IO;
+
+namespace Dark
+{
+	public class UnicodeData : RawDataHandler
+	{
+		public Map map;
+		public Lang[] langs = new Lang[8]; //max of 8 languages
+
+		public UnicodeData(Map map)
+		{
+			this.map = map;
+
+			BinaryReader memory = new BinaryReader(new FileStream(map.path, System.IO.FileMode.Open, System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite));
+			int UStrPtr = map.tags.tagsList[0].MetaOffset + 400;
+
+
+			for (int q = 0; q < 8; q++)
+			{
+				memory.BaseStream.Position = UStrPtr + (28 * q);
+				langs[q].language = (Language)q;
+				langs[q].stringCount = memory.ReadInt32();
+				langs[q].tableSize = memory.ReadInt32();
+				langs[q].indexPointerOffset = memory.BaseStream.Position;
+				langs[q].indexOffset = memory.ReadInt32();
+				langs[q].tableOffset = memory.ReadInt32();
+				langs[q].IDSizes = new IDSize[langs[q].stringCount];
+				langs[q].UniStrings = new UniString[langs[q].stringCount];
+
+
+				//go the index to read id's and relative string offsets
+				memory.BaseStream.Position = langs[q].indexOffset;
+				for (int v = 0; v < langs[q].stringCount; v++)
+				{
+					langs[q].IDSizes[v] = new IDSize(memory.ReadInt16(), memory.ReadByte(), memory.ReadByte());
+					langs[q].UniStrings[v] = new UniString(memory.ReadInt32());
+				}
+
+				memory.BaseStream.Position = langs[q].tableOffset;//goto the beginning of the table to read the actual string
+
+				for (int w = 0; w < langs[q].stringCount; w++)
+				{
+					// if the string is the last string in the lang group...
+					if (w + 1 == langs[q].stringCount)
+						langs[q].UniStrings[w].Length = langs[q].tableSize - langs[q].UniStrings[w].Offset - 1;
+					else
+						langs[q].UniStrings[w].Length = langs[q].UniStrings[w + 1].Offset - langs[q].UniStrings[w].Offset - 1;
+
+					for (int x = 0; x < langs[q].UniStrings[w].Length; x++)
+					{
+						byte tempChar = memory.ReadByte();
+
+						switch (tempChar)
+						{
+							case 0xEE:
+								{
+									short num = memory.ReadInt16();
+									x += 2;
+									int index = Array.IndexOf(Globals.uniDwords, num);
+
+									if (index == -1)
+										langs[q].UniStrings[w].uString += "[ ? ]";//specify an unknown variable
+									else
+										langs[q].UniStrings[w].uString += Globals.uniTranslations[index];
+									break;
+								}
+							case 0x0D:
+								{
+									memory.BaseStream.Position += 1;
+									x++;
+									langs[q].UniStrings[w].uString += " \\r\\n ";
+									break;
+								}
+							default:
+								{
+									langs[q].UniStrings[w].uString += (char)tempChar;
+									break;
+								}
+						}
+					}
+
+					memory.BaseStream.Position += 1;
+				}
+			}
+
+			memory.Close();
+			Loaded = true;
+		}
+	}
+
+	public struct DwordTranslation
+	{
+		public short Dword;
+		public string Translation;
+
+		public DwordTranslation(short Dword, string Translation)
+		{
+			this.Dword = Dword;
+			this.Translation = Translation;
+		}
+	}
+
+	public struct IDSize
+	{
+		public int ID;
+		public byte SizeMayb;
+		public IDSize(int iID, byte uselessByte, byte iSize)
+		{
+			ID = iID;
+			SizeMayb = iSize;
+		}
+	}
+
+	public struct UniString
+	{
+		public int Offset; //offset of the string within the table
+		public string uString; //string is held here
+		public int Length;
+
+		public UniString(int iOffset)
+		{
+			Offset = iOffset;
+			uString = "";
+			Length = 0;
+		}
+	}
+
+	public class Strings
+	{
+		public Map map;
+		public string[] stringsList;
+		public long[] offsetsList;
+
+		public void WriteString(int indx, string newString)
+		{
+			BinaryWriter bw = new BinaryWriter(new FileStream(map.path, System.IO.FileMode.Open, System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite));
+			bw.BaseStream.Position = offsetsList[indx];
+			bw.Write(newString.ToCharArray());
+			bw.Close();
+
+			stringsList[indx] = newString;
+		}
+	}
+}
