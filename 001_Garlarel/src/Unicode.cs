@@ -66,8 +66,8 @@ namespace Garlarel
                                 if (dword == -0x6680)
                                 {
                                     langs[x].UniStrings[i].uString += "'";
-                                    // Together with the j++ at the end of the loop, this counts
-                                    // all three bytes of the sequence.
+                                    // Together with the loop's own step, this counts all three
+                                    // bytes of the sequence.
                                     j += 2;
                                 }
                                 else
@@ -103,10 +103,6 @@ namespace Garlarel
                                 langs[x].UniStrings[i].uString += (char)b;
                                 break;
                         }
-
-                        // Shared step for every case, so each case only adds the bytes it used
-                        // beyond the first.
-                        j++;
                     }
                     // Steps over the terminating zero byte so the next string starts at the right
                     // place.
@@ -169,7 +165,6 @@ namespace Garlarel
                                 langs[x].UniStrings[i].uString += (char)b;
                                 break;
                         }
-                        j++;
                     }
                     br.BaseStream.Position += 1;
                 }
