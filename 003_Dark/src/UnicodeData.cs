@@ -125,21 +125,4 @@ namespace Dark
 			Length = 0;
 		}
 	}
-
-	public class Strings
-	{
-		public Map map;
-		public string[] stringsList;
-		public long[] offsetsList;
-
-		public void WriteString(int indx, string newString)
-		{
-			BinaryWriter bw = new BinaryWriter(new FileStream(map.path, System.IO.FileMode.Open, System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite));
-			bw.BaseStream.Position = offsetsList[indx];
-			bw.Write(newString.ToCharArray());
-			bw.Close();
-
-			stringsList[indx] = newString;
-		}
-	}
 }
