@@ -269,9 +269,8 @@ namespace Dark
             WidthRem = (ushort)(8 - Width % 8);
             if (WidthRem != 8)
                 Width += WidthRem;
-            WidthRem = (ushort)(Width % 8);
-            if (WidthRem != 0)
-                Width += (ushort)(8 - WidthRem);
+            else
+                WidthRem = 0;
 			Height = br.ReadUInt16();//6
 			Depth = br.ReadUInt16();//8
 			Type = br.ReadUInt16();//10

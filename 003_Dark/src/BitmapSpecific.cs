@@ -34,10 +34,11 @@ namespace Dark
 			BitmapInfoList = new BitmapInfo[BitmapCount];
 			br.BaseStream.Position = BitmapStart;
 
+			// entries are 116 bytes apart; BitmapInfo reads only the first 24
 			for (int i = 0; i < BitmapCount; i++)
 			{
+				br.BaseStream.Position = BitmapStart + i * 116;
 				BitmapInfoList[i] = new BitmapInfo(br);
-				br.BaseStream.Position += 116;
 			}
 
 			br.Close();

@@ -55,7 +55,12 @@ namespace Dark
 				byte[] bin = map.bitm.EncodeByteArray(br.ReadBytes((int)br.BaseStream.Length - 128), inf, 0, 0);
 				br.Close();
 
-				BinaryWriter bw = new BinaryWriter(new FileStream(map.path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite));
+				// The pixels go to the file that holds the chunk: this map or an external one.
+				RawLocations loc = map.rawData.rdh.rawChunks[map.bitm.selectedChunkIndex].rawLocation;
+				FileStream pixelTarget = loc == RawLocations.Internal ? new FileStream(map.path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite) : Globals.returnStreamFromType(loc);
+				if (pixelTarget == null)
+				{ Globals.PerformExternalMapNotFoundError(); return false; }
+				BinaryWriter bw = new BinaryWriter(pixelTarget);
 
 				#region Write Pixels
 				// Encoded data must fit the original chunk. The check runs before any write, so an
@@ -76,7 +81,9 @@ namespace Dark
 				#endregion
 
 				#region Write Bitmap Info
-				// Bitmap info is written only after the pixels, at inf.mapOffset.
+				// Bitmap info is written only after the pixels, at inf.mapOffset in this map.
+				if (loc != RawLocations.Internal)
+				{ bw.Close(); bw = new BinaryWriter(new FileStream(map.path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite)); }
 				bw.BaseStream.Position = inf.mapOffset;
 				inf.WriteInfo(bw);
 				#endregion
