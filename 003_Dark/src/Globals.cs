@@ -328,6 +328,8 @@ namespace Dark
         /// </summary>
         public static string returnSoundCachePath()
         {
+            // The folder may not exist yet on a fresh machine: only Save creates it otherwise.
+            Directory.CreateDirectory(folder);
             string s = folder + "SoundCache" + SoundCachePaths.Count.ToString() + ".sc";
             SoundCachePaths.Add(s);
             return s;

@@ -482,8 +482,9 @@ namespace Dark
                 if (headerControl7.Controls.Count == 0) headerControl7.Controls.Add(map.mode);
                 map.mode.Initialize(label34, label33, label13);
                 this.label32.Text = "Polygon Count: " + map.mode.PolygonCount;
-                // The location comes from the bitmap's selected chunk index, not a model index.
-                this.label29.Text = "Location: " + map.rawData.rdh.rawChunks[map.bitm.selectedChunkIndex].rawLocation;
+                // The location is that of the model's first raw chunk.
+                this.label29.Text = "Location: " + map.rawData.rdh.rawChunks[0].rawLocation;
+                comboBox2.Items.Clear();
                 for (int x = 0; x < map.mode.Frames.Length; x++)
                     comboBox2.Items.Add(map.mode.Frames[x].Name);
             }
@@ -634,6 +635,7 @@ namespace Dark
             for (int x = 0; x < i; x++)
             {
                 ListViewItem li = lv2.Items.Add(l.UniStrings[x].uString);
+                li.Tag = x;
                 li.SubItems.Add(l.UniStrings[x].Length.ToString());
                 li.SubItems.Add(l.UniStrings[x].Offset.ToString());
                 if (d) li.BackColor = Color.Gainsboro;
@@ -658,6 +660,7 @@ namespace Dark
                 if (l.UniStrings[i].uString.Contains(s))
                 {
                     ListViewItem li = lv2.Items.Add(l.UniStrings[i].uString);
+                    li.Tag = i;
                     li.SubItems.Add(l.UniStrings[i].Length.ToString());
                     li.SubItems.Add(l.UniStrings[i].Offset.ToString());
                     if (c) li.BackColor = Color.Gainsboro;
@@ -720,15 +723,15 @@ namespace Dark
             for (int x = 0; x < lv2.SelectedItems.Count; x++)
             {
                 // The rich text box uses "\n" for new lines, while the stored strings use "\r\n".
-                map.unic.WriteUnicode(comboBox1.SelectedIndex, lv2.SelectedItems[x].Index, rtb3.Text.Replace("\n", "\r\n"));
+                // Tag holds the string's index, which differs from the row index in a filtered list.
+                map.unic.WriteUnicode(comboBox1.SelectedIndex, (int)lv2.SelectedItems[x].Tag, rtb3.Text.Replace("\n", "\r\n"));
                 lv2.SelectedItems[x].Text = rtb3.Text.Replace("\n", " \\r\\n ");
-                lv2.SelectedItems[x].SubItems[1].Text = l.UniStrings[lv2.SelectedItems[x].Index].Length.ToString();
+                lv2.SelectedItems[x].SubItems[1].Text = l.UniStrings[(int)lv2.SelectedItems[x].Tag].Length.ToString();
             }
             // A write can change string lengths, so every row after the first selected one gets
-            // its offset shown again; this assumes the list holds every string in order, not a
-            // filtered list.
+            // its offset shown again.
             for (int x = lv2.SelectedItems[0].Index + 1; x < lv2.Items.Count; x++)
-                lv2.Items[x].SubItems[2].Text = l.UniStrings[x].Offset.ToString();
+                lv2.Items[x].SubItems[2].Text = l.UniStrings[(int)lv2.Items[x].Tag].Offset.ToString();
             map.EndProgress();
         }
 

@@ -198,7 +198,8 @@ namespace Dark
                 binRead.Close();
             }
             BW.Close();
-            uniData.langs[langIndx].UniStrings[strIndx].uString = newText;
+            // Stored with the " \r\n " line-break marker, as UnicodeData reads it.
+            uniData.langs[langIndx].UniStrings[strIndx].uString = newText.Replace("\r\n", " \\r\\n ");
             // Length is the encoded byte count, not the character count of newText.
             uniData.langs[langIndx].UniStrings[strIndx].Length = StringBytes.Length;
         } 
