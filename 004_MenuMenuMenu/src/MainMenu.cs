@@ -183,12 +183,10 @@ namespace Menu_Menu_Menu
                 bw.Write(mapSlots[MapSlotIndx].Scenario.ToCharArray());
                 mt = new byte[256 - mapSlots[MapSlotIndx].Scenario.Length];
                 bw.Write(mt);
-            }
-            //End
-            bw.Write(mapSlots[MapSlotIndx].End);
 
-            if (mapFilter == 1)
-            {
+                //End
+                bw.Write(mapSlots[MapSlotIndx].End);
+
                 //Stuff
                 bw.Write(mapSlots[MapSlotIndx].Locked);
                 bw.Write(mapSlots[MapSlotIndx].TeamOptions);
@@ -249,12 +247,10 @@ namespace Menu_Menu_Menu
                     bw.Write(mapSlots[MapSlotIndx].Scenario.ToCharArray());
                     mt = new byte[256 - mapSlots[MapSlotIndx].Scenario.Length];
                     bw.Write(mt);
-                }
-                //End
-                bw.Write(mapSlots[MapSlotIndx].End);
 
-                if (mapFilter == 1)
-                {
+                    //End
+                    bw.Write(mapSlots[MapSlotIndx].End);
+
                     //Stuff
                     bw.Write(mapSlots[MapSlotIndx].Locked);
                     bw.Write(mapSlots[MapSlotIndx].TeamOptions);
