@@ -17,14 +17,18 @@ namespace Garlarel
         public int secondaryMagic;
         public string tags;
 
-        public Index(BinaryReader br)
+        public Index(BinaryReader br) : this(br, Map.header.indexOffset, Map.header.metaStart)
         {
-            br.BaseStream.Position = Map.header.indexOffset;
+        }
+
+        public Index(BinaryReader br, int indexOffset, int metaStart)
+        {
+            br.BaseStream.Position = indexOffset;
             primaryMagicConstant = br.ReadInt32();
             // Magic converts a stored in-memory pointer to a file offset by subtraction; the
             // header constant is the pointer value at the slot 32 bytes past the index start, e.g.
             // constant 1000, indexOffset 200 gives magic 768.
-            primaryMagic = primaryMagicConstant - (Map.header.indexOffset + 32);
+            primaryMagic = primaryMagicConstant - (indexOffset + 32);
             br.BaseStream.Position += 4;
             objectIndexPointer = br.ReadInt32();
             offsetOfObjectIndex = objectIndexPointer - primaryMagic;
@@ -38,7 +42,7 @@ namespace Garlarel
             // metaStart instead.
             br.BaseStream.Position = offsetOfObjectIndex + 8;
             secondaryMagicConstant = br.ReadInt32();
-            secondaryMagic = secondaryMagicConstant - Map.header.metaStart;
+            secondaryMagic = secondaryMagicConstant - metaStart;
         }
     }
 }

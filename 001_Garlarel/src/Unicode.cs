@@ -14,11 +14,15 @@ namespace Garlarel
     {
         public Lang[] langs = new Lang[8];
 
-        public Unicode(BinaryReader br)
+        public Unicode(BinaryReader br) : this(br, Map.tags.tagsList[0].MetaOffset)
+        {
+        }
+
+        public Unicode(BinaryReader br, int firstTagMetaOffset)
         {
             // The language block starts 0x190 (400) bytes into the first tag's meta; WriteString
             // uses the same 400 when it patches table sizes.
-            int offset = Map.tags.tagsList[0].MetaOffset + 0x190;
+            int offset = firstTagMetaOffset + 0x190;
 
             for (int x = 0; x < 8; x++)
             {
