@@ -6,7 +6,6 @@ using System.IO;
 using System.IO.Compression;
 using System.Collections.Generic;
 using Microsoft.Win32;
-using Eyefinder;
 using Microsoft.DirectX;
 using Microsoft.DirectX.Direct3D;
 

@@ -1,12 +1,8 @@
 using System.Windows.Forms;
 using System.IO;
 using System.Collections.Generic;
-using Dark.Enums;
-using Dark.GUI;
 using System;
 using Microsoft.Win32;
-using Dark.Plugin;
-using DarkPlugin;
 
 namespace Dark
 {
