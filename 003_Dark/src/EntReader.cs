@@ -33,17 +33,17 @@ namespace Dark
             this.map = map;
         }
         /// <summary>
-        /// Returns false only when no plugin file exists for the class. Malformed XML throws out of
-        /// Read.
+        /// Returns false only when no plugin file exists for the class; Nodes is then empty, so
+        /// nothing of the previous class is shown or saved. Malformed XML throws out of Read.
         /// </summary>
         public bool Load(string iType)
         {
+            Nodes = new List<BaseNode>();
             entPath = Application.StartupPath + "\\Plugins\\Ent\\" + iType +".ent";
             if (!File.Exists(entPath)) return false;
 
             Reader = new XmlTextReader(new FileStream(entPath, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite));
             Reader.WhitespaceHandling = WhitespaceHandling.None;
-            Nodes = new List<BaseNode>();
             // Open bitmask, enum and struct state is reset so a previous load cannot leak into
             // this one.
             atmBitmask = null;

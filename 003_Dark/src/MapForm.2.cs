@@ -127,6 +127,17 @@ namespace Dark
             }
             else if (rawBtn.Checked)
             {
+                // The edited hex text is written back over the tag's meta, which keeps its length.
+                string[] hex = richTextBox1.Text.Split(new char[] { ' ', '\r', '\n', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                if (hex.Length != map.tags.tagsList[map.tags.selectedIndex].MetaSize)
+                    MessageBox.Show("The hex text must hold " + map.tags.tagsList[map.tags.selectedIndex].MetaSize + " bytes.", "", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                else
+                {
+                    byte[] meta = new byte[hex.Length];
+                    for (int x = 0; x < hex.Length; x++) meta[x] = Convert.ToByte(hex[x], 16);
+                    w.BaseStream.Position = map.tags.tagsList[map.tags.selectedIndex].MetaOffset;
+                    w.Write(meta);
+                }
             }
 
             w.Close();
@@ -139,6 +150,12 @@ namespace Dark
         private void entEditorToolStripMenuItem_Click(object sender, EventArgs e)
         {
             new EntEditor().ShowDialog();
+            // The edited plugin is read again, so the parsed view shows the change.
+            if (map.tags.selectedIndex != -1)
+            {
+                map.entReader.Load(map.tags.tagsList[map.tags.selectedIndex].Type);
+                ApplyMetaPreferences();
+            }
         }
 
         /// <summary>
@@ -147,6 +164,16 @@ namespace Dark
         private void preferencesToolStripMenuItem_Click(object sender, EventArgs e)
         {
             new EntPreferences(this).ShowDialog();
+        }
+
+        /// <summary>
+        /// Builds the meta view again with the current preferences and plugin
+        /// </summary>
+        public void ApplyMetaPreferences()
+        {
+            pluginpanel.BackColor = Globals.ReflexiveStartingColor;
+            pluginpanel.Tag = "";
+            if (map.tags.selectedIndex != -1 && parsedBtn.Checked) parsedBtn_Click(null, null);
         }
 
         /// <summary>
