@@ -16,8 +16,8 @@ namespace Bunker
 			// file positions in the main map, while reflexive pointers are stored with the BSP's
 			// magic added, so each one has magic subtracted before seeking.
 			BinaryReader br = new BinaryReader(new FileStream(Map.mp[mapnum].mapLoc, FileMode.Open, FileAccess.Read, FileShare.Read));
-			int num = Map.mp[mapnum].bsp.FindBSPNumberByBSPID(Map.mp[mapnum].tags.tagInfo[tagnumber].TagID);
-			br.BaseStream.Position = Map.mp[mapnum].tags.tagInfo[tagnumber].MetaOffset + 0xAC;
+			int num = Map.mp[mapnum].bsp.FindBSPNumberByBSPID(Map.mp[mapnum].tags.tagsList[tagnumber].Ident);
+			br.BaseStream.Position = Map.mp[mapnum].tags.tagsList[tagnumber].MetaOffset + 0xAC;
 			int num2 = br.ReadInt32();
 			int num3 = br.ReadInt32() - Map.mp[mapnum].bsp.sbsp[num].magic;
 			int num4 = 0;
@@ -28,7 +28,7 @@ namespace Bunker
 				// pointerMetaOffset is kept relative to the tag's MetaOffset so the pointer can be
 				// relocated or rewritten later. Example: MetaOffset 1000, num3 5000, chunk 2 gives
 				// 5000 + 352 + 40 - 1000 = 4392.
-				rdc.pointerMetaOffset = (int)(num3 + (num4 * 176) + 40) - Map.mp[mapnum].tags.tagInfo[tagnumber].MetaOffset;
+				rdc.pointerMetaOffset = (int)(num3 + (num4 * 176) + 40) - Map.mp[mapnum].tags.tagsList[tagnumber].MetaOffset;
 				br.BaseStream.Position = num3 + (num4 * 176) + 40;
 				rdc.offset = br.ReadInt32();
 				rdc.size = br.ReadInt32();
@@ -56,7 +56,7 @@ namespace Bunker
 				}
 				num4++;
 			}
-			br.BaseStream.Position = Map.mp[mapnum].tags.tagInfo[tagnumber].MetaOffset + 328;
+			br.BaseStream.Position = Map.mp[mapnum].tags.tagsList[tagnumber].MetaOffset + 328;
 			num2 = br.ReadInt32();
 			num3 = br.ReadInt32() - Map.mp[mapnum].bsp.sbsp[num].magic;
 			num4 = 0;
@@ -64,7 +64,7 @@ namespace Bunker
 			{
 				RawDataChunk rdc = new RawDataChunk();
 				rdc.rawDataType = RawDataType.bsp2;
-				rdc.pointerMetaOffset = num3 + (num4 * 200) + 40 - Map.mp[mapnum].tags.tagInfo[tagnumber].MetaOffset;
+				rdc.pointerMetaOffset = num3 + (num4 * 200) + 40 - Map.mp[mapnum].tags.tagsList[tagnumber].MetaOffset;
 				br.BaseStream.Position = num3 + (num4 * 200) + 40;
 				rdc.offset = br.ReadInt32();
 				rdc.size = br.ReadInt32();
@@ -90,7 +90,7 @@ namespace Bunker
 			// is then followed through two nested reflexives down to the 56-byte entries.
 			if (Map.mp[mapnum].bsp.sbsp[num].lightmapident != -1)
 			{
-				br.BaseStream.Position = Map.mp[mapnum].tags.tagInfo[tagnumber].MetaOffset + 8;
+				br.BaseStream.Position = Map.mp[mapnum].tags.tagsList[tagnumber].MetaOffset + 8;
 				num3 = br.ReadInt32();
 				// A zero pointer means the block is absent and is skipped rather than having magic
 				// subtracted.
@@ -111,7 +111,7 @@ namespace Bunker
 					{
 						RawDataChunk rdc = new RawDataChunk();
 						rdc.rawDataType = RawDataType.ltmp;
-						rdc.pointerMetaOffset = (num3 + (num4 * 56) + 12) - Map.mp[mapnum].tags.tagInfo[tagnumber].MetaOffset;
+						rdc.pointerMetaOffset = (num3 + (num4 * 56) + 12) - Map.mp[mapnum].tags.tagsList[tagnumber].MetaOffset;
 						br.BaseStream.Position = num3 + (num4 * 56) + 12;
 						rdc.offset = br.ReadInt32();
 						rdc.size = br.ReadInt32();
@@ -136,7 +136,7 @@ namespace Bunker
 			}
 			// The reflexive at +580 is only a stepping stone; its count is discarded and the
 			// entries come from the reflexive at +16 inside it.
-			br.BaseStream.Position = Map.mp[mapnum].tags.tagInfo[tagnumber].MetaOffset + 580;
+			br.BaseStream.Position = Map.mp[mapnum].tags.tagsList[tagnumber].MetaOffset + 580;
 			num2 = br.ReadInt32();
 			num3 = br.ReadInt32() - Map.mp[mapnum].bsp.sbsp[num].magic;
 
@@ -148,7 +148,7 @@ namespace Bunker
 			{
 				RawDataChunk rdc = new RawDataChunk();
 				rdc.rawDataType = RawDataType.bsp3;
-				rdc.pointerMetaOffset = (num3 + (num4 * 44)) - Map.mp[mapnum].tags.tagInfo[tagnumber].MetaOffset;
+				rdc.pointerMetaOffset = (num3 + (num4 * 44)) - Map.mp[mapnum].tags.tagsList[tagnumber].MetaOffset;
 				br.BaseStream.Position = num3 + (num4 * 44);
 				rdc.offset = br.ReadInt32();
 				rdc.size = br.ReadInt32();
@@ -169,7 +169,7 @@ namespace Bunker
 				}
 				num4++;
 			}
-			br.BaseStream.Position = Map.mp[mapnum].tags.tagInfo[tagnumber].MetaOffset + 548;
+			br.BaseStream.Position = Map.mp[mapnum].tags.tagsList[tagnumber].MetaOffset + 548;
 			num2 = br.ReadInt32();
 			num3 = br.ReadInt32() - Map.mp[mapnum].bsp.sbsp[num].magic;
 			num4 = 0;
@@ -177,7 +177,7 @@ namespace Bunker
 			{
 				RawDataChunk rdc = new RawDataChunk();
 				rdc.rawDataType = RawDataType.bsp4;
-				rdc.pointerMetaOffset = (num3 + (num4 * 172) + 16) - Map.mp[mapnum].tags.tagInfo[tagnumber].MetaOffset;
+				rdc.pointerMetaOffset = (num3 + (num4 * 172) + 16) - Map.mp[mapnum].tags.tagsList[tagnumber].MetaOffset;
 				br.BaseStream.Position = num3 + (num4 * 172) + 16;
 				rdc.offset = br.ReadInt32();
 				// In this block, entries with offset -1 are not added, unlike the other blocks,
@@ -218,11 +218,11 @@ namespace Bunker
         public override void Read(int tagnumber, bool dontreadraw, int mapnum)
         {
             BinaryReader br = new BinaryReader(new FileStream(Map.mp[mapnum].mapLoc, FileMode.Open, FileAccess.Read, FileShare.Read));
-            int num = Map.mp[mapnum].bsp.FindBSPNumberByLightMapID(Map.mp[mapnum].tags.tagInfo[tagnumber].TagID);
-            // A BSP without a lightmap yields an empty chunk list.
-            if (Map.mp[mapnum].bsp.sbsp[num].lightmapident != -1)
+            int num = Map.mp[mapnum].bsp.FindBSPNumberByLightMapID(Map.mp[mapnum].tags.tagsList[tagnumber].Ident);
+            // A lightmap that no BSP names yields an empty chunk list.
+            if (num != -1)
             {
-                int num3 = Map.mp[mapnum].tags.tagInfo[tagnumber].MetaOffset;
+                int num3 = Map.mp[mapnum].tags.tagsList[tagnumber].MetaOffset;
                 br.BaseStream.Position = num3 + 128;
                 int entries = br.ReadInt32();
                 num3 = br.ReadInt32() - Map.mp[mapnum].bsp.sbsp[num].magic;
@@ -235,7 +235,7 @@ namespace Bunker
                 {
                     RawDataChunk rdc = new RawDataChunk();
                     rdc.rawDataType = RawDataType.ltmp;
-                    rdc.pointerMetaOffset = (num3 + (num2 * 56) + 12) - Map.mp[mapnum].tags.tagInfo[tagnumber].MetaOffset;
+                    rdc.pointerMetaOffset = (num3 + (num2 * 56) + 12) - Map.mp[mapnum].tags.tagsList[tagnumber].MetaOffset;
                     br.BaseStream.Position = num3 + (num2 * 56) + 12;
                     rdc.offset = br.ReadInt32();
                     rdc.size = br.ReadInt32();
@@ -605,14 +605,14 @@ namespace Bunker
 			if (pm.Properties[index].formatname == ParsedBitmap.BitmapType.BITM_FORMAT_A8R8G8B8 ||
 				pm.Properties[index].formatname == ParsedBitmap.BitmapType.BITM_FORMAT_X8R8G8B8)
 			{
-				fileData2 = Swizzler.Swizzle(fileData, width, height, -1, 32, false);
+				fileData2 = new Swizzler().Swizzle(fileData, width, height, -1, 32, true);
 				fileData = fileData2;
 			}
 			if (pm.Properties[index].formatname == ParsedBitmap.BitmapType.BITM_FORMAT_A1R5G5B5 ||
 				pm.Properties[index].formatname == ParsedBitmap.BitmapType.BITM_FORMAT_R5G6B5 ||
 				pm.Properties[index].formatname == ParsedBitmap.BitmapType.BITM_FORMAT_A4R4G4B4)
 			{
-				fileData2 = Swizzler.Swizzle(fileData, width, height, -1, 16, false);
+				fileData2 = new Swizzler().Swizzle(fileData, width, height, -1, 16, true);
 				fileData = fileData2;
 			}
 			dds.generate(ref pm.Properties[index]);
@@ -642,14 +642,14 @@ namespace Bunker
 			int newSize = (int)(br.BaseStream.Length - 128);
 			br.BaseStream.Position = 0x80;
 			byte[] pixelData = br.ReadBytes(newSize);
-			// The same Swizzler call as on export is applied here, with the same arguments.
+			// Export deswizzles; the pixels are swizzled back here.
 			if(pm.Properties[index].formatname == ParsedBitmap.BitmapType.BITM_FORMAT_A8R8G8B8 ||
 				pm.Properties[index].formatname == ParsedBitmap.BitmapType.BITM_FORMAT_X8R8G8B8)
-				pixelData = Swizzler.Swizzle(pixelData, (int)pm.Properties[index].width, (int)pm.Properties[index].height, -1, 32, false);
+				pixelData = new Swizzler().Swizzle(pixelData, (int)pm.Properties[index].width, (int)pm.Properties[index].height, -1, 32, false);
 			if(pm.Properties[index].formatname == ParsedBitmap.BitmapType.BITM_FORMAT_A1R5G5B5 ||
 				pm.Properties[index].formatname == ParsedBitmap.BitmapType.BITM_FORMAT_R5G6B5 ||
 				pm.Properties[index].formatname == ParsedBitmap.BitmapType.BITM_FORMAT_A4R4G4B4)
-				pixelData = Swizzler.Swizzle(pixelData, (int)pm.Properties[index].width, (int)pm.Properties[index].height, -1, 16, false);
+				pixelData = new Swizzler().Swizzle(pixelData, (int)pm.Properties[index].width, (int)pm.Properties[index].height, -1, 16, false);
 			bw.BaseStream.Position = m.raw.rawChunks[index].offset;
 			bw.Write(pixelData);
 			bw.Close();

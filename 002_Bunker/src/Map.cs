@@ -111,7 +111,7 @@ namespace Bunker
                 // Each stage reads offsets produced by the stages before it, so this order must
                 // hold: the index needs header offsets, tags need index and header values, and the
                 // BSP container needs the tag table.
-                tmp.index = new Index(br, tmp.header.indexOffset, tmp.header.indexSizeAndMetaStart);
+                tmp.index = new Index(br, tmp.header.indexOffset, tmp.header.metaStart);
                 pb.Value = 2;
                 tsl.Text = "Loading Tags...";
                 Application.DoEvents();
@@ -119,17 +119,17 @@ namespace Bunker
                 pb.Value = 3;
                 tsl.Text = "Loading Strings...";
                 Application.DoEvents();
-                tmp.strings = new Strings(br, tmp.header.scriptReferenceCount, tmp.header.offsetOfScriptReferenceIndex, tmp.header.offsetOfScriptReferenceStrings);
+                tmp.strings = new Strings(br, tmp.header.stringCount, tmp.header.stringsIndex, tmp.header.stringsOffset);
                 pb.Value = 4;
                 tsl.Text = "Loading BSP Container...";
                 Application.DoEvents();
-                tmp.bsp = new BSPContainer(br, tmp.index.secondaryMagic, ref tmp.tags.tagInfo);
+                tmp.bsp = new BSPContainer(br, tmp.index.secondaryMagic, ref tmp.tags.tagsList);
                 pb.Value = 5;
                 tsl.Text = "Loading Unicode...";
                 Application.DoEvents();
                 // The string data starts at the meta offset of the first tag, so a map with no
                 // tags throws here and AddMap returns false.
-                tmp.unicode = new Unicode(br, tmp.tags.tagInfo[0].MetaOffset);
+                tmp.unicode = new Unicode(br, tmp.tags.tagsList[0].MetaOffset);
                 pb.Value = 6;
                 Application.DoEvents();
                 br.Close();
@@ -138,7 +138,7 @@ namespace Bunker
                 pb.Value = 0;
                 if (mp.Length > mapCount)//if the array is big enough to hold the new map
                 {//use it
-                    mp[mapCount + 1] = tmp;
+                    mp[mapCount] = tmp;
                 }
                 else
                 {
@@ -201,13 +201,13 @@ namespace Bunker
             /// </summary>
             /// <param name="type">The type of path you want this fucntion to return.</param>
             /// <returns>The map path as requested.</returns>
-            public string GetMapFromType(Header.MapTypes type)
+            public string GetMapFromType(RawLocations type)
             {
                 switch (type)
                 {
                     // Internal maps resolve to this map's own file path; every other type is
                     // looked up in the preferences.
-                    case Header.MapTypes.Internal:
+                    case RawLocations.Internal:
                         return this.mapLoc;
                     default:
                         return Pref.GetMapFromType(type);

@@ -89,27 +89,27 @@ namespace Bunker
             }
         }
 
-        public static string NeededExternalMapPath(Header.MapTypes type)
+        public static string NeededExternalMapPath(RawLocations type)
         {
             //External Map Name
             string MapName = "";
 
             //External Map Type
-            Header.MapTypes Type = Header.MapTypes.Internal;
+            RawLocations Type = RawLocations.Internal;
 
             switch (type)
             {
-                case Header.MapTypes.MainMenu:
+                case RawLocations.MainMenu:
                     MapName = "mainmenu.map";
-                    Type = Header.MapTypes.MainMenu;
+                    Type = RawLocations.MainMenu;
                     break;
-                case Header.MapTypes.MPShared:
+                case RawLocations.Shared:
                     MapName = "shared.map";
-                    Type = Header.MapTypes.MPShared;
+                    Type = RawLocations.Shared;
                     break;
-                case Header.MapTypes.SPShared:
+                case RawLocations.Single_Player_Shared:
                     MapName = "single_player_shared.map";
-                    Type = Header.MapTypes.SPShared;
+                    Type = RawLocations.Single_Player_Shared;
                     break;
             }
 
@@ -124,37 +124,37 @@ namespace Bunker
             // the caller may still get a missing or empty path.
             switch (type)
             {
-                case Header.MapTypes.MainMenu:
+                case RawLocations.MainMenu:
                     return mainmenuLoc;
-                case Header.MapTypes.MPShared:
+                case RawLocations.Shared:
                     return MPSharedLoc;
-                case Header.MapTypes.SPShared:
+                case RawLocations.Single_Player_Shared:
                     return SPSharedLoc;
                 default:
                     return null;
             }
         }
 
-        public static string GetMapFromType(Header.MapTypes type)
+        public static string GetMapFromType(RawLocations type)
         {
             switch (type)
             {
-                case Header.MapTypes.MainMenu:
+                case RawLocations.MainMenu:
                     // A null path, as when no settings file was loaded, fails the empty check but
                     // is then caught by File.Exists, which returns false for null. Either way the
                     // user is asked to locate the map.
                     if (mainmenuLoc == string.Empty || !File.Exists(mainmenuLoc))
-                        return NeededExternalMapPath(Header.MapTypes.MainMenu);
+                        return NeededExternalMapPath(RawLocations.MainMenu);
                     return mainmenuLoc;
 
-                case Header.MapTypes.MPShared:
+                case RawLocations.Shared:
                     if (MPSharedLoc == string.Empty || !File.Exists(MPSharedLoc))
-                        return NeededExternalMapPath(Header.MapTypes.MPShared);
+                        return NeededExternalMapPath(RawLocations.Shared);
                     return MPSharedLoc;
 
-                case Header.MapTypes.SPShared:
+                case RawLocations.Single_Player_Shared:
                     if (SPSharedLoc == string.Empty || !File.Exists(SPSharedLoc))
-                        return NeededExternalMapPath(Header.MapTypes.SPShared);
+                        return NeededExternalMapPath(RawLocations.Single_Player_Shared);
                     return SPSharedLoc;
             }
             // Any other map type, such as Internal, needs no external file and gives null.

@@ -24,6 +24,25 @@ namespace Microsoft.DirectX.Direct3D
 	[Flags]
 	public enum VertexFormats { Position = 0x2, Normal = 0x10, Diffuse = 0x40, Specular = 0x80, Texture1 = 0x100 }
 
+	[Flags]
+	public enum ClearFlags { Target = 1, ZBuffer = 2, Stencil = 4 }
+
+	public enum PrimitiveType { PointList = 1, LineList, LineStrip, TriangleList, TriangleStrip, TriangleFan }
+
+	public struct Material
+	{
+		public Color Diffuse;
+		public Color Ambient;
+		public Color Specular;
+	}
+
+	public class Transforms
+	{
+		public Matrix World;
+		public Matrix View;
+		public Matrix Projection;
+	}
+
 	public class PresentParameters
 	{
 		public bool Windowed;
@@ -115,6 +134,20 @@ namespace Microsoft.DirectX.Direct3D
 		{
 			for (int i = 0; i < SamplerState.Length; i++) SamplerState[i] = new SamplerStates();
 		}
+
+		public Transforms Transform = new Transforms();
+		public Material Material;
+		public VertexFormats VertexFormat;
+
+		public void Clear(ClearFlags flags, Color color, float zdepth, int stencil) { }
+
+		public void BeginScene() { }
+
+		public void DrawUserPrimitives(PrimitiveType primitiveType, int primitiveCount, object vertexStreamZeroData) { }
+
+		public void EndScene() { }
+
+		public void Present() { }
 
 		public void Dispose() { }
 	}
