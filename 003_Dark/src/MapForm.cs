@@ -680,12 +680,12 @@ namespace Dark
                         button6.Enabled = false;
                         break;
                     case NodeType.ID:
-                        ttbox.SelectedIndex = ttbox.FindString(map.refs.iList[lv1.FocusedItem.Index].Type);
-                        tbox.SelectedIndex = tbox.FindString(map.refs.iList[lv1.FocusedItem.Index].Path);
+                        ttbox.SelectedIndex = ttbox.FindStringExact(map.refs.iList[lv1.FocusedItem.Index].Type);
+                        tbox.SelectedIndex = tbox.FindStringExact(map.refs.iList[lv1.FocusedItem.Index].Path);
                         if (map.refs.iList[lv1.FocusedItem.Index].RefType == RefTypes.Dependency) button6.Enabled = tbox.SelectedIndex != 0; else button6.Enabled = true;
                         break;
                     case NodeType.StringID:
-                        tbox.SelectedIndex = tbox.FindString(map.refs.sList[lv1.FocusedItem.Index].Name);
+                        tbox.SelectedIndex = tbox.FindStringExact(map.refs.sList[lv1.FocusedItem.Index].Name);
                         button6.Enabled = false;
                         break;
                 }

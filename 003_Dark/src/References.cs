@@ -118,8 +118,7 @@ namespace Dark
                         else if (tempIdent == map.tags.tagsList[k].Ident)
                         {
                             // An ident that matches a tag with no type code before it. Offset
-                            // still points at the word before the ident, which is why SwapIdent
-                            // writes LoneIDs at Offset + 4.
+                            // still points at the word before the ident.
                             Ident d = new Ident();
                             d.Offset = Offset + i;
                             d.ID = tempIdent;
@@ -199,8 +198,8 @@ namespace Dark
                             r.ChunkCount = structNode.chunkCount = entBrush.ReadInt32();
                             structNode.translation = entBrush.ReadInt32();
                             // Subtracting the magic turns the stored pointer into a file offset.
-                            // sbsp tags use the magic of the bsp that has this tag's ident.
-                            r.Translation = structNode.translation -= (map.tags.tagsList[map.tags.selectedIndex].Type == "sbsp") ? map.sbsp.sbspInfoList[map.sbsp.FindIndexByTagID(map.tags.tagsList[map.tags.selectedIndex].Ident)].Magic : map.index.secondaryMagic;
+                            // sbsp and ltmp tags use the magic of their bsp, as the cloner does.
+                            r.Translation = structNode.translation -= StructNode.Magic(map, map.tags.tagsList[map.tags.selectedIndex]);
 
                             // A negative file offset disables the block, so its children are
                             // skipped entirely.
@@ -227,7 +226,7 @@ namespace Dark
                                 // This overwrites the node's translation for each chunk, so after
                                 // the loop it holds the last chunk's value.
                                 structNode.translation = entBrush.ReadInt32();
-                                r.Translation = structNode.translation -= (map.tags.tagsList[map.tags.selectedIndex].Type == "sbsp") ? map.sbsp.sbspInfoList[map.sbsp.FindIndexByTagID(map.tags.tagsList[map.tags.selectedIndex].Ident)].Magic : map.index.secondaryMagic;
+                                r.Translation = structNode.translation -= StructNode.Magic(map, map.tags.tagsList[map.tags.selectedIndex]);
 
                                 rList.Add(r);
                             }
@@ -452,8 +451,8 @@ namespace Dark
             }
             else if (iList[index].RefType == RefTypes.LoneID)
             {
-                // Skips the word before the ident so only the ident changes.
-                bw.BaseStream.Position = map.tags.tagsList[map.tags.selectedIndex].MetaOffset + iList[index].Offset + 4;
+                // EntScan keeps a lone ID's offset at the ident itself.
+                bw.BaseStream.Position = map.tags.tagsList[map.tags.selectedIndex].MetaOffset + iList[index].Offset;
                 
                 for (int i = 0; i < map.tags.tagsList.Length; i++)
                 {

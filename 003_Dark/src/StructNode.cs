@@ -25,6 +25,9 @@ namespace Dark
         Label label, label2;
         ComboBox combobox;
         bool enabled;
+        // The first chunk as this node last read it; References and the cloner reuse translation
+        // for every chunk of the parent.
+        int firstChunk;
 
         public StructNode(Map map, StructNode Parent, string Name, string Offset, string Visible, string Size)
         {
@@ -127,7 +130,7 @@ namespace Dark
         /// </summary>
         private void combobox_SelectedIndexChanged(object sender, EventArgs e)
         {
-            atmChunk = translation + combobox.SelectedIndex * Size;
+            atmChunk = firstChunk + combobox.SelectedIndex * Size;
             System.IO.BinaryReader br = new System.IO.BinaryReader(new System.IO.FileStream(map.path, System.IO.FileMode.Open, System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite));
             foreach (BaseNode n in map.entReader.Nodes)
             {
@@ -147,7 +150,7 @@ namespace Dark
             chunkCount = br.ReadInt32();
             translation = br.ReadInt32() - Magic(map, map.tags.tagsList[map.tags.selectedIndex]);
             Enabled = chunkCount > 0 && translation >= 0;
-            atmChunk = translation;
+            atmChunk = firstChunk = translation;
             FillSelector();
         }
         public override void UpdateVisibility()
