@@ -53,8 +53,8 @@ namespace Menu_Menu_Menu
             // toolStrip
             //
             this.layoutBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            this.layoutBox.Items.AddRange(new object[] { "Layout 0 (2896-byte slots)", "Layout 1 (3172-byte slots)" });
-            this.layoutBox.Size = new System.Drawing.Size(190, 25);
+            this.layoutBox.Items.AddRange(new object[] { "Layout 0 (2896-byte slot)", "Layout 1 (3172-byte slot)" });
+            this.layoutBox.Size = new System.Drawing.Size(220, 25);
             this.layoutBox.SelectedIndexChanged += new System.EventHandler(this.layoutBox_SelectedIndexChanged);
             this.openButton.Text = "Open...";
             this.openButton.Click += new System.EventHandler(this.openButton_Click);
@@ -131,7 +131,7 @@ namespace Menu_Menu_Menu
             int x = column == 0 ? 0 : 300, y = 4 + row * 30;
             this.fieldsPanel.Controls.Add(new System.Windows.Forms.Label { Text = label, Location = new System.Drawing.Point(x, y + 3), Size = new System.Drawing.Size(95, 20) });
             field.Location = new System.Drawing.Point(x + 95, y);
-            field.Width = column == 0 && row > 1 && row < 10 ? 195 : column == 0 ? 600 : 380;
+            field.Width = column == 1 ? 380 : row < 2 || row == 10 ? 600 : 195;
             if (field is System.Windows.Forms.TextBox textBox) textBox.MaxLength = maxLength;
             this.fieldsPanel.Controls.Add(field);
         }

@@ -156,7 +156,7 @@ namespace Menu_Menu_Menu
         }
 
         private void saveSlotButton_Click(object sender, EventArgs e) { Run(SaveSlot, true); }
-        private void saveAllButton_Click(object sender, EventArgs e) { Run(SaveAll, false); }
+        private void saveAllButton_Click(object sender, EventArgs e) { Run(SaveAll, true); }
         private void duplicateButton_Click(object sender, EventArgs e) { Run(DuplicateSlot, true); }
         private void deleteButton_Click(object sender, EventArgs e) { Run(DeleteSlot, true); }
     }
