@@ -235,6 +235,8 @@ namespace Dark
                         // Subtracting the magic turns the stored pointer into a file offset that
                         // is used later to read child reflexives.
                         sn.translation = r.ReadInt32() - bspMagic;
+                        // Its children are read below only when it has chunks, as in EntScan.
+                        sn.Enabled = sn.translation >= 0;
                         nTN = tv3.Nodes[0].Nodes.Add(sn.Name + " CS=" + sn.Size.ToString());
                         for (int y = 0; y < sn.chunkCount; y++) nTN.Nodes.Add("Chunk " + y.ToString());
                     }
@@ -413,6 +415,30 @@ namespace Dark
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Shows a tag that a transfer added to this map in tv1 and selects it
+        /// </summary>
+        public void ShowTransferredTag(Tag t)
+        {
+            if (!map.tags.tagTypes.Contains(t.Type))
+            {
+                map.tags.tagTypes.Add(t.Type);
+                map.tags.tagTypes.Sort();
+            }
+            tv1.Nodes[0].Nodes.Clear();
+            tv1.Nodes[0].Nodes.AddRange(map.tags.LoadTagsIntoTreenodes(""));
+            string[] names = map.tags.sortTagsBy == SortTagsBy.TagType ? new string[] { t.Type, t.Path } : (t.Path + "." + t.Type).Split('\\');
+            TreeNode n = tv1.Nodes[0];
+            foreach (string name in names)
+                foreach (TreeNode c in n.Nodes)
+                    if (c.Text == name)
+                    {
+                        n = c;
+                        break;
+                    }
+            tv1.SelectedNode = n;
         }
 
         /// <summary>

@@ -369,17 +369,26 @@ namespace Dark
         /// </summary>
         public Tag DuplicateSelectedTag()
         {
+            return AddTag(map.tags.tagsList[map.tags.selectedIndex], null);
+        }
+
+        /// <summary>
+        /// Adds a tag of oldTag's type and path as DuplicateSelectedTag does. Its meta is read at
+        /// oldTag.MetaOffset of this map, or is oldMeta (a tag of another map) with its pointers
+        /// set as if it lay at oldTag.MetaOffset.
+        /// </summary>
+        public Tag AddTag(Tag oldTag, byte[] oldMeta)
+        {
             FileStream fs = new FileStream(map.path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
             BinaryReader br = new BinaryReader(fs);
             BinaryWriter bw = new BinaryWriter(fs);
 
             // tempAmount is the index of the last tag, which is moved after the copy.
             int tempAmount = tagsList.Length - 1;
-            Tag oldTag = map.tags.tagsList[map.tags.selectedIndex];
             Tag newTag = new Tag();
 
             br.BaseStream.Position = oldTag.MetaOffset;
-            byte[] oldMeta = br.ReadBytes(oldTag.MetaSize);
+            if (oldMeta == null) oldMeta = br.ReadBytes(oldTag.MetaSize);
             newTag.MetaSize = oldTag.MetaSize;
 
             // Reads the value stored at +408 in the first tag's meta and uses it as a file
