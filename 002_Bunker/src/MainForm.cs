@@ -93,6 +93,7 @@ namespace Bunker
             renderTimer.Interval = 50;
             renderTimer.Tick += delegate { RenderFrame(); };
             renderTimer.Start();
+            Disposed += delegate { renderTimer.Dispose(); };
             FormClosing += delegate { renderTimer.Stop(); Pref.SavePreferences(); };
         }
 
@@ -115,10 +116,11 @@ namespace Bunker
 
         void flag_CheckedChanged(object sender, EventArgs e)
         {
-            Pref.paused = pausedItem.Checked;
-            Pref.renderLightmap = lightmapItem.Checked;
-            Pref.renderSkybox = skyboxItem.Checked;
-            Pref.activateTagsTabOnSelection = tagsTabItem.Checked;
+            bool on = ((ToolStripMenuItem)sender).Checked;
+            if (sender == pausedItem) Pref.paused = on;
+            else if (sender == lightmapItem) Pref.renderLightmap = on;
+            else if (sender == skyboxItem) Pref.renderSkybox = on;
+            else Pref.activateTagsTabOnSelection = on;
         }
 
         /// <summary>

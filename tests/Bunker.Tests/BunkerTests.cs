@@ -1,0 +1,219 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Dark;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Bunker.Tests
+{
+    public class BunkerTests : IDisposable
+    {
+        readonly string dir = TestMap.NewFolder();
+        readonly MainForm form;
+        readonly string map1, shared;
+
+        public BunkerTests()
+        {
+            Map.mp = new Map.MapInfo[0];
+            Map.mapCount = 0;
+            Pref.renderLightmap = true;
+            map1 = TestMap.Write(dir, "test.map");
+            shared = TestMap.WriteShared(dir);
+            Pref.MPSharedLoc = shared;
+            form = new MainForm();
+        }
+
+        public void Dispose()
+        {
+            form.Dispose();
+            Directory.Delete(dir, true);
+        }
+
+        int TagOf(string path) { return Array.IndexOf(TestMap.Paths, path); }
+
+        byte[] Chunk(RawDataChunk rdc) { return rdc.MS.ToArray(); }
+
+        [Fact]
+        public void MapsLoadWithProgressAndTheSamePathIsRefused()
+        {
+            string map2 = TestMap.Write(dir, "second.map");
+            form.OpenMaps(new[] { map1, map2 });
+            Assert.Equal(2, Map.mapCount);
+            Assert.Equal(new[] { map1, map2 }, Map.mp.Select(m => m.mapLoc));
+            Assert.Equal(0, form.progressBar.Value);
+            Assert.Equal(6, form.progressBar.Maximum);
+            Assert.Equal(2, form.mapsTree.Nodes.Count);
+            Assert.Equal(TestMap.Types.Length, form.mapsTree.Nodes[1].Nodes.Count);
+
+            Map.MapInfo mi = Map.mp[0];
+            Assert.Equal(new[] { "hello", "world" }, mi.strings.stringsList);
+            Assert.Single(mi.bsp.sbsp);
+            // The BSP container points the sbsp and ltmp tags at their metas in the BSP block.
+            Assert.Equal(TestMap.Sbsp, mi.tags.tagsList[2].MetaOffset);
+            Assert.Equal(TestMap.Ltmp, mi.tags.tagsList[3].MetaOffset);
+            Assert.Equal(Map.MapInfo.DXRender.Triangle, mi.dxr);
+
+            form.OpenMaps(new[] { map1 });
+            Assert.Equal(2, Map.mapCount);
+            Assert.Equal(2, Map.mp.Length);
+            Assert.StartsWith("Not loaded", form.statusLabel.Text);
+        }
+
+        [Fact]
+        public void AMapThatCannotBeReadIsNotAdded()
+        {
+            string bad = Path.Combine(dir, "empty.map");
+            File.WriteAllBytes(bad, new byte[16]);
+            Assert.False(Map.AddMap(bad, form.statusLabel, form.progressBar));
+            Assert.Equal(0, Map.mapCount);
+            Assert.Equal(0, form.progressBar.Value);
+        }
+
+        [Fact]
+        public void SelectingAnSbspReadsItsChunksFromThisAndTheExternalMapAfterAsking()
+        {
+            form.OpenMaps(new[] { map1 });
+            // No shared map known: the dialog asks for it, and OK stores the path.
+            Pref.MPSharedLoc = null;
+            Timer t = new Timer();
+            t.Interval = 100;
+            t.Tick += delegate
+            {
+                SelectExternalMap dlg = Application.OpenForms.OfType<SelectExternalMap>().FirstOrDefault();
+                if (dlg == null) return;
+                t.Stop();
+                dlg.pathBox.Text = shared;
+                dlg.ok_Click(null, EventArgs.Empty);
+            };
+            t.Start();
+            form.SelectTag(0, TagOf("scenarios\\test_bsp"));
+            t.Dispose();
+            Assert.Equal(shared, Pref.MPSharedLoc);
+
+            var chunks = Map.mp[0].meta.raw.rawChunks;
+            Assert.Equal(new[] { RawDataType.bsp1, RawDataType.bsp2, RawDataType.ltmp, RawDataType.bsp3, RawDataType.bsp4 }, chunks.Select(c => c.rawDataType).ToArray());
+            Assert.Equal(RawLocations.Internal, chunks[0].rawLocation);
+            Assert.Equal(TestMap.Pattern(TestMap.Bsp1Raw, 32), Chunk(chunks[0]));
+            Assert.Equal(RawLocations.Shared, chunks[1].rawLocation);
+            Assert.Equal(TestMap.Pattern(TestMap.Bsp2Shared, 16), Chunk(chunks[1]));
+            Assert.Equal(TestMap.Pattern(TestMap.LtmpShared, 16), Chunk(chunks[2]));
+            Assert.Equal(TestMap.Pattern(TestMap.Bsp4Raw, 8), Chunk(chunks[4]));
+            Assert.Equal(5, form.chunksList.Items.Count);
+            Assert.Same(form.tagsTab, form.tabs.SelectedTab);
+        }
+
+        [Fact]
+        public void SelectingLtmpAndBitmReadsTheirChunks()
+        {
+            form.OpenMaps(new[] { map1 });
+            Pref.activateTagsTabOnSelection = false;
+            form.SelectTag(0, TagOf("scenarios\\test_lightmap"));
+            Pref.activateTagsTabOnSelection = true;
+            Assert.Same(form.mapsTab, form.tabs.SelectedTab);
+            Assert.DoesNotContain("Could not", form.statusLabel.Text);
+            RawDataChunk ltmp = Map.mp[0].meta.raw.rawChunks.Single();
+            Assert.Equal(TestMap.Pattern(TestMap.LtmpShared, 16), Chunk(ltmp));
+
+            // A lightmap that no BSP names has no chunks.
+            form.SelectTag(0, TagOf("scenarios\\orphan_lightmap"));
+            Assert.Empty(Map.mp[0].meta.raw.rawChunks);
+            Assert.DoesNotContain("Could not", form.statusLabel.Text);
+
+            form.SelectTag(0, TagOf("ui\\logo"));
+            RawDataChunk bitm = Map.mp[0].meta.raw.rawChunks.Single();
+            Assert.Equal(TestMap.Pattern(TestMap.BitmapRaw, 128), Chunk(bitm));
+            Assert.Equal(8, form.parsedBitmap.Properties[0].width);
+            Assert.Equal(ParsedBitmap.BitmapType.BITM_FORMAT_A8R8G8B8, form.parsedBitmap.Properties[0].formatname);
+        }
+
+        [Fact]
+        public void ABitmapExportedToDdsAndImportedBackLeavesTheMapAsItWas()
+        {
+            form.OpenMaps(new[] { map1 });
+            form.SelectTag(0, TagOf("ui\\logo"));
+            byte[] before = File.ReadAllBytes(map1);
+            string dds = Path.Combine(dir, "logo.dds");
+            form.ExportDDS(dds, 0);
+
+            byte[] file = File.ReadAllBytes(dds);
+            Assert.Equal(128 + 128, file.Length);
+            Assert.Equal("DDS ", System.Text.Encoding.ASCII.GetString(file, 0, 4));
+            Assert.Equal(4, BitConverter.ToInt32(file, 12));
+            Assert.Equal(8, BitConverter.ToInt32(file, 16));
+            // The pixels are deswizzled: row order, not the map's swizzled order.
+            byte[] pixels = file.Skip(128).ToArray();
+            Assert.NotEqual(TestMap.Pattern(TestMap.BitmapRaw, 128), pixels);
+            Assert.Equal(TestMap.Pattern(TestMap.BitmapRaw, 128).OrderBy(b => b), pixels.OrderBy(b => b));
+
+            form.ImportDDS(dds, 0);
+            Assert.Equal(before, File.ReadAllBytes(map1));
+        }
+
+        [Fact]
+        public void ModelAndBspViewsDrawOnTheStandIn()
+        {
+            form.OpenMaps(new[] { map1 });
+            form.SelectTag(0, TagOf("objects\\crate"));
+            Assert.Equal(Map.MapInfo.DXRender.Model, Map.mp[0].dxr);
+            Assert.Equal(TestMap.Pattern(TestMap.ModeShared, 64), Chunk(Map.mp[0].meta.raw.rawChunks.Single()));
+            Assert.True(Map.dev.RenderState.Lighting);
+            form.RenderFrame();
+
+            form.SelectTag(0, TagOf("scenarios\\test_bsp"));
+            Assert.Equal(Map.MapInfo.DXRender.BSP, Map.mp[0].dxr);
+            form.RenderFrame();
+            BSPRender bsp = Map.mp[0].bsprend;
+            Assert.Equal(5, bsp.DrawnChunks().Count);
+            Pref.renderLightmap = false;
+            Assert.DoesNotContain(bsp.DrawnChunks(), c => c.rawDataType == RawDataType.ltmp);
+            Assert.Equal(4, bsp.DrawnChunks().Count);
+        }
+
+        [Fact]
+        public void TheCameraMovesBySpeedAlongItsView()
+        {
+            ModelRender mr = new ModelRender();
+            form.OpenMaps(new[] { map1 });
+            form.SelectTag(0, TagOf("objects\\crate"));
+            mr.LoadModel(0);
+            Camera cam = mr.cam;
+            Microsoft.DirectX.Vector3 p = cam.Position, look = cam.LookAt;
+            cam.Move(10);
+            float dx = cam.Position.X - p.X, dy = cam.Position.Y - p.Y, dz = cam.Position.Z - p.Z;
+            Assert.Equal(0.1f, (float)Math.Sqrt(dx * dx + dy * dy + dz * dz), 4);
+            Assert.Equal(look.X - p.X, cam.LookAt.X - cam.Position.X, 4);
+        }
+
+        [Fact]
+        public void PreferencesAndExternalMapPathsSurviveARestart()
+        {
+            string root = Path.GetPathRoot(Application.StartupPath), prefDir = root + @"Program Files\TorvaLio\HaloView\";
+            string prefFile = prefDir + "Preferences.cfg";
+            // The folders the save creates are removed again afterwards, deepest first.
+            var created = new[] { prefDir, root + @"Program Files\TorvaLio\", root + @"Program Files\" }.Where(d => !Directory.Exists(d)).ToArray();
+            byte[] old = File.Exists(prefFile) ? File.ReadAllBytes(prefFile) : null;
+            try
+            {
+                Pref.mainmenuLoc = "mm.map"; Pref.MPSharedLoc = "sh.map"; Pref.SPSharedLoc = "sp.map";
+                Pref.activateTagsTabOnSelection = false; Pref.renderLightmap = true; Pref.renderSkybox = false;
+                Pref.SavePreferences();
+                Pref.mainmenuLoc = Pref.MPSharedLoc = Pref.SPSharedLoc = null;
+                Pref.activateTagsTabOnSelection = Pref.renderLightmap = Pref.renderSkybox = true;
+                Pref.renderLightmap = false;
+                Pref.LoadPreferences();
+                Assert.Equal(new[] { "mm.map", "sh.map", "sp.map" }, new[] { Pref.mainmenuLoc, Pref.MPSharedLoc, Pref.SPSharedLoc });
+                Assert.Equal(new[] { false, true, false }, new[] { Pref.activateTagsTabOnSelection, Pref.renderLightmap, Pref.renderSkybox });
+            }
+            finally
+            {
+                Pref.activateTagsTabOnSelection = Pref.renderLightmap = Pref.renderSkybox = true;
+                if (old != null) File.WriteAllBytes(prefFile, old);
+                else File.Delete(prefFile);
+                foreach (string d in created) Directory.Delete(d);
+            }
+        }
+    }
+}
