@@ -6,9 +6,6 @@ using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 
-// The tests share Globals and open windows: one at a time.
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Dark.Tests
 {
 	/// <summary>
