@@ -11,7 +11,7 @@ namespace Dark
     /// </summary>
     public class EntEditor : Form
     {
-        string entFolder = Application.StartupPath + "\\Plugins\\Ent\\";
+        string entFolder = EntReader.entFolder;
         ComboBox fileBox;
         TextBox textBox;
         Button saveButton;

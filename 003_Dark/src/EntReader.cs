@@ -16,6 +16,10 @@ namespace Dark
         public XmlTextReader Reader;
         public List<BaseNode> Nodes;
 
+        /// <summary>
+        /// The folder of the plugin files, Plugins\Ent in the program's folder.
+        /// </summary>
+        public static string entFolder = Application.StartupPath + "\\Plugins\\Ent\\";
         public string entPath;
         public string entAuthor;
         public string entVersion;
@@ -39,7 +43,7 @@ namespace Dark
         public bool Load(string iType)
         {
             Nodes = new List<BaseNode>();
-            entPath = Application.StartupPath + "\\Plugins\\Ent\\" + iType +".ent";
+            entPath = entFolder + iType +".ent";
             if (!File.Exists(entPath)) return false;
 
             Reader = new XmlTextReader(new FileStream(entPath, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite));
