@@ -94,7 +94,7 @@ namespace Dark.Tests
 		/// </summary>
 		public Entry AddLightmap(params byte[][] palettes)
 		{
-			Entry scnr = Add("scnr", "scenarios\\multi\\test\\test", new byte[600]);
+			Entry scnr = Add("scnr", "scenarios\\multi\\test\\test", new byte[604]);
 			ScenarioID = scnr.Ident;
 			Entry sbsp = Add("sbsp", "scenarios\\multi\\test\\bsp", new byte[232 + 1024 * palettes.Length]);
 			Entry ltmp = Add("ltmp", "scenarios\\multi\\test\\bsp_lightmap", new byte[16]);
@@ -102,8 +102,8 @@ namespace Dark.Tests
 			fills.Add(() =>
 			{
 				int b = sbsp.MetaOffset;
-				Put(scnr.Meta, 528, 1, Pointer(scnr.MetaOffset + 532));
-				Put(scnr.Meta, 532, b, sbsp.Meta.Length, b + BspMagic, 0, 0, sbsp.Ident, 0, ltmp.Ident);
+				Put(scnr.Meta, 528, 1, Pointer(scnr.MetaOffset + 536));
+				Put(scnr.Meta, 536, b, sbsp.Meta.Length, b + BspMagic, 0, 0, sbsp.Ident, 0, ltmp.Ident);
 				Put(sbsp.Meta, 8, b + 16 + BspMagic);
 				Put(sbsp.Meta, 16 + 128, 1, b + 152 + BspMagic);
 				Put(sbsp.Meta, 152 + 8, palettes.Length, b + 232 + BspMagic);
@@ -164,6 +164,7 @@ namespace Dark.Tests
 		/// <summary>A shown MapForm on the map, with the tag at index selected and the raw-data document active.</summary>
 		public static MapForm OpenRawPanel(string path, int tagIndex)
 		{
+			Globals.Load();
 			MapForm f = new MapForm(path, new ToolStripProgressBar(), new ToolStripStatusLabel());
 			f.Show();
 			Application.DoEvents();
