@@ -79,6 +79,7 @@ namespace Bunker
 
             SplitContainer split = new SplitContainer();
             split.Dock = DockStyle.Fill;
+            split.Size = ClientSize;
             split.SplitterDistance = 380;
             split.Panel1.Controls.Add(tabs);
             split.Panel2.Controls.Add(renderPane);
@@ -254,6 +255,8 @@ namespace Bunker
             {
                 statusLabel.Text = "Could not read the raw data: " + ex.Message;
             }
+            if (Pref.activateTagsTabOnSelection)
+                tabs.SelectedTab = tagsTab;
             if (m.raw != null)
                 for (int i = 0; i < m.raw.rawChunks.Count; i++)
                 {
@@ -261,8 +264,6 @@ namespace Bunker
                     chunksList.Items.Add(new ListViewItem(new string[] { i.ToString(), rdc.rawDataType.ToString(),
                         Path.GetFileName(Map.mp[mapnum].GetMapFromType(rdc.rawLocation) ?? ""), rdc.offset.ToString(), rdc.size.ToString() }));
                 }
-            if (Pref.activateTagsTabOnSelection)
-                tabs.SelectedTab = tagsTab;
         }
 
         /// <summary>
