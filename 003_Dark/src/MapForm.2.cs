@@ -411,7 +411,9 @@ namespace Dark
                         return;
                     else
                     {
-                        new TransferForm(map2, i, this).ShowDialog();
+                        // Answering No closes (and disposes) the form before it is shown.
+                        TransferForm transfer = new TransferForm(map2, i, this);
+                        if (!transfer.IsDisposed) transfer.ShowDialog();
                     }
                 }
             }

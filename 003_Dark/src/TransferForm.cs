@@ -9,8 +9,6 @@ namespace Dark
         Map TagMap;
         int TagIndx;
         MapForm DestinationMF;
-        // Set when the user answers No; Close() in the constructor does not stop ShowDialog.
-        bool cancelled;
 
         public TransferForm(Map TagMap, int TagIndx, MapForm DestinationMF) {
             InitializeComponent();
@@ -18,18 +16,15 @@ namespace Dark
             this.TagIndx = TagIndx;
             this.DestinationMF = DestinationMF;
             Tag tag = TagMap.tags.tagsList[TagIndx];
-            // Asks for confirmation first; answering No closes the form.
+            // Asks for confirmation first; answering No closes the form, which disposes it since
+            // it has not been shown, so the caller does not show it.
             if (MessageBox.Show("You have requested to transfer \r\n" + tag.Type + " - " + tag.Path + "\r\nfrom\r\n" + System.IO.Path.GetFileName(TagMap.path) +
-                "\r\nto\r\n" + System.IO.Path.GetFileName(DestinationMF.map.path) + ". \r\nContinue?", "", MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk) == DialogResult.No) { cancelled = true; Close(); }
+                "\r\nto\r\n" + System.IO.Path.GetFileName(DestinationMF.map.path) + ". \r\nContinue?", "", MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk) == DialogResult.No) Close();
         }
 
         private void TransferForm_Shown(object sender, EventArgs e)
         {
-            if (!cancelled)
-            {
-                Tag newTag = Transfer();
-                DestinationMF.ShowTransferredTag(newTag);
-            }
+            DestinationMF.ShowTransferredTag(Transfer());
             Close();
         }
 
