@@ -212,7 +212,8 @@ namespace Bunker.Tests
                 Pref.activateTagsTabOnSelection = Pref.renderLightmap = Pref.renderSkybox = true;
                 if (old != null) File.WriteAllBytes(prefFile, old);
                 else File.Delete(prefFile);
-                foreach (string d in created) Directory.Delete(d);
+                foreach (string d in created)
+                    if (Directory.Exists(d) && Directory.GetFileSystemEntries(d).Length == 0) Directory.Delete(d);
             }
         }
     }
