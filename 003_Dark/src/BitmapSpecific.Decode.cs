@@ -141,8 +141,21 @@ namespace Dark
 						if (bitmapInfo.Swizzled)
 							byteArray = swizzler.Swizzle(byteArray, (int)bitmapInfo.PixelOffset, (int)bitmapInfo.Width, (int)bitmapInfo.Height, -1, 16, true);
 
-						stride *= 2;
-						pf = System.Drawing.Imaging.PixelFormat.Format16bppRgb565;
+						// Expanded to 32 bits a pixel (b, g, r, a): Mono's GDI+ cannot draw a 16-bit bitmap.
+						byte[] convertedArray = new byte[byteArray.Length * 2];
+						ImageLib il = new ImageLib();
+						for (int i = 0; i < byteArray.Length / 2; i++)
+						{
+							ImageLib.RGBA_IntColor c = il.short_to_rgba(byteArray[i * 2] | (byteArray[i * 2 + 1] << 8));
+							convertedArray[i * 4] = (byte)c.b;
+							convertedArray[i * 4 + 1] = (byte)c.g;
+							convertedArray[i * 4 + 2] = (byte)c.r;
+							convertedArray[i * 4 + 3] = 255;
+						}
+
+						byteArray = convertedArray;
+						stride *= 4;
+						pf = System.Drawing.Imaging.PixelFormat.Format32bppArgb;
 						break;
 					}
 				case BitmapFormat.A8Y8:

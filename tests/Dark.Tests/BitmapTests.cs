@@ -16,6 +16,14 @@ namespace Dark.Tests
 			return Enumerable.Range(0, count).SelectMany(i => unit).ToArray();
 		}
 
+		/// <summary>The bitmap as the picture box draws it.</summary>
+		static Bitmap Shown(Bitmap b)
+		{
+			Bitmap canvas = new Bitmap(b.Width, b.Height);
+			using (Graphics g = Graphics.FromImage(canvas)) g.DrawImage(b, 0, 0, b.Width, b.Height);
+			return canvas;
+		}
+
 		static Map LoadTag(string path, int tagIndex)
 		{
 			Map map = TestMap.Load(path);
@@ -51,13 +59,13 @@ namespace Dark.Tests
 			Map map = LoadTag(t.Write(), 1);
 
 			Assert.Equal(new[] { BitmapFormat.A8R8G8B8, BitmapFormat.R5G6B5, BitmapFormat.DXT1 }, map.bitm.BitmapInfoList.Select(b => b.bitmFormat).ToArray());
-			Bitmap a = map.bitm.ReturnBitmap(0, 0, 0, 0, map.rawData.rdh.rawChunks);
+			Bitmap a = Shown(map.bitm.ReturnBitmap(0, 0, 0, 0, map.rawData.rdh.rawChunks));
 			Assert.Equal(Color.Red.ToArgb(), a.GetPixel(0, 0).ToArgb());
 			Assert.Equal(Color.Lime.ToArgb(), a.GetPixel(7, 7).ToArgb());
-			Bitmap r = map.bitm.ReturnBitmap(1, 0, 0, 0, map.rawData.rdh.rawChunks);
+			Bitmap r = Shown(map.bitm.ReturnBitmap(1, 0, 0, 0, map.rawData.rdh.rawChunks));
 			Assert.Equal(Color.Red.ToArgb(), r.GetPixel(0, 0).ToArgb());
 			Assert.Equal(Color.Blue.ToArgb(), r.GetPixel(5, 3).ToArgb());
-			Bitmap d = map.bitm.ReturnBitmap(2, 0, 0, 0, map.rawData.rdh.rawChunks);
+			Bitmap d = Shown(map.bitm.ReturnBitmap(2, 0, 0, 0, map.rawData.rdh.rawChunks));
 			Assert.Equal(Color.Red.ToArgb(), d.GetPixel(0, 0).ToArgb());
 			Assert.Equal(Color.Blue.ToArgb(), d.GetPixel(1, 0).ToArgb());
 			Assert.Equal(Color.Lime.ToArgb(), d.GetPixel(4, 0).ToArgb());
