@@ -20,8 +20,12 @@ namespace Dark
         {
             InitializeComponent();
             if (Directory.Exists(entFolder))
-                foreach (string f in Directory.GetFiles(entFolder, "*.ent"))
+            {
+                string[] files = Directory.GetFiles(entFolder, "*.ent");
+                Array.Sort(files);
+                foreach (string f in files)
                     fileBox.Items.Add(Path.GetFileName(f));
+            }
             if (fileBox.Items.Count > 0) fileBox.SelectedIndex = 0;
         }
 
