@@ -81,6 +81,54 @@ namespace Dark.Tests
 		}
 
 		[Fact]
+		public void TagReferenceIdAndStringIdFieldsAreShownAndSaved()
+		{
+			TestMap t = new TestMap();
+			t.Strings.AddRange(new[] { "default", "rifle", "pistol" });
+			TestMap.Entry a = t.Add("bitm", "objects\\a", new byte[16]);
+			TestMap.Entry b = t.Add("bitm", "objects\\b", new byte[16]);
+			TestMap.Entry r = t.Add("tst!", "test\\refs", new byte[16]);
+			t.Layout();
+			PutRef(r.Meta, 0, "bitm", a.Ident);
+			Put(r.Meta, 8, a.Ident);
+			PutString(r.Meta, 12, t, 1);
+			string path = t.Write();
+			using (Plugin("tst!", "<tag name=\"Model\" offset=\"0\" visible=\"true\" />\n<stringid name=\"Name\" offset=\"12\" visible=\"true\" />\n<id name=\"Owner\" offset=\"8\" visible=\"true\" />"))
+			{
+				Form1 main;
+				MapForm f = Open(path, out main);
+				Panel pp = Parsed(f, 3);
+				ComboBox model = (ComboBox)Box(pp, "Model");
+				Assert.Equal("objects\\a", model.Text);
+				Assert.Equal("bitm", pp.Controls[pp.Controls.IndexOf(model) - 1].Text);
+				model.SelectedItem = "objects\\b";
+
+				ComboBox name = (ComboBox)Box(pp, "Name");
+				Assert.Equal("rifle", name.Text);
+				Call(f.map.entReader.Nodes.OfType<StringIDNode>().First(), "combobox_DropDown");
+				Assert.Equal(1, name.SelectedIndex);
+				name.SelectedIndex = 2;
+
+				Label owner = pp.Controls.OfType<Label>().First(l => l.Text.StartsWith("Owner"));
+				Assert.Equal("Owner (bitm - objects\\a)", owner.Text);
+				pp.Controls[pp.Controls.IndexOf(owner) - 1].Text = b.Ident.ToString();
+				Assert.Equal("Owner (bitm - objects\\b)", owner.Text);
+
+				Call(f, "toolStripButton6_Click");
+				Assert.Equal(b.Ident, ReadInt(path, r.MetaOffset + 4));
+				Assert.Equal(b.Ident, ReadInt(path, r.MetaOffset + 8));
+				Assert.Equal(2 | 6 << 24, ReadInt(path, r.MetaOffset + 12));
+
+				model.SelectedIndex = 0;
+				Assert.Equal("Nulled Out", model.Text);
+				Call(f, "toolStripButton6_Click");
+				Assert.Equal(0x6269746D, ReadInt(path, r.MetaOffset));
+				Assert.Equal(-1, ReadInt(path, r.MetaOffset + 4));
+				main.Dispose();
+			}
+		}
+
+		[Fact]
 		public void TagTypeWithoutPluginShowsAndSavesNothing()
 		{
 			TestMap t; TestMap.Entry b;
