@@ -24,7 +24,6 @@ namespace Dark
         public Panel panel;
         Label label, label2;
         ComboBox combobox;
-        bool enabled;
         // The first chunk as this node last read it; References and the cloner reuse translation
         // for every chunk of the parent.
         int firstChunk;
@@ -43,11 +42,7 @@ namespace Dark
         /// False while the struct has no chunk or its pointer lies before the file, so its
         /// children are neither read nor written.
         /// </summary>
-        public bool Enabled
-        {
-            get { return enabled; }
-            set { enabled = value; }
-        }
+        public bool Enabled { get; set; }
         /// <summary>
         /// The magic of the tag's pointers: sbsp and ltmp tags use the magic of their BSP, every
         /// other tag the index's secondary magic.

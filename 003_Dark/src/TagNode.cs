@@ -116,7 +116,7 @@ namespace Dark
         public override void SaveChanges(System.IO.BinaryWriter bw, int seekOffset)
         {
             bw.BaseStream.Position = Position(seekOffset);
-            bw.Write(map.Reverse(type.PadRight(4).Substring(0, 4)).ToCharArray());
+            bw.Write(map.Reverse(type).ToCharArray());
             bw.Write(ident);
         }
         public override void UpdateVisibility()
