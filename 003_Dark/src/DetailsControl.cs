@@ -17,7 +17,7 @@ namespace Dark
         Description("")]
         public int MetaOffset {
             get { return map.tags.tagsList[map.tags.selectedIndex].MetaOffset; }
-            set { map.tags.tagsList[map.tags.selectedIndex].MetaOffset = value; }
+            set { map.tags.tagsList[map.tags.selectedIndex].RawMetaOffset += value - map.tags.tagsList[map.tags.selectedIndex].MetaOffset; map.tags.tagsList[map.tags.selectedIndex].MetaOffset = value; }
         }
         [Category("Meta"),
         Description("")]

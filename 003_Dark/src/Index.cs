@@ -49,7 +49,7 @@ namespace Dark
             bw.Write(objectIndexPointer);
             bw.Write(scnrID); 
             bw.Write(firstID); bw.BaseStream.Position += 4;
-            bw.Write(objectCount); bw.Write(tags.ToCharArray());
+            bw.Write(objectCount); bw.Write(map.Reverse(tags).ToCharArray());
             // Uses the in-memory offsetOfObjectIndex, which WriteUnicode shifts when data moves.
             bw.BaseStream.Position = offsetOfObjectIndex + 8;
             bw.Write(secondaryMagicConstant);

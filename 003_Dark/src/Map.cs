@@ -68,16 +68,11 @@ namespace Dark
 			SaveFileDialog s = new SaveFileDialog();
 			s.Filter = "All Files (*.*)|*.*";
 			if (s.ShowDialog() == DialogResult.Cancel) return;
-			TempExtract(offset, size, s.FileName);
-		}
-
-		public void TempExtract(int offset, int size, string savePath)
-		{
 			BinaryReader br = new BinaryReader(new FileStream(path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite));
 			br.BaseStream.Position = offset;
 			byte[] data = br.ReadBytes(size);
 			br.Close();
-			File.WriteAllBytes(savePath, data);
+			File.WriteAllBytes(s.FileName, data);
 		}
 
 		/// <summary>

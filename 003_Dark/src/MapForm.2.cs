@@ -188,7 +188,7 @@ namespace Dark
                     tv1.SelectedNode = tv1.SelectedNode.Parent.Nodes.Add("", t.Path, 2, 2);
                     break;
                 case SortTagsBy.FolderHierarchy:
-                    tv1.SelectedNode = tv1.SelectedNode.Parent.Nodes.Add("", t.Path + '.' + t.Type, 2, 2);
+                    tv1.SelectedNode = tv1.SelectedNode.Parent.Nodes.Add("", t.Path.Substring(t.Path.LastIndexOf('\\') + 1) + '.' + t.Type, 2, 2);
                     break;
             }
         }

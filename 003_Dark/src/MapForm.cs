@@ -360,7 +360,7 @@ namespace Dark
         {
             // The tree text is updated after writing. If the tag type changed, the node is cloned
             // under the matching type node, because only sort-by-type parents are type names.
-            grid1.Refresh();
+            grid3.Refresh();
             map.StartProgress(1);
             map.UpdateProgress("Writing Details...", 1);
             map.tags.WriteSelectedTag();
@@ -460,9 +460,9 @@ namespace Dark
 
                 // Tags with type sbsp or ltmp are skipped here and when index offsets are
                 // rewritten below, so their data and entries are left unshifted. The loop starts
-                // at the selected tag, whose meta has just been replaced, and runs to
-                // index.objectCount.
-                for (int i = map.tags.selectedIndex; i < map.index.objectCount; i++)
+                // after the selected tag, whose meta was replaced in place and did not move, and
+                // runs to index.objectCount.
+                for (int i = map.tags.selectedIndex + 1; i < map.index.objectCount; i++)
                 {
                     if (map.tags.tagsList[i].Type == "sbsp" || map.tags.tagsList[i].Type == "ltmp") continue;
                     // The move has already happened, so each tag's meta is read at its old offset
