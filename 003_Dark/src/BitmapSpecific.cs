@@ -423,7 +423,7 @@ namespace Dark
 
 			// update header
 			fsbw.BaseStream.Position = 8;
-			fsbw.Write(newFileSize);
+			fsbw.Write(map.header.filesize = newFileSize);
 
 
 			br.Close(); fsbr.Close(); fsbw.Close();

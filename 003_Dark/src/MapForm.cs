@@ -451,7 +451,7 @@ namespace Dark
                 // metaSize at offset 24 and nonRawSize straight after it at 28. These offsets
                 // follow the header layout the writes assume.
                 y.BaseStream.Position = 8;
-                y.Write(length);
+                y.Write(map.header.filesize = length);
                 y.BaseStream.Position += 12;
                 // The compound assignment also updates the header values held in memory, so later
                 // calls read the new sizes.

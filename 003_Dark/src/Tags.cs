@@ -353,7 +353,7 @@ namespace Dark
                         bw.Write((byte)205);
                     bw.BaseStream.SetLength(resultant);
                     bw.BaseStream.Position = 8;
-                    bw.Write(resultant);
+                    bw.Write(map.header.filesize = resultant);
                 }
 
                 br.Close();
@@ -531,7 +531,7 @@ namespace Dark
                 bw.Write((byte)205);
             bw.BaseStream.SetLength(resultant);
             bw.BaseStream.Position = 8;
-            bw.Write(resultant);
+            bw.Write(map.header.filesize = resultant);
 
             bw.BaseStream.Position = 16;
             bw.Write(map.header.indexOffset);

@@ -191,8 +191,10 @@ namespace Dark.Tests
 			Call(f, "duplicateToolStripMenuItem_Click");
 			Assert.Equal("objects\\weapons\\pistol\\bitmaps\\pistol2", tv1.SelectedNode.Text);
 			Assert.Equal("bitm", tv1.SelectedNode.Parent.Text);
+			Call(f, "grid1_PropertyValueChanged", null, null);
 
 			Map map = TestMap.Load(f.map.path);
+			Assert.Equal(new FileInfo(map.path).Length, map.header.filesize);
 			Assert.Equal(6, map.tags.tagsList.Length);
 			Assert.Equal("objects\\weapons\\pistol\\bitmaps\\pistol2", map.tags.tagsList[4].Path);
 			Assert.Equal(t.Tags[2].Meta, MetaOf(map, 4));
@@ -248,22 +250,23 @@ namespace Dark.Tests
 		}
 
 		[Fact]
-		public void Job6_ExternalMapPathsPersist()
+		public void Job6_ExternalMapPathsPersistThroughClosing()
 		{
 			string path = Sample().Write();
-			MapForm f = Open(path);
+			Form1 main = new Form1();
+			main.Show();
+			MapForm f = main.OpenMap(path);
 			Call(f, "toolStripButton3_Click");
 			FileDialogs.Answer(path);
 			Call(f, "button1_Click");
 			Get<TextBox>(f, "textBox2").Text = "shared.map";
 			Get<TextBox>(f, "textBox3").Text = "single_player_shared.map";
-			Globals.Save();
+			main.Close();
 			Globals.mainMenuLoc = Globals.sharedLoc = Globals.singlePlayerSharedLoc = null;
 			Globals.Load();
 			Assert.Equal(path, Globals.mainMenuLoc);
 			Assert.Equal("shared.map", Globals.sharedLoc);
 			Assert.Equal("single_player_shared.map", Globals.singlePlayerSharedLoc);
-			f.Close();
 		}
 
 		[Fact]
