@@ -649,8 +649,9 @@ namespace Dark
                     bw.Write(langInfo[x].tableOffset);
                 }
 
+                // The copy above already set strangeFileStringsOffset to its new position.
                 bw.BaseStream.Position = 0x158; // DEPENDENCY CHANGE
-                bw.Write(map.header.strangeFileStringsOffset += fileDiff);
+                bw.Write(map.header.strangeFileStringsOffset);
 
                 List<int> bitmTags = new List<int>();
                 for (int x = 0; x < tagsList.Length; x++)
@@ -701,6 +702,9 @@ namespace Dark
                 }
 
                 bw.Write(newTag.RawMetaOffset += fileDiff);
+                // and the moved last tag's entry after it
+                bw.BaseStream.Position += 12;
+                bw.Write(tagsList[tempAmount].RawMetaOffset += fileDiff);
             }
 
             // The moved last tag takes the new ident. It is written at +756 in the first tag's

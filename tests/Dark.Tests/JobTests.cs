@@ -212,6 +212,29 @@ namespace Dark.Tests
 		}
 
 		[Fact]
+		public void Job4_DuplicateThatMovesTheFileTable()
+		{
+			// the copy's path pushes the file table over a 512-byte boundary: everything after it moves
+			TestMap t = new TestMap();
+			t.Add("bitm", "objects\\" + new string('y', 440), Fill(96, 2, 68));
+			t.Add("hlmt", "objects\\rifle", Fill(128, 3));
+			MapForm f = Open(t.Write());
+			TreeView tv1 = Get<TreeView>(f, "tv1");
+			tv1.SelectedNode = Leaf(tv1, t.Tags[1].Path);
+			Call(f, "duplicateToolStripMenuItem_Click");
+
+			Map map = TestMap.Load(f.map.path);
+			Assert.Equal(t.StrangeOffset + 512, map.header.strangeFileStringsOffset);
+			Assert.Equal(t.IndexOffset + 512, map.header.indexOffset);
+			Assert.Equal(t.Tags[1].Path + "2", map.tags.tagsList[2].Path);
+			Assert.Equal(t.Tags[1].Meta, MetaOf(map, 1));
+			Assert.Equal(t.Tags[1].Meta, MetaOf(map, 2));
+			Assert.Equal("objects\\rifle", map.tags.tagsList[3].Path);
+			Assert.Equal(t.Tags[2].Meta, MetaOf(map, 3));
+			f.Close();
+		}
+
+		[Fact]
 		public void Job5_MetaExtractAndImport()
 		{
 			TestMap t = Sample();
