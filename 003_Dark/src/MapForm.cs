@@ -364,7 +364,9 @@ namespace Dark
             map.StartProgress(1);
             map.UpdateProgress("Writing Details...", 1);
             map.tags.WriteSelectedTag();
-            tv1.SelectedNode.Text = map.tags.tagsList[map.tags.selectedIndex].Path;
+            Tag t = map.tags.tagsList[map.tags.selectedIndex];
+            // Folder view leaves are the last path segment plus "." and the type.
+            tv1.SelectedNode.Text = map.tags.sortTagsBy == SortTagsBy.TagType ? t.Path : t.Path.Substring(t.Path.LastIndexOf('\\') + 1) + "." + t.Type;
             if (tv1.SelectedNode.Parent.Text != map.tags.tagsList[map.tags.selectedIndex].Type)
             {
                 foreach (TreeNode c in tv1.Nodes[0].Nodes)

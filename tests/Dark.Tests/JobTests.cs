@@ -136,13 +136,18 @@ namespace Dark.Tests
 			TestMap t = Sample();
 			MapForm f = Open(t.Write());
 			TreeView tv1 = Get<TreeView>(f, "tv1");
-			tv1.SelectedNode = Leaf(tv1, "objects\\weapons\\rifle\\bitmaps\\rifle");
+			Call(f, "folderHierarchyToolStripMenuItem_Click");
+			tv1.SelectedNode = Leaf(tv1, "rifle.bitm");
 			Assert.Equal(1, f.map.tags.selectedIndex);
 			DetailsControl details = (DetailsControl)Get<PropertyGrid>(f, "grid3").SelectedObject;
 			details.MetaOffset += 16;
 			Call(f, "grid3_PropertyValueChanged", null, null);
+			Assert.Equal("rifle.bitm", tv1.SelectedNode.Text);
 			Assert.Equal(t.Tags[1].MetaOffset + 16, TestMap.Load(f.map.path).tags.tagsList[1].MetaOffset);
 			details.MetaOffset -= 16;
+
+			Call(f, "tagTypeToolStripMenuItem_Click");
+			tv1.SelectedNode = Leaf(tv1, "objects\\weapons\\rifle\\bitmaps\\rifle");
 
 			// 600 more characters push the file table over a 512-byte boundary: everything after it moves
 			string longPath = "objects\\" + new string('x', 600);
