@@ -177,7 +177,7 @@ namespace Dark.Tests
 			Assert.Equal("Search Results (3)", tv2.Nodes[0].Text);
 			tv2.SelectedNode = tv2.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == "objects\\weapons\\rifle\\rifle");
 			Assert.Equal(3, f.map.tags.selectedIndex);
-			Assert.Equal(3, ((DetailsControl)Get<PropertyGrid>(f, "grid3").SelectedObject).Ident == f.map.tags.tagsList[3].Ident ? 3 : -1);
+			Assert.Equal(f.map.tags.tagsList[3].Ident, ((DetailsControl)Get<PropertyGrid>(f, "grid3").SelectedObject).Ident);
 
 			searchBox.Text = "nothing";
 			Assert.Equal("{NONE}", tv2.Nodes[0].Nodes[0].Text);
