@@ -190,11 +190,12 @@ namespace Bunker.Tests
         [Fact]
         public void PreferencesAndExternalMapPathsSurviveARestart()
         {
-            string root = Path.GetPathRoot(Application.StartupPath), prefDir = root + @"Program Files\TorvaLio\HaloView\";
-            string prefFile = prefDir + "Preferences.cfg";
-            // The folders the save creates are removed again afterwards, deepest first.
-            var created = new[] { prefDir, root + @"Program Files\TorvaLio\", root + @"Program Files\" }.Where(d => !Directory.Exists(d)).ToArray();
-            byte[] old = File.Exists(prefFile) ? File.ReadAllBytes(prefFile) : null;
+            // The preferences go to a fixed folder under Program Files on the start drive. What was there
+            // before is put back afterwards, and the folders the save creates are removed, deepest first.
+            string files = Path.GetPathRoot(Application.StartupPath) + "Program Files";
+            Func<string[]> dirs = () => Directory.Exists(files) ? Directory.GetDirectories(files, "*", SearchOption.AllDirectories).Concat(new[] { files }).ToArray() : new string[0];
+            string[] before = dirs();
+            var old = before.Select(d => Path.Combine(d, "Preferences.cfg")).Where(File.Exists).ToDictionary(f => f, File.ReadAllBytes);
             try
             {
                 Pref.mainmenuLoc = "mm.map"; Pref.MPSharedLoc = "sh.map"; Pref.SPSharedLoc = "sp.map";
@@ -210,10 +211,10 @@ namespace Bunker.Tests
             finally
             {
                 Pref.activateTagsTabOnSelection = Pref.renderLightmap = Pref.renderSkybox = true;
-                if (old != null) File.WriteAllBytes(prefFile, old);
-                else File.Delete(prefFile);
-                foreach (string d in created)
-                    if (Directory.Exists(d) && Directory.GetFileSystemEntries(d).Length == 0) Directory.Delete(d);
+                foreach (string f in dirs().Select(d => Path.Combine(d, "Preferences.cfg")).Where(File.Exists))
+                    if (old.ContainsKey(f)) File.WriteAllBytes(f, old[f]); else File.Delete(f);
+                foreach (string d in dirs().Except(before).OrderByDescending(d => d.Length))
+                    if (Directory.GetFileSystemEntries(d).Length == 0) Directory.Delete(d);
             }
         }
     }
