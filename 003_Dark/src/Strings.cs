@@ -3,38 +3,16 @@ using System.IO;
 
 namespace Dark
 {
-	public class Strings
+	public partial class Strings
 	{
 		public Map map;
-		public string[] stringsList;
-		public long[] offsetsList;
 
 		/// <summary>
-		/// Reads the string table: header.stringCount int offsets at header.stringsIndex, each
-		/// relative to header.stringsOffset, where the zero-terminated strings lie.
+		/// Reads the string table the header names (stringCount, stringsIndex, stringsOffset).
 		/// </summary>
-		public Strings(Map map, BinaryReader br)
+		public Strings(Map map, BinaryReader br) : this(br, map.header.stringCount, map.header.stringsIndex, map.header.stringsOffset)
 		{
 			this.map = map;
-			stringsList = new string[map.header.stringCount];
-			offsetsList = new long[map.header.stringCount];
-
-			br.BaseStream.Position = map.header.stringsIndex;
-			for (int i = 0; i < offsetsList.Length; i++)
-				offsetsList[i] = map.header.stringsOffset + br.ReadInt32();
-
-			for (int i = 0; i < offsetsList.Length; i++)
-			{
-				br.BaseStream.Position = offsetsList[i];
-				string str = "";
-				byte letter = br.ReadByte();
-				while (letter != 0)
-				{
-					str += (char)letter;
-					letter = br.ReadByte();
-				} // read everything up until the null byte
-				stringsList[i] = str;
-			}
 		}
 
 		public void WriteString(int indx, string newString)
