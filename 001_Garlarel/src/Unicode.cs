@@ -360,8 +360,9 @@ namespace Garlarel
             }
             bw.Close();
 
-            // Keeps the in-memory copy in step with the bytes just written.
-            langs[langIndx].UniStrings[strIndx].uString = newText;
+            // Keeps the in-memory copy in step with the bytes just written, with the " \r\n "
+            // line-break marker as the reader stores it.
+            langs[langIndx].UniStrings[strIndx].uString = newText.Replace("\r\n", " \\r\\n ");
             langs[langIndx].UniStrings[strIndx].Length = sBytes.Length;
         }
     }

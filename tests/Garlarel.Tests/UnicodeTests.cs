@@ -83,6 +83,7 @@ namespace Garlarel.Tests
 
             // A line break from the editor is written as 0D 0A and decodes as the marker.
             unicode.WriteString(0, 0, "Hi\r\nyou");
+            Assert.Equal("Hi \\r\\n you", unicode.langs[0].UniStrings[0].uString);
             langs = Open(map).langs;
             Assert.Equal(new[] { "Hi \\r\\n you", "World!" }, Texts(langs[0]));
             Assert.Equal(8, langs[0].UniStrings[1].Offset);
