@@ -16,10 +16,10 @@ namespace Bunker
 			// file positions in the main map, while reflexive pointers are stored with the BSP's
 			// magic added, so each one has magic subtracted before seeking.
 			BinaryReader br = new BinaryReader(new FileStream(Map.mp[mapnum].mapLoc, FileMode.Open, FileAccess.Read, FileShare.Read));
-			int num = Map.mp[mapnum].bsp.FindBSPNumberByBSPID(Map.mp[mapnum].tags.tagsList[tagnumber].Ident);
+			int num = Map.mp[mapnum].bsp.FindIndexByTagID(Map.mp[mapnum].tags.tagsList[tagnumber].Ident);
 			br.BaseStream.Position = Map.mp[mapnum].tags.tagsList[tagnumber].MetaOffset + 0xAC;
 			int num2 = br.ReadInt32();
-			int num3 = br.ReadInt32() - Map.mp[mapnum].bsp.sbsp[num].magic;
+			int num3 = br.ReadInt32() - Map.mp[mapnum].bsp.sbspInfoList[num].Magic;
 			int num4 = 0;
 			while (num4 < num2)
 			{
@@ -38,9 +38,9 @@ namespace Bunker
 					rawChunks.Add(rdc);
 				else
 				{
-					// ParsePointer splits the stored offset into a file position and the map it
+					// ParseSPointer splits the stored offset into a file position and the map it
 					// lives in; rawLocation picks which file is opened below.
-					BSPContainer.ParsePointer(ref rdc.offset, ref rdc.rawLocation);
+					RawData.ParseSPointer(ref rdc.offset, ref rdc.rawLocation);
 					// With dontreadraw set, only offsets and sizes are recorded and MS stays null.
 					if (!dontreadraw)
 					{
@@ -58,7 +58,7 @@ namespace Bunker
 			}
 			br.BaseStream.Position = Map.mp[mapnum].tags.tagsList[tagnumber].MetaOffset + 328;
 			num2 = br.ReadInt32();
-			num3 = br.ReadInt32() - Map.mp[mapnum].bsp.sbsp[num].magic;
+			num3 = br.ReadInt32() - Map.mp[mapnum].bsp.sbspInfoList[num].Magic;
 			num4 = 0;
 			while (num4 < num2)
 			{
@@ -72,7 +72,7 @@ namespace Bunker
 					rawChunks.Add(rdc);
 				else
 				{
-					BSPContainer.ParsePointer(ref rdc.offset, ref rdc.rawLocation);
+					RawData.ParseSPointer(ref rdc.offset, ref rdc.rawLocation);
 					if (!dontreadraw)
 					{
 						BinaryReader br2 = new BinaryReader(new FileStream(Map.mp[mapnum].GetMapFromType(rdc.rawLocation), FileMode.Open, FileAccess.Read, FileShare.Read));
@@ -88,7 +88,7 @@ namespace Bunker
 
 			// The lightmap block is read only when this BSP has a lightmap tag; the pointer at +8
 			// is then followed through two nested reflexives down to the 56-byte entries.
-			if (Map.mp[mapnum].bsp.sbsp[num].lightmapident != -1)
+			if (Map.mp[mapnum].bsp.sbspInfoList[num].lightmap.Ident != -1)
 			{
 				br.BaseStream.Position = Map.mp[mapnum].tags.tagsList[tagnumber].MetaOffset + 8;
 				num3 = br.ReadInt32();
@@ -96,16 +96,16 @@ namespace Bunker
 				// subtracted.
 				if (num3 != 0)
 				{
-					num3 -= Map.mp[mapnum].bsp.sbsp[num].magic;
+					num3 -= Map.mp[mapnum].bsp.sbspInfoList[num].Magic;
 					br.BaseStream.Position = num3 + 128;
 					// The count read here is overwritten before use; only the pointer is needed to
 					// reach the next level.
 					num2 = br.ReadInt32();
-					num3 = br.ReadInt32() - Map.mp[mapnum].bsp.sbsp[num].magic;
+					num3 = br.ReadInt32() - Map.mp[mapnum].bsp.sbspInfoList[num].Magic;
 
 					br.BaseStream.Position = num3 + 64;
 					num2 = br.ReadInt32();
-					num3 = br.ReadInt32() - Map.mp[mapnum].bsp.sbsp[num].magic;
+					num3 = br.ReadInt32() - Map.mp[mapnum].bsp.sbspInfoList[num].Magic;
 					num4 = 0;
 					while (num4 < num2)
 					{
@@ -119,7 +119,7 @@ namespace Bunker
 							rawChunks.Add(rdc);
 						else
 						{
-							BSPContainer.ParsePointer(ref rdc.offset, ref rdc.rawLocation);
+							RawData.ParseSPointer(ref rdc.offset, ref rdc.rawLocation);
 							if (!dontreadraw)
 							{
 								BinaryReader br2 = new BinaryReader(new FileStream(Map.mp[mapnum].GetMapFromType(rdc.rawLocation), FileMode.Open, FileAccess.Read, FileShare.Read));
@@ -138,11 +138,11 @@ namespace Bunker
 			// entries come from the reflexive at +16 inside it.
 			br.BaseStream.Position = Map.mp[mapnum].tags.tagsList[tagnumber].MetaOffset + 580;
 			num2 = br.ReadInt32();
-			num3 = br.ReadInt32() - Map.mp[mapnum].bsp.sbsp[num].magic;
+			num3 = br.ReadInt32() - Map.mp[mapnum].bsp.sbspInfoList[num].Magic;
 
 			br.BaseStream.Position = num3 + 16;
 			num2 = br.ReadInt32();
-			num3 = br.ReadInt32() - Map.mp[mapnum].bsp.sbsp[num].magic;
+			num3 = br.ReadInt32() - Map.mp[mapnum].bsp.sbspInfoList[num].Magic;
 			num4 = 0;
 			while (num4 < num2)
 			{
@@ -156,7 +156,7 @@ namespace Bunker
 					rawChunks.Add(rdc);
 				else
 				{
-					BSPContainer.ParsePointer(ref rdc.offset, ref rdc.rawLocation);
+					RawData.ParseSPointer(ref rdc.offset, ref rdc.rawLocation);
 					if (!dontreadraw)
 					{
 						BinaryReader br2 = new BinaryReader(new FileStream(Map.mp[mapnum].GetMapFromType(rdc.rawLocation), FileMode.Open, FileAccess.Read, FileShare.Read));
@@ -171,7 +171,7 @@ namespace Bunker
 			}
 			br.BaseStream.Position = Map.mp[mapnum].tags.tagsList[tagnumber].MetaOffset + 548;
 			num2 = br.ReadInt32();
-			num3 = br.ReadInt32() - Map.mp[mapnum].bsp.sbsp[num].magic;
+			num3 = br.ReadInt32() - Map.mp[mapnum].bsp.sbspInfoList[num].Magic;
 			num4 = 0;
 			while (num4 < num2)
 			{
@@ -189,7 +189,7 @@ namespace Bunker
 				else
 				{
 					rdc.size = br.ReadInt32();
-					BSPContainer.ParsePointer(ref rdc.offset, ref rdc.rawLocation);
+					RawData.ParseSPointer(ref rdc.offset, ref rdc.rawLocation);
 					if (!dontreadraw)
 					{
 						BinaryReader br2 = new BinaryReader(new FileStream(Map.mp[mapnum].GetMapFromType(rdc.rawLocation), FileMode.Open, FileAccess.Read, FileShare.Read));
@@ -218,18 +218,18 @@ namespace Bunker
         public override void Read(int tagnumber, bool dontreadraw, int mapnum)
         {
             BinaryReader br = new BinaryReader(new FileStream(Map.mp[mapnum].mapLoc, FileMode.Open, FileAccess.Read, FileShare.Read));
-            int num = Map.mp[mapnum].bsp.FindBSPNumberByLightMapID(Map.mp[mapnum].tags.tagsList[tagnumber].Ident);
+            int num = Map.mp[mapnum].bsp.FindIndexByLightmapTagID(Map.mp[mapnum].tags.tagsList[tagnumber].Ident);
             // A lightmap that no BSP names yields an empty chunk list.
             if (num != -1)
             {
                 int num3 = Map.mp[mapnum].tags.tagsList[tagnumber].MetaOffset;
                 br.BaseStream.Position = num3 + 128;
                 int entries = br.ReadInt32();
-                num3 = br.ReadInt32() - Map.mp[mapnum].bsp.sbsp[num].magic;
+                num3 = br.ReadInt32() - Map.mp[mapnum].bsp.sbspInfoList[num].Magic;
 
                 br.BaseStream.Position = num3 + 64;
                 entries = br.ReadInt32();
-                num3 = br.ReadInt32() - Map.mp[mapnum].bsp.sbsp[num].magic;
+                num3 = br.ReadInt32() - Map.mp[mapnum].bsp.sbspInfoList[num].Magic;
                 int num2 = 0;
                 while (num2 < entries)
                 {
@@ -243,7 +243,7 @@ namespace Bunker
                         rawChunks.Add(rdc);
                     else
                     {
-                        BSPContainer.ParsePointer(ref rdc.offset, ref rdc.rawLocation);
+                        RawData.ParseSPointer(ref rdc.offset, ref rdc.rawLocation);
                         if (!dontreadraw)
                         {
                             BinaryReader br2 = new BinaryReader(new FileStream(Map.mp[mapnum].GetMapFromType(rdc.rawLocation), FileMode.Open, FileAccess.Read, FileShare.Read));

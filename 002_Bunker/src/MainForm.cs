@@ -197,7 +197,7 @@ namespace Bunker
                 mapNode.Tag = Map.mapCount - 1;
                 for (int i = 0; i < mi.tags.tagsList.Length; i++)
                     mapNode.Nodes.Add(mi.tags.tagsList[i].Type + "  " + mi.tags.tagsList[i].Path).Tag = i;
-                statusLabel.Text = "Loaded " + path + ": " + mi.tags.tagsList.Length + " tags, " + mi.bsp.sbsp.Length + " BSPs";
+                statusLabel.Text = "Loaded " + path + ": " + mi.tags.tagsList.Length + " tags, " + mi.bsp.sbspInfoList.Length + " BSPs";
             }
         }
 

@@ -123,7 +123,9 @@ namespace Bunker
                 pb.Value = 4;
                 tsl.Text = "Loading BSP Container...";
                 Application.DoEvents();
-                tmp.bsp = new BSPContainer(br, tmp.index.secondaryMagic, ref tmp.tags.tagsList);
+                tmp.bsp = new Sbsp(br, tmp.tags.tagsList, tmp.index.scnrID, tmp.index.secondaryMagic);
+                // Without a scenario Sbsp leaves the list null; empty, the lookups give -1.
+                if (tmp.bsp.sbspInfoList == null) tmp.bsp.sbspInfoList = new SbspInfo[0];
                 pb.Value = 5;
                 tsl.Text = "Loading Unicode...";
                 Application.DoEvents();
@@ -166,7 +168,7 @@ namespace Bunker
             public Index index;
             public Tags tags;
             public Strings strings;
-            public BSPContainer bsp;
+            public Sbsp bsp;
             public Meta meta;
             public Unicode unicode;
             public BSPRender bsprend;

@@ -62,7 +62,7 @@ namespace Bunker
             if (rdc.offset == -1) return false;
             br.BaseStream.Position = pointerOffset + sizeDistance;
             rdc.size = br.ReadInt32();
-            BSPContainer.ParsePointer(ref rdc.offset, ref rdc.rawLocation);
+            RawData.ParseSPointer(ref rdc.offset, ref rdc.rawLocation);
             if (!dontreadraw)
             {
                 BinaryReader br2 = new BinaryReader(new FileStream(Map.mp[mapnum].GetMapFromType(rdc.rawLocation), FileMode.Open, FileAccess.Read, FileShare.ReadWrite));

@@ -42,7 +42,7 @@ namespace Dark
                     rdc.Size = br.ReadInt32();
 
                     // Splits the stored offset into a location and a real offset within that file.
-                    map.rawData.ParseSPointer(ref rdc.Offset, ref rdc.rawLocation);
+                    RawData.ParseSPointer(ref rdc.Offset, ref rdc.rawLocation);
 
                     if (rdc.rawLocation == RawLocations.Internal)
                     {

@@ -40,7 +40,7 @@ namespace Dark
                         // An offset of -1 means no data; the chunk is still added, with no stream.
                         if (rdc.Offset != -1)
                         {
-                            map.rawData.ParseSPointer(ref rdc.Offset, ref rdc.rawLocation);
+                            RawData.ParseSPointer(ref rdc.Offset, ref rdc.rawLocation);
 
                             if (rdc.rawLocation == RawLocations.Internal)
                             {

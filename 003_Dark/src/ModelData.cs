@@ -35,7 +35,7 @@ namespace Dark
                 chunk.Size = br.ReadInt32();
 
                 // Rewrites Offset into a position within its file and reports which file holds it.
-                map.rawData.ParseSPointer(ref chunk.Offset, ref chunk.rawLocation);
+                RawData.ParseSPointer(ref chunk.Offset, ref chunk.rawLocation);
                 if (chunk.rawLocation == RawLocations.Internal)
                 {
                     br.BaseStream.Position = chunk.Offset;
@@ -76,7 +76,7 @@ namespace Dark
                 chunk.Offset = br.ReadInt32();
                 chunk.Size = br.ReadInt32();
 
-                map.rawData.ParseSPointer(ref chunk.Offset, ref chunk.rawLocation);
+                RawData.ParseSPointer(ref chunk.Offset, ref chunk.rawLocation);
                 if (chunk.rawLocation == RawLocations.Internal)
                 {
                     br.BaseStream.Position = chunk.Offset;

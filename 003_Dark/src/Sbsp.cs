@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 
@@ -50,25 +51,26 @@ namespace Dark {
         public LightMap lightmap = new LightMap();
     }
     
-    public class Sbsp {
-        public Map map;
+    /// <summary>
+    /// The reading part of Sbsp needs no Map, so Bunker links this file; the Map part is in
+    /// Sbsp.Map.cs.
+    /// </summary>
+    public partial class Sbsp {
         public SbspInfo[] sbspInfoList;
 
         /// <summary>
         /// Reads the scenario's bsp entries and each bsp's lightmap palettes. If the scenario tag
         /// is not found, sbspInfoList stays null.
         /// </summary>
-        public Sbsp(Map map, BinaryReader br) {
-            this.map = map;
-
-            int sbspIndex = map.tags.FindTagIndexByID(map.index.scnrID);
+        public Sbsp(BinaryReader br, Tag[] tagsList, int scnrID, int secondaryMagic) {
+            int sbspIndex = FindTagIndexByID(tagsList, scnrID);
             if (sbspIndex == -1) return;
-            int metaOffset = map.tags.tagsList[sbspIndex].MetaOffset;
+            int metaOffset = tagsList[sbspIndex].MetaOffset;
 
             // The bsp reflexive (count, pointer) sits 528 bytes into the scenario meta.
             br.BaseStream.Position = metaOffset + 528;
             int sbspCount = br.ReadInt32();
-            int sbspOffset = br.ReadInt32() - map.index.secondaryMagic;
+            int sbspOffset = br.ReadInt32() - secondaryMagic;
             sbspInfoList = new SbspInfo[sbspCount];
             for (int i = 0; i < sbspCount; i++) {
                 sbspInfoList[i] = new SbspInfo();
@@ -82,15 +84,15 @@ namespace Dark {
                 sbspInfoList[i].Magic = br.ReadInt32() - sbspInfoList[i].Offset;
                 br.BaseStream.Position += 8;
                 sbspInfoList[i].Ident = br.ReadInt32();
-                sbspInfoList[i].TagIndex = map.tags.FindTagIndexByID(sbspInfoList[i].Ident);
+                sbspInfoList[i].TagIndex = FindTagIndexByID(tagsList, sbspInfoList[i].Ident);
                 // The tag list's offset and size for bsp tags are replaced with the values from
                 // this entry.
-                map.tags.tagsList[sbspInfoList[i].TagIndex].MetaOffset = sbspInfoList[i].Offset;
-                map.tags.tagsList[sbspInfoList[i].TagIndex].MetaSize = sbspInfoList[i].Size;
+                tagsList[sbspInfoList[i].TagIndex].MetaOffset = sbspInfoList[i].Offset;
+                tagsList[sbspInfoList[i].TagIndex].MetaSize = sbspInfoList[i].Size;
 
                 br.BaseStream.Position += 4;
                 sbspInfoList[i].lightmap.Ident = br.ReadInt32();
-                sbspInfoList[i].lightmap.TagIndex = map.tags.FindTagIndexByID(sbspInfoList[i].lightmap.Ident);
+                sbspInfoList[i].lightmap.TagIndex = FindTagIndexByID(tagsList, sbspInfoList[i].lightmap.Ident);
                 // No lightmap tag, so Palettes stays empty and the chunk arrays stay null.
                 if (sbspInfoList[i].lightmap.TagIndex == -1) {//Lightmap doesn't exist
                     continue;
@@ -104,8 +106,8 @@ namespace Dark {
                 // The lightmap runs to the end of the bsp block. For example, bsp Offset 0x10000,
                 // Size 0x8000 and lightmap offset 0x14000 give 0x4000.
                 sbspInfoList[i].lightmap.Size = sbspInfoList[i].Offset + sbspInfoList[i].Size - sbspInfoList[i].lightmap.Offset;
-                map.tags.tagsList[sbspInfoList[i].lightmap.TagIndex].MetaOffset = sbspInfoList[i].lightmap.Offset;
-                map.tags.tagsList[sbspInfoList[i].lightmap.TagIndex].MetaSize = sbspInfoList[i].lightmap.Size;
+                tagsList[sbspInfoList[i].lightmap.TagIndex].MetaOffset = sbspInfoList[i].lightmap.Offset;
+                tagsList[sbspInfoList[i].lightmap.TagIndex].MetaSize = sbspInfoList[i].lightmap.Size;
 
                 br.BaseStream.Position = sbspInfoList[i].lightmap.Offset + 128;
                 // This count is not used; it is overwritten below.
@@ -159,6 +161,9 @@ namespace Dark {
                     }
                 }
             }
+        }
+        static int FindTagIndexByID(Tag[] tagsList, int ID) {
+            return Array.FindIndex(tagsList, tag => tag.Ident == ID);
         }
         public int FindIndexByTagID(int ID) {
             for (int i = 0; i < sbspInfoList.Length; i++) {

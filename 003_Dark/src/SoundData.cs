@@ -68,7 +68,7 @@ namespace Dark
                 // load.
                 if (chunk.Size <= 0) break;
 
-                map.rawData.ParseSPointer(ref chunk.Offset, ref chunk.rawLocation);
+                RawData.ParseSPointer(ref chunk.Offset, ref chunk.rawLocation);
                 if (chunk.rawLocation == RawLocations.Internal)
                 {
                     br.BaseStream.Position = chunk.Offset;

@@ -323,7 +323,7 @@ namespace Dark
                                     break;
                                 }
                                 RawLocations rawLocation = RawLocations.Internal;
-                                map.rawData.ParseSPointer(ref pointerData, ref rawLocation);
+                                RawData.ParseSPointer(ref pointerData, ref rawLocation);
                                 // Only pointers into this map's own data move. Raw data held
                                 // outside the file is not shifted.
                                 if (rawLocation == RawLocations.Internal)
@@ -677,7 +677,7 @@ namespace Dark
                                 break;
                             }
                             RawLocations rawLocation = RawLocations.Internal;
-                            map.rawData.ParseSPointer(ref pointerData, ref rawLocation);
+                            RawData.ParseSPointer(ref pointerData, ref rawLocation);
                             if (rawLocation == RawLocations.Internal)
                             {
                                 bw.BaseStream.Position = locOfPointerData;

@@ -159,7 +159,7 @@ namespace Dark
                                     break;
                                 } else {
                                     RawLocations rl = RawLocations.Internal;
-                                    map.rawData.ParseSPointer(ref ptr, ref rl);
+                                    RawData.ParseSPointer(ref ptr, ref rl);
                                     // Only internal raw pointers move. The value written is the
                                     // ptr that ParseSPointer left, plus diff.
                                     if (rl == RawLocations.Internal) {

@@ -50,7 +50,7 @@ namespace Bunker.Tests
 
             Map.MapInfo mi = Map.mp[0];
             Assert.Equal(new[] { "hello", "world" }, mi.strings.stringsList);
-            Assert.Single(mi.bsp.sbsp);
+            Assert.Single(mi.bsp.sbspInfoList);
             // The BSP container points the sbsp and ltmp tags at their metas in the BSP block.
             Assert.Equal(TestMap.Sbsp, mi.tags.tagsList[2].MetaOffset);
             Assert.Equal(TestMap.Ltmp, mi.tags.tagsList[3].MetaOffset);
