@@ -4,21 +4,26 @@ using System.Windows.Forms;
 namespace Dark.Tests
 {
 	/// <summary>
-	/// Answers the next file dialog the code shows (Mono's dialog form): types the path into the
-	/// file name box and presses Save or Open, once the dialog has listed its folder (pressing
-	/// earlier hangs it).
+	/// Answers the next file dialog the code shows (Mono's dialog form): once the dialog has had
+	/// time to list its folder, types the path into the file name box and presses Save or Open,
+	/// again every second and a half until the dialog closes (a press it was not ready for is lost).
 	/// </summary>
 	static class FileDialogs
 	{
 		public static void Answer(string path)
 		{
 			Timer timer = new Timer { Interval = 100 };
+			Form dialog = null;
 			int ticks = 0;
 			timer.Tick += (s, e) =>
 			{
-				Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "DialogForm");
-				if (dialog == null || ++ticks < 15) return;
-				timer.Stop();
+				if (dialog == null)
+				{
+					dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Name == "DialogForm");
+					if (dialog == null) return;
+					dialog.VisibleChanged += (a, b) => timer.Stop();
+				}
+				if (++ticks % 15 != 0) return;
 				dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle != ComboBoxStyle.DropDownList).Text = path;
 				dialog.Controls.OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
 			};
