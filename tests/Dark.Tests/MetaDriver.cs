@@ -84,10 +84,21 @@ namespace Dark.Tests
 			t.Start();
 		}
 
-		/// <summary>Clicks the button with text answer in the next message box.</summary>
+		/// <summary>
+		/// Clicks the button with text answer in the next message box, again every half second until
+		/// the box closes (a click it was not ready for is lost).
+		/// </summary>
 		public static void Answer(string answer)
 		{
-			WhenShown(x => x.GetType().Name.Contains("MessageBox"), f => Buttons(f).First(b => b.Text.Replace("&", "") == answer).PerformClick());
+			Timer t = new Timer { Interval = 500 };
+			t.Tick += (s, e) =>
+			{
+				Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Visible && x.GetType().Name.Contains("MessageBox"));
+				if (f == null) return;
+				f.VisibleChanged += (a, b) => t.Stop();
+				Buttons(f).First(b => b.Text.Replace("&", "") == answer).PerformClick();
+			};
+			t.Start();
 		}
 
 		static System.Collections.Generic.IEnumerable<Button> Buttons(Control c)
