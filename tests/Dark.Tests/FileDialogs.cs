@@ -4,9 +4,9 @@ using System.Windows.Forms;
 namespace Dark.Tests
 {
 	/// <summary>
-	/// Answers the next file dialog the code shows (Mono's dialog form): once the dialog has had
-	/// time to list its folder, types the path into the file name box and presses Save or Open,
-	/// again every second and a half until the dialog closes (a press it was not ready for is lost).
+	/// Answers the next file dialog the code shows (Mono's dialog form): types the path into the
+	/// file name box and presses Save or Open, every half second until the dialog closes (a press
+	/// it was not ready for is lost).
 	/// </summary>
 	static class FileDialogs
 	{
@@ -23,7 +23,7 @@ namespace Dark.Tests
 					if (dialog == null) return;
 					dialog.VisibleChanged += (a, b) => timer.Stop();
 				}
-				if (++ticks % 15 != 0) return;
+				if (++ticks % 5 != 0) return;
 				dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle != ComboBoxStyle.DropDownList).Text = path;
 				dialog.Controls.OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
 			};
