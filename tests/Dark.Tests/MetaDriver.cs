@@ -70,35 +70,31 @@ namespace Dark.Tests
 			return null;
 		}
 
-		/// <summary>Runs act on the first open form of which match is true, once it shows.</summary>
+		/// <summary>
+		/// Runs act on the first open form of which match is true once it shows, and again every tenth
+		/// of a second until it closes (an answer the form was not ready for is lost).
+		/// </summary>
 		public static void WhenShown(Func<Form, bool> match, Action<Form> act)
 		{
 			Timer t = new Timer { Interval = 100 };
+			Form shown = null;
 			t.Tick += (s, e) =>
 			{
-				Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Visible && match(x));
-				if (f == null) return;
-				t.Stop();
-				act(f);
+				if (shown == null)
+				{
+					shown = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Visible && match(x));
+					if (shown == null) return;
+					shown.VisibleChanged += (a, b) => t.Stop();
+				}
+				act(shown);
 			};
 			t.Start();
 		}
 
-		/// <summary>
-		/// Clicks the button with text answer in the next message box, again every half second until
-		/// the box closes (a click it was not ready for is lost).
-		/// </summary>
+		/// <summary>Clicks the button with text answer in the next message box.</summary>
 		public static void Answer(string answer)
 		{
-			Timer t = new Timer { Interval = 500 };
-			t.Tick += (s, e) =>
-			{
-				Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Visible && x.GetType().Name.Contains("MessageBox"));
-				if (f == null) return;
-				f.VisibleChanged += (a, b) => t.Stop();
-				Buttons(f).First(b => b.Text.Replace("&", "") == answer).PerformClick();
-			};
-			t.Start();
+			WhenShown(x => x.GetType().Name.Contains("MessageBox"), f => Buttons(f).First(b => b.Text.Replace("&", "") == answer).PerformClick());
 		}
 
 		static System.Collections.Generic.IEnumerable<Button> Buttons(Control c)
