@@ -66,13 +66,13 @@ namespace Menu_Menu_Menu
             mapDescriptionBox.Text = slot.mapDescription;
             for (int i = 0; i < 8; i++)
             {
-                nameBoxes[i].Text = slot.Names?[i];
-                descriptionBoxes[i].Text = slot.Descriptions?[i];
+                nameBoxes[i].Text = slot.Names != null ? slot.Names[i] : "";
+                descriptionBoxes[i].Text = slot.Descriptions != null ? slot.Descriptions[i] : "";
             }
             scenarioBox.Text = slot.Scenario;
             lockedBox.Value = slot.Locked;
             teamOptionsBox.Value = slot.TeamOptions;
-            scenarioBox.Enabled = lockedBox.Enabled = teamOptionsBox.Enabled = mainMenu?.mapFilter == 1;
+            scenarioBox.Enabled = lockedBox.Enabled = teamOptionsBox.Enabled = mainMenu != null && mainMenu.mapFilter == 1;
             imageBox.Image = slot.Img;
         }
 
@@ -137,13 +137,16 @@ namespace Menu_Menu_Menu
 
         private void openButton_Click(object sender, EventArgs e)
         {
-            using (OpenFileDialog ofd = new OpenFileDialog { Filter = "Map files (*.map)|*.map|All files (*.*)|*.*" })
+            using (OpenFileDialog ofd = new OpenFileDialog())
+            {
+                ofd.Filter = "Map files (*.map)|*.map|All files (*.*)|*.*";
                 if (ofd.ShowDialog() == DialogResult.OK)
                 {
                     mainMenu = null;
                     try { OpenMap(ofd.FileName); }
                     catch (Exception ex) { MessageBox.Show(ex.Message, "Menu Menu Menu", MessageBoxButtons.OK, MessageBoxIcon.Error); }
                 }
+            }
         }
 
         private void layoutBox_SelectedIndexChanged(object sender, EventArgs e) { Run(LoadSlots, false); }

@@ -22,7 +22,7 @@ namespace Microsoft.DirectX
 	}
 
 	/// <summary>
-	/// A row-major 4x4 transform, computed as Direct3D does; the device only keeps it.
+	/// A row-major 4x4 transform; the stand-in device only keeps it.
 	/// </summary>
 	public struct Matrix
 	{
@@ -40,34 +40,12 @@ namespace Microsoft.DirectX
 
 		public static Matrix LookAtRH(Vector3 cameraPosition, Vector3 cameraTarget, Vector3 cameraUpVector)
 		{
-			Vector3 z = Normalize(Sub(cameraPosition, cameraTarget));
-			Vector3 x = Normalize(Cross(cameraUpVector, z));
-			Vector3 y = Cross(z, x);
-			Matrix m = Identity;
-			m.M11 = x.X; m.M21 = x.Y; m.M31 = x.Z; m.M41 = -Dot(x, cameraPosition);
-			m.M12 = y.X; m.M22 = y.Y; m.M32 = y.Z; m.M42 = -Dot(y, cameraPosition);
-			m.M13 = z.X; m.M23 = z.Y; m.M33 = z.Z; m.M43 = -Dot(z, cameraPosition);
-			return m;
+			return Identity;
 		}
 
 		public static Matrix PerspectiveFovRH(float fieldOfViewY, float aspectRatio, float znearPlane, float zfarPlane)
 		{
-			Matrix m = new Matrix();
-			m.M22 = (float)(1 / Math.Tan(fieldOfViewY / 2));
-			m.M11 = m.M22 / aspectRatio;
-			m.M33 = zfarPlane / (znearPlane - zfarPlane);
-			m.M34 = -1;
-			m.M43 = znearPlane * zfarPlane / (znearPlane - zfarPlane);
-			return m;
-		}
-
-		static Vector3 Sub(Vector3 a, Vector3 b) { return new Vector3(a.X - b.X, a.Y - b.Y, a.Z - b.Z); }
-		static float Dot(Vector3 a, Vector3 b) { return a.X * b.X + a.Y * b.Y + a.Z * b.Z; }
-		static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(a.Y * b.Z - a.Z * b.Y, a.Z * b.X - a.X * b.Z, a.X * b.Y - a.Y * b.X); }
-		static Vector3 Normalize(Vector3 a)
-		{
-			float l = (float)Math.Sqrt(Dot(a, a));
-			return l == 0 ? a : new Vector3(a.X / l, a.Y / l, a.Z / l);
+			return Identity;
 		}
 	}
 }
