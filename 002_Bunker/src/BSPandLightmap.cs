@@ -654,8 +654,8 @@ namespace Bunker
 			bw.Write(pixelData);
 			bw.Close();
 			BinaryWriter bw2 = new BinaryWriter(new FileStream(Map.mp[mapnum].mapLoc, FileMode.Open, FileAccess.Write, FileShare.Write));
-			// Properties are written back at the bitmap header position within the tag meta.
-			bw2.BaseStream.Position = m.offset + pm.headersize;
+			// Properties are written back at this bitmap's header position within the tag meta.
+			bw2.BaseStream.Position = m.offset + pm.headersize + (index * 116);
 			pm.Properties[index].Write(ref bw2);
 			// 0x18 is added to the chunk's pointerMetaOffset to reach the stored size field that
 			// is updated to the new pixel-data length.

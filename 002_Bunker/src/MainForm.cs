@@ -206,6 +206,7 @@ namespace Bunker
             if (e.Node.Parent == null)
             {
                 selectedMap = (int)e.Node.Tag;
+                parsedBitmap = null;
                 return;
             }
             SelectTag((int)e.Node.Parent.Tag, (int)e.Node.Tag);

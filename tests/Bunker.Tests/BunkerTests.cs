@@ -153,6 +153,56 @@ namespace Bunker.Tests
         }
 
         [Fact]
+        public void AfterAMapNodeIsClickedExportAsksForABitmapTag()
+        {
+            string second = TestMap.Write(dir, "second.map");
+            form.OpenMaps(new[] { map1, second });
+            form.Show();
+            form.mapsTree.SelectedNode = form.mapsTree.Nodes[0].Nodes[TagOf("ui\\logo")];
+            Assert.NotNull(form.parsedBitmap);
+            form.mapsTree.SelectedNode = form.mapsTree.Nodes[1];
+            // A file dialog that still opens is cancelled, so the test fails rather than waits.
+            Timer t = new Timer();
+            t.Interval = 100;
+            t.Tick += delegate
+            {
+                Form dlg = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != form);
+                if (dlg != null) dlg.Close();
+            };
+            t.Start();
+            ((ToolStripMenuItem)form.MainMenuStrip.Items[1]).DropDownItems[0].PerformClick();
+            t.Dispose();
+            Assert.Equal("Select a bitmap tag first.", form.statusLabel.Text);
+            Assert.Empty(Directory.GetFiles(dir, "*.dds"));
+        }
+
+        [Fact]
+        public void ImportIntoTheSecondBitmapWritesOnlyItsHeaderAndPixels()
+        {
+            // A 4x4 second bitmap: its header follows the first one's, its pixels lie at 0x3080.
+            byte[] before = File.ReadAllBytes(map1);
+            int header = TestMap.Bitm + 0x80 + 116;
+            BitConverter.GetBytes(2).CopyTo(before, TestMap.Bitm + 68);
+            Buffer.BlockCopy(before, TestMap.Bitm + 0x80, before, header, 116);
+            BitConverter.GetBytes((ushort)4).CopyTo(before, header + 4);
+            BitConverter.GetBytes(0x3080).CopyTo(before, header + 28);
+            BitConverter.GetBytes(64).CopyTo(before, header + 52);
+            File.WriteAllBytes(map1, before);
+            form.OpenMaps(new[] { map1 });
+            form.SelectTag(0, TagOf("ui\\logo"));
+            string dds = Path.Combine(dir, "second.dds");
+            form.ExportDDS(dds, 1);
+            byte[] file = File.ReadAllBytes(dds);
+            for (int i = 128; i < file.Length; i++) file[i] ^= 0xFF;
+            File.WriteAllBytes(dds, file);
+
+            form.ImportDDS(dds, 1);
+            byte[] after = File.ReadAllBytes(map1);
+            for (int i = 0; i < before.Length; i++)
+                Assert.Equal(i >= 0x3080 && i < 0x30C0 ? (byte)~before[i] : before[i], after[i]);
+        }
+
+        [Fact]
         public void ModelAndBspViewsDrawOnTheStandIn()
         {
             form.OpenMaps(new[] { map1 });
