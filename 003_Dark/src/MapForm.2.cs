@@ -150,12 +150,6 @@ namespace Dark
         private void entEditorToolStripMenuItem_Click(object sender, EventArgs e)
         {
             new EntEditor().ShowDialog();
-            // The edited plugin is read again, so the parsed view shows the change.
-            if (map.tags.selectedIndex != -1)
-            {
-                map.entReader.Load(map.tags.tagsList[map.tags.selectedIndex].Type);
-                ApplyMetaPreferences();
-            }
         }
 
         /// <summary>
@@ -209,16 +203,7 @@ namespace Dark
             BinaryReader r = new BinaryReader(new FileStream(map.path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite));
             // Reflexive pointers in meta are stored with a magic added; sbsp and ltmp tags use
             // their own BSP's magic, and every other tag uses the index's secondary magic.
-            int bspMagic = map.index.secondaryMagic;
-            switch (map.tags.tagsList[map.tags.selectedIndex].Type)
-            {
-                case "sbsp":
-                    bspMagic = map.sbsp.sbspInfoList[map.sbsp.FindIndexByTagID(map.tags.tagsList[map.tags.selectedIndex].Ident)].Magic;
-                    break;
-                case "ltmp":
-                    bspMagic = map.sbsp.sbspInfoList[map.sbsp.FindIndexByLightmapTagID(map.tags.tagsList[map.tags.selectedIndex].Ident)].Magic;
-                    break;
-            }
+            int bspMagic = StructNode.Magic(map, map.tags.tagsList[map.tags.selectedIndex]);
 
             TreeNode nTN = null;
             for (int x = 0; x < map.entReader.Nodes.Count; x++)

@@ -453,13 +453,21 @@ namespace Dark
             {
                 // EntScan keeps a lone ID's offset at the ident itself.
                 bw.BaseStream.Position = map.tags.tagsList[map.tags.selectedIndex].MetaOffset + iList[index].Offset;
-                
-                for (int i = 0; i < map.tags.tagsList.Length; i++)
+
+                if (newTagPath == "Nulled Out")
                 {
-                    if (map.tags.tagsList[i].Type == newTagType && map.tags.tagsList[i].Path == newTagPath)
+                    // A lone ID set to "Nulled Out" gets -1, as a dependency's ident does.
+                    bw.Write(-1);
+                }
+                else
+                {
+                    for (int i = 0; i < map.tags.tagsList.Length; i++)
                     {
-                        bw.Write(map.tags.tagsList[i].Ident);
-                        break;
+                        if (map.tags.tagsList[i].Type == newTagType && map.tags.tagsList[i].Path == newTagPath)
+                        {
+                            bw.Write(map.tags.tagsList[i].Ident);
+                            break;
+                        }
                     }
                 }
             }

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 
@@ -163,7 +162,10 @@ namespace Dark {
             }
         }
         static int FindTagIndexByID(Tag[] tagsList, int ID) {
-            return Array.FindIndex(tagsList, tag => tag.Ident == ID);
+            for (int i = 0; i < tagsList.Length; i++) {
+                if (tagsList[i].Ident == ID) return i;
+            }
+            return -1;
         }
         public int FindIndexByTagID(int ID) {
             for (int i = 0; i < sbspInfoList.Length; i++) {

@@ -202,6 +202,9 @@ namespace Dark.Tests
 				});
 				Call(f, "entEditorToolStripMenuItem_Click");
 				Assert.Contains("\"Second\" offset=\"4\"", File.ReadAllText(EntReader.entFolder + "tst!.ent"));
+				// The plugin is read again when a tag of another type has been shown in between.
+				Parsed(f, 0);
+				pp = Parsed(f, 1);
 				Assert.Null(Box(pp, "First"));
 				Assert.Equal("9", Box(pp, "Second").Text);
 				main.Dispose();

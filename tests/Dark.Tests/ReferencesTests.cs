@@ -118,6 +118,31 @@ namespace Dark.Tests
 		}
 
 		[Fact]
+		public void ALoneIdSwappedToNulledOutGetsMinusOne()
+		{
+			TestMap t = new TestMap();
+			TestMap.Entry b = t.Add("bitm", "objects\\b", new byte[16]);
+			t.Layout();
+			Put(t.Tags[0].Meta, 756, b.Ident);
+			string path = t.Write();
+
+			Form1 main;
+			MapForm f = Open(path, out main);
+			f.TreeviewTagSelected(0);
+			Get<TD.SandDock.DockControl>(f, "dockControl5").Activate();
+			Call(f, "toolStripButton5_Click");
+			ListView lv = Get<ListView>(f, "lv1");
+			Assert.Equal(new[] { "Last Tag", "756", "bitm", "objects\\b" }, Row(lv, 0));
+			Focus(f, lv, 0);
+			ComboBox tbox = Get<ComboBox>(f, "tbox");
+			tbox.SelectedIndex = 0;
+			Assert.Equal("Nulled Out", tbox.SelectedItem);
+			Call(f, "SwapButton_Click");
+			Assert.Equal(-1, ReadInt(path, t.Tags[0].MetaOffset + 756));
+			main.Dispose();
+		}
+
+		[Fact]
 		public void LightmapStructsUseTheirBspMagic()
 		{
 			const int magic = 0x20000000;
