@@ -283,7 +283,24 @@ namespace Dark
 
         private void tv2_AfterSelect(object sender, TreeViewEventArgs e)
         {
-            if (e.Node != null && e.Node.Parent != null && e.Node.ImageIndex != 4) TreeviewTagSelected(int.Parse(e.Node.Name)); else TreeviewOtherSelected();
+            if (e.Node != null && e.Node.Parent != null && e.Node.ImageIndex != 4)
+            {
+                // The tag tree's handlers act on its selected node, so the picked tag's node is
+                // selected there too, in the view the tree is sorted by.
+                Tag t = map.tags.tagsList[int.Parse(e.Node.Name)];
+                string[] names = map.tags.sortTagsBy == SortTagsBy.TagType ? new string[] { t.Type, t.Path } : (t.Path + "." + t.Type).Split('\\');
+                TreeNode node = tv1.Nodes[0];
+                foreach (string name in names)
+                    foreach (TreeNode n in node.Nodes)
+                        if (n.Text == name)
+                        {
+                            node = n;
+                            break;
+                        }
+                tv1.SelectedNode = node;
+                TreeviewTagSelected(int.Parse(e.Node.Name));
+            }
+            else TreeviewOtherSelected();
         }
 
         public void TreeviewOtherSelected()

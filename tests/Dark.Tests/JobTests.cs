@@ -217,6 +217,27 @@ namespace Dark.Tests
 		}
 
 		[Fact]
+		public void Job4_SearchResultIsTheTagThatTheTagTreeEditsAndDuplicates()
+		{
+			MapForm f = Open(Sample().Write());
+			TreeView tv1 = Get<TreeView>(f, "tv1"), tv2 = Get<TreeView>(f, "tv2");
+			tv1.SelectedNode = Leaf(tv1, "objects\\weapons\\rifle\\bitmaps\\rifle");
+			Get<TextBox>(f, "searchBox").Text = "sound";
+			tv2.SelectedNode = tv2.Nodes[0].Nodes[0];
+			DetailsControl details = (DetailsControl)Get<PropertyGrid>(f, "grid3").SelectedObject;
+			details.Path = "sound\\shot";
+			Call(f, "grid3_PropertyValueChanged", null, null);
+			Call(f, "duplicateToolStripMenuItem_Click");
+
+			Map map = TestMap.Load(f.map.path);
+			Assert.Equal(new[] { "sound\\shot", "sound\\shot2" }, map.tags.tagsList.Skip(4).Select(t => t.Path).OrderBy(p => p));
+			TreeNode snd = tv1.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == "snd!");
+			Assert.Equal(new[] { "sound\\shot", "sound\\shot2" }, snd.Nodes.Cast<TreeNode>().Select(n => n.Text));
+			Assert.NotNull(Leaf(tv1, "objects\\weapons\\rifle\\bitmaps\\rifle"));
+			f.Close();
+		}
+
+		[Fact]
 		public void Job4_DuplicateThatMovesTheFileTable()
 		{
 			// the copy's path pushes the file table over a 512-byte boundary: everything after it moves
