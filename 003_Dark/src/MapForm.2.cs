@@ -416,6 +416,14 @@ namespace Dark
             }
             tv1.Nodes[0].Nodes.Clear();
             tv1.Nodes[0].Nodes.AddRange(map.tags.LoadTagsIntoTreenodes(""));
+            SelectTagNode(t);
+        }
+
+        /// <summary>
+        /// Selects the tag's node in tv1, in the view the tree is sorted by
+        /// </summary>
+        private void SelectTagNode(Tag t)
+        {
             string[] names = map.tags.sortTagsBy == SortTagsBy.TagType ? new string[] { t.Type, t.Path } : (t.Path + "." + t.Type).Split('\\');
             TreeNode n = tv1.Nodes[0];
             foreach (string name in names)

@@ -286,18 +286,8 @@ namespace Dark
             if (e.Node != null && e.Node.Parent != null && e.Node.ImageIndex != 4)
             {
                 // The tag tree's handlers act on its selected node, so the picked tag's node is
-                // selected there too, in the view the tree is sorted by.
-                Tag t = map.tags.tagsList[int.Parse(e.Node.Name)];
-                string[] names = map.tags.sortTagsBy == SortTagsBy.TagType ? new string[] { t.Type, t.Path } : (t.Path + "." + t.Type).Split('\\');
-                TreeNode node = tv1.Nodes[0];
-                foreach (string name in names)
-                    foreach (TreeNode n in node.Nodes)
-                        if (n.Text == name)
-                        {
-                            node = n;
-                            break;
-                        }
-                tv1.SelectedNode = node;
+                // selected there too.
+                SelectTagNode(map.tags.tagsList[int.Parse(e.Node.Name)]);
                 TreeviewTagSelected(int.Parse(e.Node.Name));
             }
             else TreeviewOtherSelected();
