@@ -43,7 +43,8 @@ namespace Menu_Menu_Menu
                 }
                 else
                 {
-                    linecolor = rgba[0];
+                    // Three-colour mode: index 3 is transparent black.
+                    linecolor = new ImageLib.RGBA_IntColor();
                     rgba[2] = il.GradientColorsHalf(rgba[0], rgba[1]);
                     rgba[3] = linecolor;
                 }
@@ -74,6 +75,8 @@ namespace Menu_Menu_Menu
                         output[k + 2] = Convert.ToByte(linecolor.r);
                         output[k + 3] = Convert.ToByte(linecolor.a);
                     }
+                    // A row of a block always holds four indices, also when fewer pixels are decoded.
+                    ms >>= 2 * (4 - tempWidth);
                 }
                 MainPosition += 8;
             }
@@ -124,7 +127,7 @@ namespace Menu_Menu_Menu
                         finalcolor = rgba[ms & 3];
                         ms >>= 2;
 
-                        finalcolor.a = (Alpha & 0xf) * 0x10;
+                        finalcolor.a = (Alpha & 0xf) * 0x11;
                         Alpha >>= 4;
 
                         k = (int)((((floory * 4) + j) * width + ((test * 4) + i)) * 4);
@@ -134,6 +137,7 @@ namespace Menu_Menu_Menu
                         output[k + 2] = (Byte)finalcolor.r;
                         output[k + 3] = (Byte)finalcolor.a;
                     }
+                    ms >>= 2 * (4 - tempWidth);
                 }
             }
             return output;
@@ -215,6 +219,8 @@ namespace Menu_Menu_Menu
                         output[k + 2] = (Byte)finalcolor.r;
                         output[k + 3] = (Byte)finalcolor.a;
                     }
+                    ms >>= 2 * (4 - tempWidth);
+                    texturedata >>= 3 * (4 - tempWidth);
                 }
             }
             return output;

@@ -23,7 +23,7 @@ namespace Menu_Menu_Menu
         {
             path = mpath;
             StartProgress(6);
-            BinaryReader br = new BinaryReader(new FileStream(path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite));
+            using BinaryReader br = new BinaryReader(new FileStream(path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite));
 
             UpdateProgress("Initializing...", 1);
             bitm = new BitmapSpecific(this);
@@ -39,8 +39,6 @@ namespace Menu_Menu_Menu
 
             UpdateProgress("Reading Strings...", 5);
             strings = new Strings(this, br);
-
-            br.Close();
         }
 
         /// <summary>

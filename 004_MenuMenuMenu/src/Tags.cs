@@ -57,6 +57,7 @@ namespace Menu_Menu_Menu
             for (int a = 0; a < map.index.objectCount; a++)
             {
                 tagsList[a].PathOffset = (int)br.BaseStream.Position;
+                tagsList[a].Path = "";
                 char temp;
                 while ((temp = br.ReadChar()) != 0x00) tagsList[a].Path += new string(temp, 1);
                 tagsList[a].PathLength = tagsList[a].Path.Length;

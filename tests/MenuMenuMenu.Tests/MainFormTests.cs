@@ -54,6 +54,24 @@ namespace MenuMenuMenu.Tests
         }
 
         [Fact]
+        public void NarrowDxtImages_DecodeEachRowFromItsOwnIndices()
+        {
+            // 2x2, BGRA out. DXT1 with blue <= red is three-colour mode: index 3 is transparent black;
+            // row 0's indices are 3, 1 and row 1's (byte 5) are 0, 2, not the rest of byte 4.
+            byte[] dxt1 = { 0x1F, 0x00, 0x00, 0xF8, 0xF7, 0x08, 0, 0 };
+            Assert.Equal(new byte[] { 0, 0, 0, 0, 0, 0, 255, 255, 255, 0, 0, 255, 127, 0, 127, 255 }, new DecodeDXT().DecodeDXT1(2, 2, dxt1));
+
+            // DXT3 (always four colours, red > blue here): row 0's indices are 0, 1 and row 1's 1, 0;
+            // explicit alpha 15 is opaque.
+            byte[] dxt3 = { 0xFF, 0xFF, 0x0F, 0x00, 0, 0, 0, 0, 0x00, 0xF8, 0x1F, 0x00, 0xF4, 0x01, 0, 0 };
+            Assert.Equal(new byte[] { 0, 0, 255, 255, 255, 0, 0, 255, 255, 0, 0, 255, 0, 0, 255, 0 }, new DecodeDXT().DecodeDXT23(2, 2, dxt3));
+
+            // DXT5: alpha indices 0, 1 and, from bit 12, 1, 0 over alphas 255 and 0.
+            byte[] dxt5 = { 255, 0, 0x08, 0x10, 0, 0, 0, 0, 0x00, 0xF8, 0x1F, 0x00, 0xF4, 0x01, 0, 0 };
+            Assert.Equal(new byte[] { 0, 0, 255, 255, 255, 0, 0, 0, 255, 0, 0, 0, 0, 0, 255, 255 }, new DecodeDXT().DecodeDXT45(2, 2, dxt5));
+        }
+
+        [Fact]
         public void SaveSlot_WritesTheEditedFields()
         {
             string path = MenuMapWriter.Write(folder, 1);
@@ -99,6 +117,8 @@ namespace MenuMenuMenu.Tests
             form.mapDescriptionBox.Text = "Third";
             form.SaveAll();
 
+            // Layout 0 slots end with the descriptions: the next slot's leading word stays.
+            Assert.Equal(0x5A5A5A01, BitConverter.ToInt32(File.ReadAllBytes(path), MenuMapWriter.SlotTable + MenuMapWriter.SlotSize(0)));
             MainForm reopened = Open(path, 0);
             Assert.Equal("First", reopened.mainMenu.mapSlots[0].Names[0]);
             Assert.Equal("Third", reopened.mainMenu.mapSlots[2].mapDescription);
