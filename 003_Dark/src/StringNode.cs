@@ -66,9 +66,9 @@ namespace Dark
             br.BaseStream.Position = (seekOffset == -1 ? map.tags.tagsList[map.tags.selectedIndex].MetaOffset : seekOffset) + Offset;
             sString = "";
             char c;
-            // Reading stops at the first zero character, so the stored field must contain a
-            // terminator within reach.
-            while ((c = br.ReadChar()) != 0x00)
+            // Reading stops at the first zero character or at the end of the field: a field
+            // filled to its Size holds no terminator.
+            while (sString.Length < Size && (c = br.ReadChar()) != 0x00)
                 sString += c;
             textbox.Text = sString;
             // MaxLength limits typing to Size characters. Text set in code is not limited by it.
