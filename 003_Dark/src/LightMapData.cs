@@ -52,7 +52,7 @@ namespace Dark
                                 FileStream fs = Globals.returnStreamFromType(rdc.rawLocation);
                                 // A missing external map drops every chunk gathered so far and
                                 // leaves the handler unloaded.
-                                if (fs == null) { rawChunks.Clear(); Loaded = false; Globals.PerformExternalMapNotFoundError(); return; }
+                                if (fs == null) { br.Close(); rawChunks.Clear(); Loaded = false; Globals.PerformExternalMapNotFoundError(); return; }
                                 BinaryReader br2 = new BinaryReader(fs);
                                 br2.BaseStream.Position = rdc.Offset;
                                 rdc.MS = new MemoryStream(br2.ReadBytes(rdc.Size));

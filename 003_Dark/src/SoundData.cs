@@ -79,6 +79,7 @@ namespace Dark
                     System.IO.FileStream fs = Globals.returnStreamFromType(chunk.rawLocation);
                     if (fs == null)
                     {
+                        br.Close();
                         rawChunks.Clear();
                         Loaded = false;
                         Globals.PerformExternalMapNotFoundError();
