@@ -98,9 +98,9 @@ namespace Dark
         Description("An integer representing the type of map: 0=sp 1=mp 2=mm 3=shared 4=spshared")]
         public int MapTypeInt {
             get { return map.header.mapTypeInt; }
-            // Only values below the number of MapTypes names are stored. mapType is set alongside
-            // so both fields agree after this setter.
-            set { if (value < Enum.GetNames(typeof(MapTypes)).Length) {
+            // Only values from 0 to the number of MapTypes names minus one are stored. mapType is
+            // set alongside so both fields agree after this setter.
+            set { if (value >= 0 && value < Enum.GetNames(typeof(MapTypes)).Length) {
                     map.header.mapTypeInt = value;
                     map.header.mapType = (MapTypes)value;
                 } } 
