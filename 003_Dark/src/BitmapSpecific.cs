@@ -352,6 +352,7 @@ namespace Dark
 			{
 				for (int s = 0; s < map.rawData.rdh.rawChunks.Count; s++)
 				{
+					if (((BitmapRawDataChunk)map.rawData.rdh.rawChunks[s]).chunkNum != i) continue;
 					br.BaseStream.Position = map.rawData.rdh.rawChunks[s].Offset;
 
 					// override rawChunk write location
@@ -393,6 +394,7 @@ namespace Dark
 			{
 				for (int s = 0; s < map.rawData.rdh.rawChunks.Count; s++)
 				{
+					if (((BitmapRawDataChunk)map.rawData.rdh.rawChunks[s]).chunkNum != i) continue;
 					fsbw.BaseStream.Position = map.rawData.rdh.rawChunks[s].PointerOffset += indexSizeChange;
 
 					// write rawOffset

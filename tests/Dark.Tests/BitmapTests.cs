@@ -156,5 +156,33 @@ namespace Dark.Tests
 			}
 			finally { Globals.sharedLoc = null; }
 		}
+
+		[Fact]
+		public void InternalizingATagOfTwoBitmapsCopiesEachOnceAndKeepsTheNextTag()
+		{
+			RawTestMap t = new RawTestMap();
+			t.AddBitmap("ui\\two",
+				new RawTestMap.Bmp { Width = 8, Height = 8, Format = A8R8G8B8, Pointer = unchecked((int)0x80000400), Size = 256 },
+				new RawTestMap.Bmp { Width = 8, Height = 8, Format = A8R8G8B8, Pointer = unchecked((int)0x80000500), Size = 256 });
+			byte[] next = Repeat(1024, 0x5A);
+			t.Add("hlmt", "objects\\next", next);
+			string path = t.Write();
+			string shared = Path.Combine(Path.GetDirectoryName(path), "shared.map");
+			byte[] sharedBytes = Enumerable.Range(0, 2048).Select(i => (byte)(i / 3)).ToArray();
+			File.WriteAllBytes(shared, sharedBytes);
+			try
+			{
+				Globals.sharedLoc = shared;
+				Map map = LoadTag(path, 1);
+				map.bitm.ReturnBitmap(0, 0, 0, 0, map.rawData.rdh.rawChunks);
+				map.bitm.InternalizeSelectedBitmap();
+				Globals.sharedLoc = null;
+				map = LoadTag(path, 1);
+				Assert.Equal(new[] { RawLocations.Internal, RawLocations.Internal }, map.rawData.rdh.rawChunks.Select(c => c.rawLocation).ToArray());
+				Assert.Equal(sharedBytes.Skip(1024).Take(512), map.rawData.rdh.rawChunks.SelectMany(c => c.MS.ToArray()));
+				Assert.Equal(next, File.ReadAllBytes(path).Skip(map.tags.tagsList[2].MetaOffset).Take(1024));
+			}
+			finally { Globals.sharedLoc = null; }
+		}
 	}
 }
