@@ -49,7 +49,7 @@ namespace Dark
 				{
 					color0 = colorArray[0];
 					colorArray[2] = il.GradientColorsHalf(colorArray[0], colorArray[1]);
-					colorArray[3] = color0;
+					colorArray[3] = new ImageLib.RGBA_IntColor();
 				}
 				// Sixteen 2-bit indices, lowest bits first; in a full block the pixel at row j,
 				// column k uses bits 2*(4*j+k).
@@ -86,6 +86,7 @@ namespace Dark
 						destArray[hold + 2] = Convert.ToByte(RGBValue.r);
 						destArray[hold + 3] = Convert.ToByte(RGBValue.a);
 					}
+					color >>= 2 * (4 - iMax);
 				}
 				counter += 8;
 			}
@@ -142,8 +143,8 @@ namespace Dark
 					{
 						RGBValue = colorArray[color & 3];
 						color >>= 2;
-						// Scaling by 16 maps 15 to 240, so decoded alpha never reaches 255.
-						RGBValue.a = (alpha & 0x000F) * 16;
+						// Scaling by 17 maps 15 to 255.
+						RGBValue.a = (alpha & 0x000F) * 17;
 						alpha >>= 4;
 						x = by * 4 + j;
 						hold = x * width + bx * 4 + k;
@@ -153,6 +154,7 @@ namespace Dark
 						destArray[hold + 2] = (byte)RGBValue.r;
 						destArray[hold + 3] = (byte)RGBValue.a;
 					}
+					color >>= 2 * (4 - iMax);
 				}
 			}
 			return destArray;
@@ -239,6 +241,8 @@ namespace Dark
 						destArray[x + 2] = (byte)RGBValue.r;
 						destArray[x + 3] = (byte)RGBValue.a;
 					}
+					color >>= 2 * (4 - iMax);
+					alphaHold3 >>= 3 * (4 - iMax);
 				}
 			}
 			return destArray;

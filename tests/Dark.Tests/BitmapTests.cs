@@ -158,6 +158,20 @@ namespace Dark.Tests
 		}
 
 		[Fact]
+		public void DxtDecodesThreeColourTransparencyAndRowsOfImagesNarrowerThanABlock()
+		{
+			// 2x2: blue and red endpoints; row 1 takes index bits 8-9 (alpha bits 12-14), not those after row 0
+			DecodeDXT d = new DecodeDXT();
+			// DXT1 with blue <= red: three colours, index 3 transparent black
+			Assert.Equal(new byte[] { 0, 0, 0, 0, 255, 0, 0, 255, 0, 0, 255, 255, 255, 0, 0, 255 },
+				d.DecodeDXT1(2, 2, new byte[] { 0x1F, 0, 0, 0xF8, 0x03, 0x01, 0, 0 }));
+			Assert.Equal(new byte[] { 255, 0, 0, 0, 255, 0, 0, 0, 0, 0, 255, 0, 255, 0, 0, 0 },
+				d.DecodeDXT23(2, 2, new byte[] { 0, 0, 0, 0, 0, 0, 0, 0, 0x1F, 0, 0, 0xF8, 0, 0x01, 0, 0 }));
+			Assert.Equal(new byte[] { 255, 0, 0, 255, 255, 0, 0, 255, 0, 0, 255, 0, 255, 0, 0, 255 },
+				d.DecodeDXT45(2, 2, new byte[] { 255, 0, 0, 0x10, 0, 0, 0, 0, 0x1F, 0, 0, 0xF8, 0, 0x01, 0, 0 }));
+		}
+
+		[Fact]
 		public void InternalizingATagOfTwoBitmapsCopiesEachOnceAndKeepsTheNextTag()
 		{
 			RawTestMap t = new RawTestMap();
