@@ -47,7 +47,6 @@ namespace Dark
 
 		public Bitmap DecodeByteArrayAndReturnBitmap(byte[] byteArray, BitmapInfo bitmapInfo, int visChunkIndx, int ID)
 		{
-			IntPtr unmanagedPointer = new IntPtr();
 			int stride = (int)bitmapInfo.Width;
 
 
@@ -242,12 +241,11 @@ namespace Dark
 			if (byteArray == null || stride <= 0 || (long)byteArray.Length < rowBytes * bitmapInfo.Height)
 				return null;
 
-			Marshal.FreeHGlobal(unmanagedPointer);
-			unmanagedPointer = Marshal.AllocHGlobal(byteArray.Length);
-			RtlMoveMemory(unmanagedPointer, byteArray, byteArray.Length);
-
-			// Create the new bitmap object. 
-			Bitmap image = new Bitmap((int)bitmapInfo.Width, (int)bitmapInfo.Height, stride, pf, unmanagedPointer);
+			// Create the new bitmap object; it holds (and frees) its own pixels, copied in while locked.
+			Bitmap image = new Bitmap((int)bitmapInfo.Width, (int)bitmapInfo.Height, pf);
+			System.Drawing.Imaging.BitmapData pixels = image.LockBits(new Rectangle(0, 0, image.Width, image.Height), System.Drawing.Imaging.ImageLockMode.WriteOnly, pf);
+			RtlMoveMemory(pixels.Scan0, byteArray, pixels.Stride * image.Height);
+			image.UnlockBits(pixels);
 			return image;
 		}
 

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -169,6 +170,20 @@ namespace Dark.Tests
 				d.DecodeDXT23(2, 2, new byte[] { 0, 0, 0, 0, 0, 0, 0, 0, 0x1F, 0, 0, 0xF8, 0, 0x01, 0, 0 }));
 			Assert.Equal(new byte[] { 255, 0, 0, 255, 255, 0, 0, 255, 0, 0, 255, 0, 255, 0, 0, 255 },
 				d.DecodeDXT45(2, 2, new byte[] { 255, 0, 0, 0x10, 0, 0, 0, 0, 0x1F, 0, 0, 0xF8, 0, 0x01, 0, 0 }));
+		}
+
+		[Fact]
+		public void DecodedBitmapsFreeTheirPixelsWhenDisposed()
+		{
+			BitmapSpecific bitm = new BitmapSpecific(null);
+			BitmapInfo info = new BitmapInfo { Width = 512, Height = 512, bitmFormat = BitmapFormat.A8R8G8B8 };
+			byte[] pixels = new byte[512 * 512 * 4];
+			Func<long> used = () => { GC.Collect(); GC.WaitForPendingFinalizers(); return Process.GetCurrentProcess().WorkingSet64; };
+			bitm.DecodeByteArrayAndReturnBitmap(pixels, info, 0, 0).Dispose();
+			long before = used();
+			for (int i = 0; i < 100; i++)
+				bitm.DecodeByteArrayAndReturnBitmap(pixels, info, 0, 0).Dispose();
+			Assert.True(used() - before < 50 << 20);
 		}
 
 		[Fact]
