@@ -43,9 +43,10 @@ namespace Dark
 		public bool InjectDDS(BitmapInfo inf, string readPath)
 		{
 			//Read files and get to pixels
+			BinaryReader br = null; BinaryWriter bw = null;
 			try
 			{
-				BinaryReader br = new BinaryReader(new FileStream(readPath, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite));
+				br = new BinaryReader(new FileStream(readPath, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite));
 				DDS_Header dds_Header = new DDS_Header();
 
 				dds_Header.ReadStruct(ref br);
@@ -60,7 +61,7 @@ namespace Dark
 				FileStream pixelTarget = loc == RawLocations.Internal ? new FileStream(map.path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite) : Globals.returnStreamFromType(loc);
 				if (pixelTarget == null)
 				{ Globals.PerformExternalMapNotFoundError(); return false; }
-				BinaryWriter bw = new BinaryWriter(pixelTarget);
+				bw = new BinaryWriter(pixelTarget);
 
 				#region Write Pixels
 				// Encoded data must fit the original chunk. The check runs before any write, so an
@@ -68,7 +69,7 @@ namespace Dark
 				// chunk size so later data keeps its offsets.
 				int difference = map.rawData.rdh.rawChunks[map.bitm.selectedChunkIndex].Size - bin.Length;
 				if (difference < 0)
-				{ MessageBox.Show("Invalid. Filesize is bigger than original", "", MessageBoxButtons.OK, MessageBoxIcon.Warning); return false; }
+				{ bw.Close(); MessageBox.Show("Invalid. Filesize is bigger than original", "", MessageBoxButtons.OK, MessageBoxIcon.Warning); return false; }
 				bw.BaseStream.Position = map.rawData.rdh.rawChunks[map.bitm.selectedChunkIndex].Offset;
 				bw.Write(bin);
 				// Keeps the in-memory copy in step with the file, holding the unpadded bytes.
@@ -91,7 +92,7 @@ namespace Dark
 				return true;
 			}
 			catch (Exception e)
-			{ MessageBox.Show(e.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Warning); return false; }
+			{ if (br != null) br.Close(); if (bw != null) bw.Close(); MessageBox.Show(e.Message, "", MessageBoxButtons.OK, MessageBoxIcon.Warning); return false; }
 		}
 
 		/// <summary>
@@ -304,7 +305,7 @@ namespace Dark
 						Flags = Flags + (int)DDSEnum.DDPF_FOURCC;
 						break;
 					case BitmapFormat.DXT4_5:
-						FourCC = "DXT4";
+						FourCC = "DXT5";
 						Flags = Flags + (int)DDSEnum.DDPF_FOURCC;
 						break;
 					default:

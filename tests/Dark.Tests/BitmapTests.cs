@@ -10,7 +10,7 @@ namespace Dark.Tests
 {
 	public class BitmapTests
 	{
-		const int A8R8G8B8 = 0x0B, R5G6B5 = 0x06, DXT1 = 0x0E;
+		const int A8R8G8B8 = 0x0B, R5G6B5 = 0x06, DXT1 = 0x0E, DXT4_5 = 0x10;
 
 		static byte[] Repeat(int count, params byte[] unit)
 		{
@@ -184,6 +184,20 @@ namespace Dark.Tests
 			for (int i = 0; i < 100; i++)
 				bitm.DecodeByteArrayAndReturnBitmap(pixels, info, 0, 0).Dispose();
 			Assert.True(used() - before < 50 << 20);
+		}
+
+		[Fact]
+		public void DxtFourFiveExtractsAsDxt5()
+		{
+			RawTestMap t = new RawTestMap();
+			int p = t.AddRaw(new byte[32]);
+			t.AddBitmap("ui\\five", new RawTestMap.Bmp { Width = 8, Height = 4, Format = DXT4_5, Pointer = p, Size = 32 });
+			string path = t.Write();
+			Map map = LoadTag(path, 1);
+			map.bitm.ReturnBitmap(0, 0, 0, 0, map.rawData.rdh.rawChunks);
+			string dds = Path.Combine(Path.GetDirectoryName(path), "five.dds");
+			map.bitm.dds.ExtractDDS(map.bitm.BitmapInfoList[0], dds);
+			Assert.Equal("DXT5", System.Text.Encoding.ASCII.GetString(File.ReadAllBytes(dds), 84, 4));
 		}
 
 		[Fact]
