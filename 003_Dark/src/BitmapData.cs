@@ -57,6 +57,7 @@ namespace Dark
                         // discarded and the load is aborted.
                         if (_rawTarget == null)
                         {
+                            br.Close();
                             rawChunks.Clear();
                             Loaded = false;
                             Globals.PerformExternalMapNotFoundError();

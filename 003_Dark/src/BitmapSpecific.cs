@@ -275,7 +275,7 @@ namespace Dark
 							float dist = float.MaxValue;
 							ImageLib.RGBA_ByteColor dstPixel = new ImageLib.RGBA_ByteColor();
 
-							for (byte c = 0; c < 255; c++)
+							for (int c = 0; c < 256; c++)
 							{
 								dstPixel.r = H2Palette[c].r;
 								dstPixel.g = H2Palette[c].g;
@@ -289,7 +289,7 @@ namespace Dark
 
 								if (_dist <= dist)
 								{
-									color = c;
+									color = (byte)c;
 									dist = _dist;
 								}
 							}
