@@ -275,7 +275,7 @@ namespace Dark
 							float dist = float.MaxValue;
 							ImageLib.RGBA_ByteColor dstPixel = new ImageLib.RGBA_ByteColor();
 
-							for (byte c = 0; c < 255; c++)
+							for (int c = 0; c < 256; c++)
 							{
 								dstPixel.r = H2Palette[c].r;
 								dstPixel.g = H2Palette[c].g;
@@ -289,7 +289,7 @@ namespace Dark
 
 								if (_dist <= dist)
 								{
-									color = c;
+									color = (byte)c;
 									dist = _dist;
 								}
 							}
@@ -352,6 +352,7 @@ namespace Dark
 			{
 				for (int s = 0; s < map.rawData.rdh.rawChunks.Count; s++)
 				{
+					if (((BitmapRawDataChunk)map.rawData.rdh.rawChunks[s]).chunkNum != i) continue;
 					br.BaseStream.Position = map.rawData.rdh.rawChunks[s].Offset;
 
 					// override rawChunk write location
@@ -393,6 +394,7 @@ namespace Dark
 			{
 				for (int s = 0; s < map.rawData.rdh.rawChunks.Count; s++)
 				{
+					if (((BitmapRawDataChunk)map.rawData.rdh.rawChunks[s]).chunkNum != i) continue;
 					fsbw.BaseStream.Position = map.rawData.rdh.rawChunks[s].PointerOffset += indexSizeChange;
 
 					// write rawOffset

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -9,7 +10,7 @@ namespace Dark.Tests
 {
 	public class BitmapTests
 	{
-		const int A8R8G8B8 = 0x0B, R5G6B5 = 0x06, DXT1 = 0x0E;
+		const int A8R8G8B8 = 0x0B, R5G6B5 = 0x06, DXT1 = 0x0E, DXT4_5 = 0x10;
 
 		static byte[] Repeat(int count, params byte[] unit)
 		{
@@ -153,6 +154,76 @@ namespace Dark.Tests
 				Assert.True(map.rawData.rdh.Loaded);
 				Assert.Equal(RawLocations.Internal, map.rawData.rdh.rawChunks[0].rawLocation);
 				Assert.Equal(ddsBytes.Skip(128), map.rawData.rdh.rawChunks[0].MS.ToArray());
+			}
+			finally { Globals.sharedLoc = null; }
+		}
+
+		[Fact]
+		public void DxtDecodesThreeColourTransparencyAndRowsOfImagesNarrowerThanABlock()
+		{
+			// 2x2: blue and red endpoints; row 1 takes index bits 8-9 (alpha bits 12-14), not those after row 0
+			DecodeDXT d = new DecodeDXT();
+			// DXT1 with blue <= red: three colours, index 3 transparent black
+			Assert.Equal(new byte[] { 0, 0, 0, 0, 255, 0, 0, 255, 0, 0, 255, 255, 255, 0, 0, 255 },
+				d.DecodeDXT1(2, 2, new byte[] { 0x1F, 0, 0, 0xF8, 0x03, 0x01, 0, 0 }));
+			Assert.Equal(new byte[] { 255, 0, 0, 0, 255, 0, 0, 0, 0, 0, 255, 0, 255, 0, 0, 0 },
+				d.DecodeDXT23(2, 2, new byte[] { 0, 0, 0, 0, 0, 0, 0, 0, 0x1F, 0, 0, 0xF8, 0, 0x01, 0, 0 }));
+			Assert.Equal(new byte[] { 255, 0, 0, 255, 255, 0, 0, 255, 0, 0, 255, 0, 255, 0, 0, 255 },
+				d.DecodeDXT45(2, 2, new byte[] { 255, 0, 0, 0x10, 0, 0, 0, 0, 0x1F, 0, 0, 0xF8, 0, 0x01, 0, 0 }));
+		}
+
+		[Fact]
+		public void DecodedBitmapsFreeTheirPixelsWhenDisposed()
+		{
+			BitmapSpecific bitm = new BitmapSpecific(null);
+			BitmapInfo info = new BitmapInfo { Width = 512, Height = 512, bitmFormat = BitmapFormat.A8R8G8B8 };
+			byte[] pixels = new byte[512 * 512 * 4];
+			Func<long> used = () => { GC.Collect(); GC.WaitForPendingFinalizers(); return Process.GetCurrentProcess().WorkingSet64; };
+			bitm.DecodeByteArrayAndReturnBitmap(pixels, info, 0, 0).Dispose();
+			long before = used();
+			for (int i = 0; i < 100; i++)
+				bitm.DecodeByteArrayAndReturnBitmap(pixels, info, 0, 0).Dispose();
+			Assert.True(used() - before < 50 << 20);
+		}
+
+		[Fact]
+		public void DxtFourFiveExtractsAsDxt5()
+		{
+			RawTestMap t = new RawTestMap();
+			int p = t.AddRaw(new byte[32]);
+			t.AddBitmap("ui\\five", new RawTestMap.Bmp { Width = 8, Height = 4, Format = DXT4_5, Pointer = p, Size = 32 });
+			string path = t.Write();
+			Map map = LoadTag(path, 1);
+			map.bitm.ReturnBitmap(0, 0, 0, 0, map.rawData.rdh.rawChunks);
+			string dds = Path.Combine(Path.GetDirectoryName(path), "five.dds");
+			map.bitm.dds.ExtractDDS(map.bitm.BitmapInfoList[0], dds);
+			Assert.Equal("DXT5", System.Text.Encoding.ASCII.GetString(File.ReadAllBytes(dds), 84, 4));
+		}
+
+		[Fact]
+		public void InternalizingATagOfTwoBitmapsCopiesEachOnceAndKeepsTheNextTag()
+		{
+			RawTestMap t = new RawTestMap();
+			t.AddBitmap("ui\\two",
+				new RawTestMap.Bmp { Width = 8, Height = 8, Format = A8R8G8B8, Pointer = unchecked((int)0x80000400), Size = 256 },
+				new RawTestMap.Bmp { Width = 8, Height = 8, Format = A8R8G8B8, Pointer = unchecked((int)0x80000500), Size = 256 });
+			byte[] next = Repeat(1024, 0x5A);
+			t.Add("hlmt", "objects\\next", next);
+			string path = t.Write();
+			string shared = Path.Combine(Path.GetDirectoryName(path), "shared.map");
+			byte[] sharedBytes = Enumerable.Range(0, 2048).Select(i => (byte)(i / 3)).ToArray();
+			File.WriteAllBytes(shared, sharedBytes);
+			try
+			{
+				Globals.sharedLoc = shared;
+				Map map = LoadTag(path, 1);
+				map.bitm.ReturnBitmap(0, 0, 0, 0, map.rawData.rdh.rawChunks);
+				map.bitm.InternalizeSelectedBitmap();
+				Globals.sharedLoc = null;
+				map = LoadTag(path, 1);
+				Assert.Equal(new[] { RawLocations.Internal, RawLocations.Internal }, map.rawData.rdh.rawChunks.Select(c => c.rawLocation).ToArray());
+				Assert.Equal(sharedBytes.Skip(1024).Take(512), map.rawData.rdh.rawChunks.SelectMany(c => c.MS.ToArray()));
+				Assert.Equal(next, File.ReadAllBytes(path).Skip(map.tags.tagsList[2].MetaOffset).Take(1024));
 			}
 			finally { Globals.sharedLoc = null; }
 		}
