@@ -445,7 +445,7 @@ namespace Bunker
 						Flags += 0x00000004;
 						break;
 					case (int)ParsedBitmap.BitmapType.BITM_FORMAT_DXT4AND5:
-						FourCC = "DXT4";
+						FourCC = "DXT5";
 						Flags += 0x00000004;
 						break;
 					default:
@@ -472,8 +472,6 @@ namespace Bunker
 						Flags++;
 						break;
 					case ParsedBitmap.BitmapType.BITM_FORMAT_X8R8G8B8:
-						// DDPF_ALPHAPIXELS
-						Flags++;
 						RGBBitCount = 32;
 						break;
 					case ParsedBitmap.BitmapType.BITM_FORMAT_A8R8G8B8:
@@ -500,16 +498,16 @@ namespace Bunker
 						RGBAlphaBitMask = (0x8000);
 						break;
 					case ParsedBitmap.BitmapType.BITM_FORMAT_A4R4G4B4:
-						RBitMask = (0xF000);
+						RBitMask = (0x0F00);
 						GBitMask = (0x00F0);
 						BBitMask = (0x000F);
-						RGBAlphaBitMask = (0x00F00000);
+						RGBAlphaBitMask = (0xF000);
 						break;
 					case ParsedBitmap.BitmapType.BITM_FORMAT_X8R8G8B8:
 						RBitMask = (0x00FF0000);
 						GBitMask = (0x0000FF00);
 						BBitMask = (0x000000FF);
-						RGBAlphaBitMask = (0x0F000000);
+						RGBAlphaBitMask = (0);
 						break;
 					case ParsedBitmap.BitmapType.BITM_FORMAT_A8R8G8B8:
 						RBitMask = (0x00FF0000);

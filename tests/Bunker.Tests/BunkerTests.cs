@@ -153,6 +153,30 @@ namespace Bunker.Tests
         }
 
         [Fact]
+        public void ExportedDdsNamesTheBitmapsPixelFormat()
+        {
+            // Format code; then the DDS pixel format's flags, FourCC and R, G, B, alpha masks.
+            var formats = new[] {
+                new { code = 0x10, flags = 0x04, fourCC = "DXT5", masks = new[] { 0, 0, 0, 0 } },
+                new { code = 0x09, flags = 0x41, fourCC = "0000", masks = new[] { 0x0F00, 0x00F0, 0x000F, 0xF000 } },
+                new { code = 0x0A, flags = 0x40, fourCC = "0000", masks = new[] { 0xFF0000, 0xFF00, 0xFF, 0 } } };
+            for (int i = 0; i < formats.Length; i++)
+            {
+                string map = TestMap.Write(dir, i + ".map"), dds = Path.Combine(dir, i + ".dds");
+                byte[] b = File.ReadAllBytes(map);
+                BitConverter.GetBytes((ushort)formats[i].code).CopyTo(b, TestMap.Bitm + 0x8C);
+                File.WriteAllBytes(map, b);
+                form.OpenMaps(new[] { map });
+                form.SelectTag(i, TagOf("ui\\logo"));
+                form.ExportDDS(dds, 0);
+                byte[] file = File.ReadAllBytes(dds);
+                Assert.Equal(formats[i].flags, BitConverter.ToInt32(file, 80));
+                Assert.Equal(formats[i].fourCC, System.Text.Encoding.ASCII.GetString(file, 84, 4));
+                Assert.Equal(formats[i].masks, Enumerable.Range(0, 4).Select(k => BitConverter.ToInt32(file, 92 + k * 4)));
+            }
+        }
+
+        [Fact]
         public void AfterAMapNodeIsClickedExportAsksForABitmapTag()
         {
             string second = TestMap.Write(dir, "second.map");
