@@ -73,6 +73,14 @@ namespace Bunker.Tests
         }
 
         [Fact]
+        public void AMapGoesIntoTheFirstSpareSlot()
+        {
+            Map.mp = new Map.MapInfo[2];
+            Assert.True(Map.AddMap(map1, form.statusLabel, form.progressBar));
+            Assert.Equal(map1, Map.mp[0].mapLoc);
+        }
+
+        [Fact]
         public void SelectingAnSbspReadsItsChunksFromThisAndTheExternalMapAfterAsking()
         {
             form.OpenMaps(new[] { map1 });
