@@ -631,7 +631,6 @@ namespace Bunker
 		/// </summary>
 		public static void InjectDDS(Meta m, ParsedBitmap pm, ref BinaryReader br, int index, int mapnum)
 		{
-			BinaryWriter bw = new BinaryWriter(new FileStream(Map.mp[mapnum].GetMapFromType(m.raw.rawChunks[index].rawLocation), FileMode.Open, FileAccess.Write, FileShare.Read));
 			DDS_HEADER_STRUCTURE dds = new DDS_HEADER_STRUCTURE();
 			// The header is read only to move past it; none of its values are checked against the
 			// bitmap properties.
@@ -648,6 +647,7 @@ namespace Bunker
 				pm.Properties[index].formatname == ParsedBitmap.BitmapType.BITM_FORMAT_R5G6B5 ||
 				pm.Properties[index].formatname == ParsedBitmap.BitmapType.BITM_FORMAT_A4R4G4B4)
 				pixelData = new Swizzler().Swizzle(pixelData, (int)pm.Properties[index].width, (int)pm.Properties[index].height, -1, 16, false);
+			BinaryWriter bw = new BinaryWriter(new FileStream(Map.mp[mapnum].GetMapFromType(m.raw.rawChunks[index].rawLocation), FileMode.Open, FileAccess.Write, FileShare.Read));
 			bw.BaseStream.Position = m.raw.rawChunks[index].offset;
 			bw.Write(pixelData);
 			bw.Close();

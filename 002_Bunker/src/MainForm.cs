@@ -306,8 +306,19 @@ namespace Bunker
         internal void ImportDDS(string path, int index)
         {
             BinaryReader br = new BinaryReader(new FileStream(path, FileMode.Open, FileAccess.Read));
-            DDS.InjectDDS(Map.mp[selectedMap].meta, parsedBitmap, ref br, index, selectedMap);
-            br.Close();
+            try
+            {
+                DDS.InjectDDS(Map.mp[selectedMap].meta, parsedBitmap, ref br, index, selectedMap);
+            }
+            catch (Exception ex)
+            {
+                statusLabel.Text = "Could not import " + path + ": " + ex.Message;
+                return;
+            }
+            finally
+            {
+                br.Close();
+            }
             SelectTag(selectedMap, selectedTag);
             statusLabel.Text = "Imported " + path + " into bitmap " + index;
         }

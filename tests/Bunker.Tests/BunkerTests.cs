@@ -185,6 +185,19 @@ namespace Bunker.Tests
         }
 
         [Fact]
+        public void ADdsShorterThanItsHeaderIsNotImported()
+        {
+            form.OpenMaps(new[] { map1 });
+            form.SelectTag(0, TagOf("ui\\logo"));
+            byte[] before = File.ReadAllBytes(map1);
+            string dds = Path.Combine(dir, "short.dds");
+            File.WriteAllBytes(dds, new byte[20]);
+            form.ImportDDS(dds, 0);
+            Assert.StartsWith("Could not import", form.statusLabel.Text);
+            Assert.Equal(before, File.ReadAllBytes(map1));
+        }
+
+        [Fact]
         public void AfterAMapNodeIsClickedExportAsksForABitmapTag()
         {
             string second = TestMap.Write(dir, "second.map");
