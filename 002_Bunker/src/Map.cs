@@ -85,6 +85,7 @@ namespace Bunker
         /// <param name="pb">The <code>ToolStripProgressBar</code> to be used for reporting a count of the loading progress of the map.</param>
         public static bool AddMap(string path, ToolStripLabel tsl, ToolStripProgressBar pb)
         {
+            BinaryReader br = null;
             try
             {
                 // Paths are compared as exact strings, so two different spellings of the same file
@@ -97,7 +98,7 @@ namespace Bunker
                 tmp.mapLoc = path;
                 // FileShare.ReadWrite lets other handles open the same file for reading and
                 // writing while this reader is open.
-                BinaryReader br = new BinaryReader(new FileStream(path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite));
+                br = new BinaryReader(new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
                 // Six stages, one per step of the bar: header, index, tags, strings, BSP, text.
                 pb.Maximum = 6;
                 tsl.Text = "Loading Map Header...";
@@ -153,6 +154,7 @@ namespace Bunker
             }
             catch (Exception)
             {
+                if (br != null) br.Close();
                 pb.Value = 0;
                 tsl.Text = "";
                 return false;
