@@ -445,7 +445,7 @@ namespace Bunker
 						Flags += 0x00000004;
 						break;
 					case (int)ParsedBitmap.BitmapType.BITM_FORMAT_DXT4AND5:
-						FourCC = "DXT4";
+						FourCC = "DXT5";
 						Flags += 0x00000004;
 						break;
 					default:
@@ -472,8 +472,6 @@ namespace Bunker
 						Flags++;
 						break;
 					case ParsedBitmap.BitmapType.BITM_FORMAT_X8R8G8B8:
-						// DDPF_ALPHAPIXELS
-						Flags++;
 						RGBBitCount = 32;
 						break;
 					case ParsedBitmap.BitmapType.BITM_FORMAT_A8R8G8B8:
@@ -500,16 +498,16 @@ namespace Bunker
 						RGBAlphaBitMask = (0x8000);
 						break;
 					case ParsedBitmap.BitmapType.BITM_FORMAT_A4R4G4B4:
-						RBitMask = (0xF000);
+						RBitMask = (0x0F00);
 						GBitMask = (0x00F0);
 						BBitMask = (0x000F);
-						RGBAlphaBitMask = (0x00F00000);
+						RGBAlphaBitMask = (0xF000);
 						break;
 					case ParsedBitmap.BitmapType.BITM_FORMAT_X8R8G8B8:
 						RBitMask = (0x00FF0000);
 						GBitMask = (0x0000FF00);
 						BBitMask = (0x000000FF);
-						RGBAlphaBitMask = (0x0F000000);
+						RGBAlphaBitMask = (0);
 						break;
 					case ParsedBitmap.BitmapType.BITM_FORMAT_A8R8G8B8:
 						RBitMask = (0x00FF0000);
@@ -633,7 +631,6 @@ namespace Bunker
 		/// </summary>
 		public static void InjectDDS(Meta m, ParsedBitmap pm, ref BinaryReader br, int index, int mapnum)
 		{
-			BinaryWriter bw = new BinaryWriter(new FileStream(Map.mp[mapnum].GetMapFromType(m.raw.rawChunks[index].rawLocation), FileMode.Open, FileAccess.Write, FileShare.Read));
 			DDS_HEADER_STRUCTURE dds = new DDS_HEADER_STRUCTURE();
 			// The header is read only to move past it; none of its values are checked against the
 			// bitmap properties.
@@ -650,6 +647,7 @@ namespace Bunker
 				pm.Properties[index].formatname == ParsedBitmap.BitmapType.BITM_FORMAT_R5G6B5 ||
 				pm.Properties[index].formatname == ParsedBitmap.BitmapType.BITM_FORMAT_A4R4G4B4)
 				pixelData = new Swizzler().Swizzle(pixelData, (int)pm.Properties[index].width, (int)pm.Properties[index].height, -1, 16, false);
+			BinaryWriter bw = new BinaryWriter(new FileStream(Map.mp[mapnum].GetMapFromType(m.raw.rawChunks[index].rawLocation), FileMode.Open, FileAccess.Write, FileShare.Read));
 			bw.BaseStream.Position = m.raw.rawChunks[index].offset;
 			bw.Write(pixelData);
 			bw.Close();
