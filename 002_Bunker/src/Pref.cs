@@ -69,29 +69,22 @@ namespace Bunker
             if (File.Exists(BunkerPref))
             {
                 //Obtain a stream reader to process pref file data lines
-                StreamReader sw = File.OpenText(BunkerPref);
+                using StreamReader sw = File.OpenText(BunkerPref);
 
-                try
-                {
-                    //Read all Pre data to LoadMap on Start-up
-                    mainmenuLoc = sw.ReadLine();
-                    MPSharedLoc = sw.ReadLine();
-                    SPSharedLoc = sw.ReadLine();
-                    // Convert.ToBoolean accepts only "True" or "False", ignoring case. A shorter or
-                    // hand-edited file gives a null line, which reads as false; any other text throws
-                    // a FormatException.
-                    activateTagsTabOnSelection = Convert.ToBoolean(sw.ReadLine());
-                    renderLightmap = Convert.ToBoolean(sw.ReadLine());
-                    renderSkybox = Convert.ToBoolean(sw.ReadLine());
+                //Read all Pre data to LoadMap on Start-up
+                mainmenuLoc = sw.ReadLine();
+                MPSharedLoc = sw.ReadLine();
+                SPSharedLoc = sw.ReadLine();
+                // Convert.ToBoolean accepts only "True" or "False", ignoring case. A shorter or
+                // hand-edited file gives a null line, which reads as false; any other text throws
+                // a FormatException.
+                activateTagsTabOnSelection = Convert.ToBoolean(sw.ReadLine());
+                renderLightmap = Convert.ToBoolean(sw.ReadLine());
+                renderSkybox = Convert.ToBoolean(sw.ReadLine());
 
-                    // Both loaders depend on one fixed line order: three map paths, then the three
-                    // display flags. Adding, removing or reordering a setting must change the save and
-                    // the load together, or every later value is read into the wrong field.
-                }
-                finally
-                {
-                    sw.Close();
-                }
+                // Both loaders depend on one fixed line order: three map paths, then the three
+                // display flags. Adding, removing or reordering a setting must change the save and
+                // the load together, or every later value is read into the wrong field.
             }
         }
 
