@@ -46,7 +46,8 @@ namespace Dark
             entPath = entFolder + iType +".ent";
             if (!File.Exists(entPath)) return false;
 
-            Reader = new XmlTextReader(new FileStream(entPath, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite));
+            using FileStream entFile = new FileStream(entPath, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
+            Reader = new XmlTextReader(entFile);
             Reader.WhitespaceHandling = WhitespaceHandling.None;
             // Open bitmask, enum and struct state is reset so a previous load cannot leak into
             // this one.

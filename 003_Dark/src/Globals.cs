@@ -90,7 +90,7 @@ namespace Dark
             // Changing either side alone shifts every later field.
             if (File.Exists(sav))
             {
-                StreamReader read = File.OpenText(sav);
+                using StreamReader read = File.OpenText(sav);
                 string Text;
                 Text = read.ReadLine();
                 mainMenuLoc = Text;
@@ -116,7 +116,6 @@ namespace Dark
                 gShift = int.Parse(Text);
                 Text = read.ReadLine();
                 bShift = int.Parse(Text);
-                read.Close();
             }
             else
             {

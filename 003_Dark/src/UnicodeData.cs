@@ -12,7 +12,7 @@ namespace Dark
 		{
 			this.map = map;
 
-			BinaryReader memory = new BinaryReader(new FileStream(map.path, System.IO.FileMode.Open, System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite));
+			using BinaryReader memory = new BinaryReader(new FileStream(map.path, System.IO.FileMode.Open, System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite));
 			int UStrPtr = map.tags.tagsList[0].MetaOffset + 400;
 
 
@@ -84,7 +84,6 @@ namespace Dark
 				}
 			}
 
-			memory.Close();
 			Loaded = true;
 		}
 	}

@@ -15,7 +15,7 @@ namespace Dark
         /// string is moved and every affected offset, pointer and the file length are rewritten.
         /// </summary>
         public void WriteUnicode(int langIndx, int strIndx, string newText) {
-            BinaryWriter BW = new BinaryWriter(new FileStream(map.path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite));
+            using BinaryWriter BW = new BinaryWriter(new FileStream(map.path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite));
             UnicodeData uniData = map.rawData.rdh as UnicodeData;
             int offset = uniData.langs[langIndx].tableOffset + uniData.langs[langIndx].UniStrings[strIndx].Offset;
             
@@ -197,7 +197,6 @@ namespace Dark
                 }
                 binRead.Close();
             }
-            BW.Close();
             // Stored with the " \r\n " line-break marker, as UnicodeData reads it.
             uniData.langs[langIndx].UniStrings[strIndx].uString = newText.Replace("\r\n", " \\r\\n ");
             // Length is the encoded byte count, not the character count of newText.
