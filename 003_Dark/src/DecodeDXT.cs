@@ -47,9 +47,10 @@ namespace Dark
 				}
 				else
 				{
-					color0 = colorArray[0];
+					// Three-colour mode: index 3 is transparent black.
+					color0 = new ImageLib.RGBA_IntColor();
 					colorArray[2] = il.GradientColorsHalf(colorArray[0], colorArray[1]);
-					colorArray[3] = new ImageLib.RGBA_IntColor();
+					colorArray[3] = color0;
 				}
 				// Sixteen 2-bit indices, lowest bits first; in a full block the pixel at row j,
 				// column k uses bits 2*(4*j+k).
