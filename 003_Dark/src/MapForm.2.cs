@@ -763,6 +763,9 @@ namespace Dark
 
         private void button7_Click(object sender, EventArgs e)
         {
+            // The text is written over the selected strings; with none selected there is nothing
+            // to write.
+            if (lv2.SelectedItems.Count == 0) return;
             map.StartProgress(1);
             map.UpdateProgress("Writing Unicode...", 1);
 

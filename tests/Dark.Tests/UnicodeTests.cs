@@ -31,5 +31,19 @@ namespace Dark.Tests
 			langs = (map.rawData.rdh as UnicodeData).langs;
 			Assert.Equal(new[] { "Start", "Options", "Quit game", "Load a \\r\\n saved game" }, System.Array.ConvertAll(langs[0].UniStrings, u => u.uString));
 		}
+
+		[Fact]
+		public void SaveWithNoRowSelectedWritesNothing()
+		{
+			RawTestMap t = new RawTestMap();
+			t.AddUnicode("Start", "Quit");
+			string path = t.Write();
+			byte[] before = System.IO.File.ReadAllBytes(path);
+			MapForm f = RawTestMap.OpenRawPanel(path, 0);
+			RawTestMap.Field<RichTextBox>(f, "rtb3").Text = "typed";
+			RawTestMap.Call(f, "button7_Click", null, null);
+			f.Close();
+			Assert.Equal(before, System.IO.File.ReadAllBytes(path));
+		}
 	}
 }
