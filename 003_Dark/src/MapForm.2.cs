@@ -579,10 +579,12 @@ namespace Dark
         private void textBox456_TextChanged(object sender, EventArgs e)
         {
             int v1, v2, v3;
-            // Editing stops until all three boxes parse as numbers.
+            // Editing stops until all three boxes parse as numbers within the bars' Minimum to
+            // Maximum range, outside which TrackBar.Value throws.
             if (!int.TryParse(textBox4.Text, out v1) || !int.TryParse(textBox5.Text, out v2) || !int.TryParse(textBox6.Text, out v3))
                 return;
-            // TrackBar.Value throws when the value is outside the bar's Minimum to Maximum range.
+            if (v1 < trackint1.Minimum || v1 > trackint1.Maximum || v2 < trackint2.Minimum || v2 > trackint2.Maximum || v3 < trackint3.Minimum || v3 > trackint3.Maximum)
+                return;
             trackint1.Value = v1;
             trackint2.Value = v2;
             trackint3.Value = v3;

@@ -72,5 +72,18 @@ namespace Dark.Tests
 			Assert.Equal(Palette(0), SavedPalette(path, 0));
 			Assert.Equal(Palette(50), SavedPalette(path, 1));
 		}
+
+		[Fact]
+		public void ANumberOutsideTheSliderRangeIsNotApplied()
+		{
+			string path;
+			MapForm f = Open(out path);
+			TrackBar trackint1 = RawTestMap.Field<TrackBar>(f, "trackint1");
+			RawTestMap.Field<TextBox>(f, "textBox4").Text = "150";
+			Assert.Equal(0, trackint1.Value);
+			RawTestMap.Field<TextBox>(f, "textBox4").Text = "-30";
+			Assert.Equal(-30, trackint1.Value);
+			f.Close();
+		}
 	}
 }
