@@ -390,8 +390,8 @@ namespace Dark
                     Map map2 = ((MapForm)x.TreeView.FindForm()).map;
                     // The parent node text is taken as the tag type and the node text as its path,
                     // which matches the tag-type sort layout; the drop is ignored when no tag
-                    // matches.
-                    int i = map2.tags.FindTagIndexByTypeAndPath(x.Parent.Text, x.Text);
+                    // matches, or when the node is a root and has no parent.
+                    int i = x.Parent == null ? -1 : map2.tags.FindTagIndexByTypeAndPath(x.Parent.Text, x.Text);
                     if (i == -1)
                         return;
                     else
