@@ -97,11 +97,12 @@ namespace Dark
                     for (int k = 0; k < map.tags.tagsList.Length; k++)
                     {
                         // A dependency is a type code followed by a matching ident, or by -1 for
-                        // an empty reference. Offset points at the type code.
+                        // an empty reference. Offset points at the type code, relative to the
+                        // meta as in EntScan, since SwapIdent adds MetaOffset.
                         if (tempType == map.tags.tagsList[k].Type && (tempIdent == -1 || tempIdent == map.tags.tagsList[k].Ident))
                         {
                             Ident d = new Ident();
-                            d.Offset = Offset + i;
+                            d.Offset = i;
                             d.Type = tempType;
                             d.ID = tempIdent;
                             d.Path = (tempIdent == -1) ? "Nulled Out" : map.tags.tagsList[k].Path;
@@ -118,9 +119,9 @@ namespace Dark
                         else if (tempIdent == map.tags.tagsList[k].Ident)
                         {
                             // An ident that matches a tag with no type code before it. Offset
-                            // still points at the word before the ident.
+                            // points at the ident itself, as EntScan keeps it.
                             Ident d = new Ident();
-                            d.Offset = Offset + i;
+                            d.Offset = i + 4;
                             d.ID = tempIdent;
                             d.Type = map.tags.tagsList[k].Type;
                             d.Path = map.tags.tagsList[k].Path;
@@ -148,7 +149,7 @@ namespace Dark
                         if ((alwaysNull == 0) && (TempIndex > 0) && (TempIndex < map.header.stringCount) && (TempLength == map.strings.stringsList[TempIndex].Length))
                         {
                             StringID s = new StringID();
-                            s.Offset = Offset + i;
+                            s.Offset = i;
                             s.Name = map.strings.stringsList[TempIndex];
                             sList.Add(s);
                         }

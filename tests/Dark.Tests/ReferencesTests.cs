@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -140,6 +141,50 @@ namespace Dark.Tests
 			Call(f, "SwapButton_Click");
 			Assert.Equal(-1, ReadInt(path, t.Tags[0].MetaOffset + 756));
 			main.Dispose();
+		}
+
+		[Fact]
+		public void ManualScanSwapsLandInTheScannedTag()
+		{
+			TestMap t = new TestMap();
+			t.Strings.AddRange(new[] { "default", "rifle", "pistol" });
+			TestMap.Entry a = t.Add("bitm", "objects\\a", new byte[16]);
+			TestMap.Entry b = t.Add("bitm", "objects\\b", new byte[16]);
+			TestMap.Entry r = t.Add("tsr!", "test\\refs", new byte[32]);
+			t.Layout();
+			PutRef(r.Meta, 0, "bitm", a.Ident);
+			Put(r.Meta, 12, b.Ident);
+			PutString(r.Meta, 16, t, 1);
+			string path = t.Write();
+
+			using (Plugin("tsr!", ""))
+			{
+				Form1 main;
+				MapForm f = Open(path, out main);
+				f.TreeviewTagSelected(3);
+				Get<TD.SandDock.DockControl>(f, "dockControl5").Activate();
+				f.map.refs.ManualScan(3, -1);
+				ListView lv = Get<ListView>(f, "lv1");
+				ComboBox tbox = Get<ComboBox>(f, "tbox");
+				Call(f, "toolStripButton5_Click");
+				Focus(f, lv, 0);
+				tbox.SelectedItem = "objects\\b";
+				Call(f, "SwapButton_Click");
+				Focus(f, lv, 1);
+				tbox.SelectedItem = "objects\\a";
+				Call(f, "SwapButton_Click");
+				Assert.Equal(b.Ident, ReadInt(path, r.MetaOffset + 4));
+				Assert.Equal(a.Ident, ReadInt(path, r.MetaOffset + 12));
+
+				Call(f, "toolStripButton7_Click");
+				Call(f, "tbox_DropDown");
+				Focus(f, lv, 0);
+				tbox.SelectedIndex = 2;
+				Call(f, "SwapButton_Click");
+				Assert.Equal(2, ReadShort(path, r.MetaOffset + 16));
+				Assert.Equal(t.FileSize, new FileInfo(path).Length);
+				main.Dispose();
+			}
 		}
 
 		[Fact]
