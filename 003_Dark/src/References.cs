@@ -168,7 +168,7 @@ namespace Dark
 
         /// <summary>
         /// Layout-driven scan: reads each node from the entReader at its stated place. Nested nodes
-        /// depend on their parent's chunkCount and translation, so a parent must come before its
+        /// are read in the blocks found for their parent, so a parent must come before its
         /// children in Nodes.
         /// </summary>
         public void EntScan()
@@ -180,6 +180,10 @@ namespace Dark
 
             BinaryReader entBrush = new BinaryReader(new FileStream(map.path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite));
             map.StartProgress(map.entReader.Nodes.Count);
+            // The blocks each struct was found at: one for a top-level struct, one per chunk of its
+            // parent's blocks for a nested one, leaving out those at a negative file offset. A
+            // child is read in every chunk of every block of its parent.
+            Dictionary<StructNode, List<Reflex>> blocks = new Dictionary<StructNode, List<Reflex>>();
 
             for (int i = 0; i < map.entReader.Nodes.Count; i++)
             {
@@ -187,6 +191,7 @@ namespace Dark
                 {
                     case NodeType.Reflexive:
                         StructNode structNode = map.entReader.Nodes[i] as StructNode;
+                        blocks[structNode] = new List<Reflex>();
 
                         if (structNode.Parent == null)
                         {
@@ -206,19 +211,20 @@ namespace Dark
                             // skipped entirely.
                             structNode.Enabled = structNode.translation >= 0;
                             rList.Add(r);
+                            if (structNode.Enabled) blocks[structNode].Add(r);
                         }
-                        else if (structNode.Parent.Enabled)
+                        else
                         {
                             // Child fields are read once per parent chunk. The address is the
                             // parent block's file offset plus o times the parent chunk size plus
                             // the field offset. With translation 1000, Size 16, o 2 and Offset 4,
                             // that is 1036.
-                            for (int o = 0; o < structNode.Parent.chunkCount; o++)
+                            foreach (Reflex p in blocks[structNode.Parent]) for (int o = 0; o < p.ChunkCount; o++)
                             {
                                 Reflex r = new Reflex();
                                 r.Description = structNode.Name + " [" + o + "]";
 
-                                entBrush.BaseStream.Position = structNode.Parent.translation + (o * structNode.Parent.Size) + structNode.Offset;
+                                entBrush.BaseStream.Position = p.Translation + (o * structNode.Parent.Size) + structNode.Offset;
                                 // Stored relative to the meta so later writes can add MetaOffset
                                 // back.
                                 r.Offset = entBrush.BaseStream.Position - map.tags.tagsList[map.tags.selectedIndex].MetaOffset;
@@ -230,6 +236,7 @@ namespace Dark
                                 r.Translation = structNode.translation -= StructNode.Magic(map, map.tags.tagsList[map.tags.selectedIndex]);
 
                                 rList.Add(r);
+                                if (r.Translation >= 0) blocks[structNode].Add(r);
                             }
                         }
 
@@ -252,14 +259,14 @@ namespace Dark
                             d.RefType = RefTypes.Dependency;
                             iList.Add(d);
                         }
-                        else if (tagNode.Parent.Enabled)
+                        else
                         {
-                            for (int o = 0; o < tagNode.Parent.chunkCount; o++)
+                            foreach (Reflex p in blocks[tagNode.Parent]) for (int o = 0; o < p.ChunkCount; o++)
                             {
                                 Ident d = new Ident();
                                 d.Description = tagNode.Name + " [" + o + "]";
 
-                                entBrush.BaseStream.Position = tagNode.Parent.translation + (o * tagNode.Parent.Size) + tagNode.Offset;
+                                entBrush.BaseStream.Position = p.Translation + (o * tagNode.Parent.Size) + tagNode.Offset;
                                 d.Offset = entBrush.BaseStream.Position - map.tags.tagsList[map.tags.selectedIndex].MetaOffset;
 
                                 d.Type = map.Reverse(new string(entBrush.ReadChars(4)));
@@ -292,14 +299,14 @@ namespace Dark
                             d.RefType = RefTypes.LoneID;
                             iList.Add(d);
                         }
-                        else if (idNode.Parent.Enabled)
+                        else
                         {
-                            for (int o = 0; o < idNode.Parent.chunkCount; o++)
+                            foreach (Reflex p in blocks[idNode.Parent]) for (int o = 0; o < p.ChunkCount; o++)
                             {
                                 Ident d = new Ident();
                                 d.Description = idNode.Name + " [" + o + "]";
 
-                                entBrush.BaseStream.Position = idNode.Parent.translation + (o * idNode.Parent.Size) + idNode.Offset;
+                                entBrush.BaseStream.Position = p.Translation + (o * idNode.Parent.Size) + idNode.Offset;
                                 d.Offset = entBrush.BaseStream.Position - map.tags.tagsList[map.tags.selectedIndex].MetaOffset;
 
                                 d.ID = entBrush.ReadInt32();
@@ -332,14 +339,14 @@ namespace Dark
                                 sList.Add(s);
                             }
                         }
-                        else if (stringIDNode.Parent.Enabled)
+                        else
                         {
-                            for (int o = 0; o < stringIDNode.Parent.chunkCount; o++)
+                            foreach (Reflex p in blocks[stringIDNode.Parent]) for (int o = 0; o < p.ChunkCount; o++)
                             {
                                 StringID s = new StringID();
                                 s.Description = stringIDNode.Name + " [" + o + "]";
 
-                                entBrush.BaseStream.Position = stringIDNode.Parent.translation + (o * stringIDNode.Parent.Size) + stringIDNode.Offset;
+                                entBrush.BaseStream.Position = p.Translation + (o * stringIDNode.Parent.Size) + stringIDNode.Offset;
                                 s.Offset = entBrush.BaseStream.Position - map.tags.tagsList[map.tags.selectedIndex].MetaOffset;
 
                                 s.Index = entBrush.ReadInt16();

@@ -188,6 +188,40 @@ namespace Dark.Tests
 		}
 
 		[Fact]
+		public void NestedStructsAreReadInEveryChunkOfTheirParent()
+		{
+			TestMap t = new TestMap();
+			TestMap.Entry x = t.Add("bitm", "objects\\x", new byte[16]);
+			TestMap.Entry y = t.Add("bitm", "objects\\y", new byte[16]);
+			TestMap.Entry r = t.Add("tsr!", "test\\refs", new byte[80]);
+			t.Layout();
+			// Outer: two 16-byte chunks at +16, each an Inner of one 8-byte chunk (at +48, +64).
+			Put(r.Meta, 0, 2);
+			Put(r.Meta, 4, t.Pointer(r.MetaOffset + 16));
+			Put(r.Meta, 16, 1);
+			Put(r.Meta, 20, t.Pointer(r.MetaOffset + 48));
+			Put(r.Meta, 32, 1);
+			Put(r.Meta, 36, t.Pointer(r.MetaOffset + 64));
+			PutRef(r.Meta, 48, "bitm", x.Ident);
+			PutRef(r.Meta, 64, "bitm", y.Ident);
+			string path = t.Write();
+
+			using (Plugin("tsr!", "<struct name=\"Outer\" offset=\"0\" visible=\"true\" size=\"16\">\n<struct name=\"Inner\" offset=\"0\" visible=\"true\" size=\"8\">\n<tag name=\"Ref\" offset=\"0\" visible=\"true\" />\n</struct>\n</struct>"))
+			{
+				Form1 main;
+				MapForm f = Open(path, out main);
+				f.TreeviewTagSelected(3);
+				Get<TD.SandDock.DockControl>(f, "dockControl5").Activate();
+				Call(f, "toolStripButton5_Click");
+				ListView lv = Get<ListView>(f, "lv1");
+				Assert.Equal(2, lv.Items.Count);
+				Assert.Equal(new[] { "48", "objects\\x" }, new[] { Row(lv, 0)[1], Row(lv, 0)[3] });
+				Assert.Equal(new[] { "64", "objects\\y" }, new[] { Row(lv, 1)[1], Row(lv, 1)[3] });
+				main.Dispose();
+			}
+		}
+
+		[Fact]
 		public void LightmapStructsUseTheirBspMagic()
 		{
 			const int magic = 0x20000000;
