@@ -251,13 +251,15 @@ namespace Dark
                 if (selectedIndex != tagsList.Length - 1) // shift the path offsets of the following tags
                 {
                     // Offsets are rebuilt from the selected tag's own entry, each next one being
-                    // the previous plus the path length and its terminator.
+                    // the previous plus the path length and its terminator. The moved paths'
+                    // file positions in memory follow, for later in-place writes.
                     br.BaseStream.Position = map.header.fileTableIndexOffset + (selectedIndex * 4);
                     int pathOffset = br.ReadInt32();
                     for (int x = selectedIndex; x < tagsList.Length - 1; x++)
                     {
                         pathOffset += tagsList[x].PathLength + 1;
                         bw.Write(pathOffset);
+                        tagsList[x + 1].PathOffset = map.header.fileTableOffset + pathOffset;
                     }
                 }
 

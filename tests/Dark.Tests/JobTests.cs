@@ -168,6 +168,25 @@ namespace Dark.Tests
 		}
 
 		[Fact]
+		public void Job2_SameLengthPathEditAfterALongerOneLandsOnItsTag()
+		{
+			TestMap t = Sample();
+			MapForm f = Open(t.Write());
+			TreeView tv1 = Get<TreeView>(f, "tv1");
+			tv1.SelectedNode = Leaf(tv1, "objects\\weapons\\rifle\\bitmaps\\rifle");
+			((DetailsControl)Get<PropertyGrid>(f, "grid3").SelectedObject).Path = "objects\\weapons\\rifle\\bitmaps\\rifle_hd";
+			Call(f, "grid3_PropertyValueChanged", null, null);
+			tv1.SelectedNode = Leaf(tv1, "objects\\weapons\\pistol\\bitmaps\\pistol");
+			((DetailsControl)Get<PropertyGrid>(f, "grid3").SelectedObject).Path = "objects\\weapons\\pistol\\bitmaps\\revolv";
+			Call(f, "grid3_PropertyValueChanged", null, null);
+
+			Map map = TestMap.Load(f.map.path);
+			Assert.Equal(new[] { "objects\\weapons\\rifle\\bitmaps\\rifle_hd", "objects\\weapons\\pistol\\bitmaps\\revolv", "objects\\weapons\\rifle\\rifle" },
+				map.tags.tagsList.Skip(1).Take(3).Select(x => x.Path));
+			f.Close();
+		}
+
+		[Fact]
 		public void Job3_SearchByPathPrefixAndSelect()
 		{
 			MapForm f = Open(Sample().Write());
