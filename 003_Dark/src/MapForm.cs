@@ -132,9 +132,7 @@ namespace Dark
         }
 
         /// <summary>
-        /// Returns the MD5 of the file at the given path as hex. Each byte uses format "X" with no
-        /// zero padding, so byte 0x0A becomes "A". The result can be shorter than 32 characters and
-        /// is not unique per hash.
+        /// Returns the MD5 of the file at the given path as 32 hex characters, two per byte.
         /// </summary>
         public string GetMd5SumFromStream(string str)
         {
@@ -146,7 +144,7 @@ namespace Dark
             stream.Close();
 
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
-            for (int c = 0; c < tagHash.Length; c++) sb.Append(tagHash[c].ToString("X"));
+            for (int c = 0; c < tagHash.Length; c++) sb.Append(tagHash[c].ToString("X2"));
             return sb.ToString();
         }
 

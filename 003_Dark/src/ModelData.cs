@@ -50,13 +50,14 @@ namespace Dark
                         rawChunks.Clear();
                         Loaded = false;
                         Globals.PerformExternalMapNotFoundError();
+                        br.Close();
                         return;
                     }
                     System.IO.BinaryReader br2 = new System.IO.BinaryReader(fs);
                     br2.BaseStream.Position = chunk.Offset;
                     chunk.MS = new System.IO.MemoryStream(br2.ReadBytes(chunk.Size));
-                    // Closing this reader also closes the shared stream returned for that
-                    // location.
+                    // Closing this reader also closes the stream returned for that location,
+                    // which is opened anew for each chunk.
                     br2.Close();
                 }
                 rawChunks.Add(chunk);
@@ -90,6 +91,7 @@ namespace Dark
                         rawChunks.Clear();
                         Loaded = false;
                         Globals.PerformExternalMapNotFoundError();
+                        br.Close();
                         return;
                     }
                     System.IO.BinaryReader br2 = new System.IO.BinaryReader(fs);
