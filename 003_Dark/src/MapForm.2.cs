@@ -206,13 +206,16 @@ namespace Dark
             int bspMagic = StructNode.Magic(map, map.tags.tagsList[map.tags.selectedIndex]);
 
             TreeNode nTN = null;
+            // The tree node and file offset of each block a struct was found at: one for a
+            // top-level struct, one per chunk of its parent's blocks for a nested one, leaving out
+            // those at a negative offset. Child reflexives must follow their parent in Nodes.
+            Dictionary<StructNode, List<KeyValuePair<TreeNode, int>>> blocks = new Dictionary<StructNode, List<KeyValuePair<TreeNode, int>>>();
             for (int x = 0; x < map.entReader.Nodes.Count; x++)
             {
                 if (map.entReader.Nodes[x].NodeType == NodeType.Reflexive)
                 {
                     StructNode sn = map.entReader.Nodes[x] as StructNode;
-                    // nTN is the most recent top-level reflexive node, so child reflexives must
-                    // follow their parent in Nodes, or nTN is null or points at the wrong parent.
+                    blocks[sn] = new List<KeyValuePair<TreeNode, int>>();
                     if (sn.Parent == null)
                     {
                         r.BaseStream.Position = map.tags.tagsList[map.tags.selectedIndex].MetaOffset + sn.Offset;
@@ -224,21 +227,23 @@ namespace Dark
                         sn.Enabled = sn.translation >= 0;
                         nTN = tv3.Nodes[0].Nodes.Add(sn.Name + " CS=" + sn.Size.ToString());
                         for (int y = 0; y < sn.chunkCount; y++) nTN.Nodes.Add("Chunk " + y.ToString());
+                        if (sn.Enabled) blocks[sn].Add(new KeyValuePair<TreeNode, int>(nTN, sn.translation));
                     }
                     else
-                        if (sn.Parent.Enabled)
-                            for (int y = 0; y < nTN.Nodes.Count; y++)
+                        foreach (KeyValuePair<TreeNode, int> b in blocks[sn.Parent])
+                            for (int y = 0; y < b.Key.Nodes.Count; y++)
                             {
-                                // A child's header sits inside each of the parent's chunks: chunk
-                                // y starts at parent translation plus y times the parent chunk
-                                // size, for example 0x1000 + 0x8 + 2*0x40.
-                                r.BaseStream.Position = sn.Parent.translation + sn.Offset + y * sn.Parent.Size;
+                                // A child's header sits inside each of the parent block's chunks:
+                                // chunk y starts at the block's offset plus y times the parent
+                                // chunk size, for example 0x1000 + 0x8 + 2*0x40.
+                                r.BaseStream.Position = b.Value + sn.Offset + y * sn.Parent.Size;
                                 sn.chunkCount = r.ReadInt32();
                                 sn.translation = r.ReadInt32() - bspMagic;
                                 // Tree text embeds the chunk size after " CS=", which other tree
                                 // code may parse.
-                                TreeNode o = nTN.Nodes[y].Nodes.Add(sn.Name + " CS=" + sn.Size.ToString());
+                                TreeNode o = b.Key.Nodes[y].Nodes.Add(sn.Name + " CS=" + sn.Size.ToString());
                                 for (int z = 0; z < sn.chunkCount; z++) o.Nodes.Add("Chunk " + z.ToString());
+                                if (sn.translation >= 0) blocks[sn].Add(new KeyValuePair<TreeNode, int>(o, sn.translation));
                             }
                 }
             }

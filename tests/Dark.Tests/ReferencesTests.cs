@@ -193,9 +193,10 @@ namespace Dark.Tests
 			TestMap t = new TestMap();
 			TestMap.Entry x = t.Add("bitm", "objects\\x", new byte[16]);
 			TestMap.Entry y = t.Add("bitm", "objects\\y", new byte[16]);
-			TestMap.Entry r = t.Add("tsr!", "test\\refs", new byte[80]);
+			TestMap.Entry r = t.Add("tsr!", "test\\refs", new byte[96]);
 			t.Layout();
-			// Outer: two 16-byte chunks at +16, each an Inner of one 8-byte chunk (at +48, +64).
+			// Outer: two 16-byte chunks at +16, each an Inner of one 16-byte chunk (at +48, +64)
+			// holding a tag reference and a Deep struct: none in the first, three in the second.
 			Put(r.Meta, 0, 2);
 			Put(r.Meta, 4, t.Pointer(r.MetaOffset + 16));
 			Put(r.Meta, 16, 1);
@@ -204,9 +205,11 @@ namespace Dark.Tests
 			Put(r.Meta, 36, t.Pointer(r.MetaOffset + 64));
 			PutRef(r.Meta, 48, "bitm", x.Ident);
 			PutRef(r.Meta, 64, "bitm", y.Ident);
+			Put(r.Meta, 72, 3);
+			Put(r.Meta, 76, t.Pointer(r.MetaOffset + 80));
 			string path = t.Write();
 
-			using (Plugin("tsr!", "<struct name=\"Outer\" offset=\"0\" visible=\"true\" size=\"16\">\n<struct name=\"Inner\" offset=\"0\" visible=\"true\" size=\"8\">\n<tag name=\"Ref\" offset=\"0\" visible=\"true\" />\n</struct>\n</struct>"))
+			using (Plugin("tsr!", "<struct name=\"Outer\" offset=\"0\" visible=\"true\" size=\"16\">\n<struct name=\"Inner\" offset=\"0\" visible=\"true\" size=\"16\">\n<tag name=\"Ref\" offset=\"0\" visible=\"true\" />\n<struct name=\"Deep\" offset=\"8\" visible=\"true\" size=\"4\" />\n</struct>\n</struct>"))
 			{
 				Form1 main;
 				MapForm f = Open(path, out main);
@@ -217,6 +220,11 @@ namespace Dark.Tests
 				Assert.Equal(2, lv.Items.Count);
 				Assert.Equal(new[] { "48", "objects\\x" }, new[] { Row(lv, 0)[1], Row(lv, 0)[3] });
 				Assert.Equal(new[] { "64", "objects\\y" }, new[] { Row(lv, 1)[1], Row(lv, 1)[3] });
+
+				// The cloner's tree puts each Deep under its own Inner chunk.
+				f.LoadReflexivesAndChunks();
+				TreeNode outer = Get<TreeView>(f, "tv3").Nodes[0].Nodes[0];
+				Assert.Equal(new[] { 0, 3 }, outer.Nodes.Cast<TreeNode>().Select(c => c.Nodes[0].Nodes[0].Nodes[0].Nodes.Count));
 				main.Dispose();
 			}
 		}
