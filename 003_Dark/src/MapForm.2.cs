@@ -206,13 +206,16 @@ namespace Dark
             int bspMagic = StructNode.Magic(map, map.tags.tagsList[map.tags.selectedIndex]);
 
             TreeNode nTN = null;
+            // The tree node and file offset of each block a struct was found at: one for a
+            // top-level struct, one per chunk of its parent's blocks for a nested one, leaving out
+            // those at a negative offset. Child reflexives must follow their parent in Nodes.
+            Dictionary<StructNode, List<KeyValuePair<TreeNode, int>>> blocks = new Dictionary<StructNode, List<KeyValuePair<TreeNode, int>>>();
             for (int x = 0; x < map.entReader.Nodes.Count; x++)
             {
                 if (map.entReader.Nodes[x].NodeType == NodeType.Reflexive)
                 {
                     StructNode sn = map.entReader.Nodes[x] as StructNode;
-                    // nTN is the most recent top-level reflexive node, so child reflexives must
-                    // follow their parent in Nodes, or nTN is null or points at the wrong parent.
+                    blocks[sn] = new List<KeyValuePair<TreeNode, int>>();
                     if (sn.Parent == null)
                     {
                         r.BaseStream.Position = map.tags.tagsList[map.tags.selectedIndex].MetaOffset + sn.Offset;
@@ -224,21 +227,23 @@ namespace Dark
                         sn.Enabled = sn.translation >= 0;
                         nTN = tv3.Nodes[0].Nodes.Add(sn.Name + " CS=" + sn.Size.ToString());
                         for (int y = 0; y < sn.chunkCount; y++) nTN.Nodes.Add("Chunk " + y.ToString());
+                        if (sn.Enabled) blocks[sn].Add(new KeyValuePair<TreeNode, int>(nTN, sn.translation));
                     }
                     else
-                        if (sn.Parent.Enabled)
-                            for (int y = 0; y < nTN.Nodes.Count; y++)
+                        foreach (KeyValuePair<TreeNode, int> b in blocks[sn.Parent])
+                            for (int y = 0; y < b.Key.Nodes.Count; y++)
                             {
-                                // A child's header sits inside each of the parent's chunks: chunk
-                                // y starts at parent translation plus y times the parent chunk
-                                // size, for example 0x1000 + 0x8 + 2*0x40.
-                                r.BaseStream.Position = sn.Parent.translation + sn.Offset + y * sn.Parent.Size;
+                                // A child's header sits inside each of the parent block's chunks:
+                                // chunk y starts at the block's offset plus y times the parent
+                                // chunk size, for example 0x1000 + 0x8 + 2*0x40.
+                                r.BaseStream.Position = b.Value + sn.Offset + y * sn.Parent.Size;
                                 sn.chunkCount = r.ReadInt32();
                                 sn.translation = r.ReadInt32() - bspMagic;
                                 // Tree text embeds the chunk size after " CS=", which other tree
                                 // code may parse.
-                                TreeNode o = nTN.Nodes[y].Nodes.Add(sn.Name + " CS=" + sn.Size.ToString());
+                                TreeNode o = b.Key.Nodes[y].Nodes.Add(sn.Name + " CS=" + sn.Size.ToString());
                                 for (int z = 0; z < sn.chunkCount; z++) o.Nodes.Add("Chunk " + z.ToString());
+                                if (sn.translation >= 0) blocks[sn].Add(new KeyValuePair<TreeNode, int>(o, sn.translation));
                             }
                 }
             }
@@ -390,8 +395,8 @@ namespace Dark
                     Map map2 = ((MapForm)x.TreeView.FindForm()).map;
                     // The parent node text is taken as the tag type and the node text as its path,
                     // which matches the tag-type sort layout; the drop is ignored when no tag
-                    // matches.
-                    int i = map2.tags.FindTagIndexByTypeAndPath(x.Parent.Text, x.Text);
+                    // matches, or when the node is a root and has no parent.
+                    int i = x.Parent == null ? -1 : map2.tags.FindTagIndexByTypeAndPath(x.Parent.Text, x.Text);
                     if (i == -1)
                         return;
                     else
@@ -579,10 +584,12 @@ namespace Dark
         private void textBox456_TextChanged(object sender, EventArgs e)
         {
             int v1, v2, v3;
-            // Editing stops until all three boxes parse as numbers.
+            // Editing stops until all three boxes parse as numbers within the bars' Minimum to
+            // Maximum range, outside which TrackBar.Value throws.
             if (!int.TryParse(textBox4.Text, out v1) || !int.TryParse(textBox5.Text, out v2) || !int.TryParse(textBox6.Text, out v3))
                 return;
-            // TrackBar.Value throws when the value is outside the bar's Minimum to Maximum range.
+            if (v1 < trackint1.Minimum || v1 > trackint1.Maximum || v2 < trackint2.Minimum || v2 > trackint2.Maximum || v3 < trackint3.Minimum || v3 > trackint3.Maximum)
+                return;
             trackint1.Value = v1;
             trackint2.Value = v2;
             trackint3.Value = v3;
@@ -763,6 +770,9 @@ namespace Dark
 
         private void button7_Click(object sender, EventArgs e)
         {
+            // The text is written over the selected strings; with none selected there is nothing
+            // to write.
+            if (lv2.SelectedItems.Count == 0) return;
             map.StartProgress(1);
             map.UpdateProgress("Writing Unicode...", 1);
 

@@ -97,11 +97,12 @@ namespace Dark
                     for (int k = 0; k < map.tags.tagsList.Length; k++)
                     {
                         // A dependency is a type code followed by a matching ident, or by -1 for
-                        // an empty reference. Offset points at the type code.
+                        // an empty reference. Offset points at the type code, relative to the
+                        // meta as in EntScan, since SwapIdent adds MetaOffset.
                         if (tempType == map.tags.tagsList[k].Type && (tempIdent == -1 || tempIdent == map.tags.tagsList[k].Ident))
                         {
                             Ident d = new Ident();
-                            d.Offset = Offset + i;
+                            d.Offset = i;
                             d.Type = tempType;
                             d.ID = tempIdent;
                             d.Path = (tempIdent == -1) ? "Nulled Out" : map.tags.tagsList[k].Path;
@@ -118,9 +119,9 @@ namespace Dark
                         else if (tempIdent == map.tags.tagsList[k].Ident)
                         {
                             // An ident that matches a tag with no type code before it. Offset
-                            // still points at the word before the ident.
+                            // points at the ident itself, as EntScan keeps it.
                             Ident d = new Ident();
-                            d.Offset = Offset + i;
+                            d.Offset = i + 4;
                             d.ID = tempIdent;
                             d.Type = map.tags.tagsList[k].Type;
                             d.Path = map.tags.tagsList[k].Path;
@@ -148,7 +149,7 @@ namespace Dark
                         if ((alwaysNull == 0) && (TempIndex > 0) && (TempIndex < map.header.stringCount) && (TempLength == map.strings.stringsList[TempIndex].Length))
                         {
                             StringID s = new StringID();
-                            s.Offset = Offset + i;
+                            s.Offset = i;
                             s.Name = map.strings.stringsList[TempIndex];
                             sList.Add(s);
                         }
@@ -167,7 +168,7 @@ namespace Dark
 
         /// <summary>
         /// Layout-driven scan: reads each node from the entReader at its stated place. Nested nodes
-        /// depend on their parent's chunkCount and translation, so a parent must come before its
+        /// are read in the blocks found for their parent, so a parent must come before its
         /// children in Nodes.
         /// </summary>
         public void EntScan()
@@ -179,6 +180,10 @@ namespace Dark
 
             BinaryReader entBrush = new BinaryReader(new FileStream(map.path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite));
             map.StartProgress(map.entReader.Nodes.Count);
+            // The blocks each struct was found at: one for a top-level struct, one per chunk of its
+            // parent's blocks for a nested one, leaving out those at a negative file offset. A
+            // child is read in every chunk of every block of its parent.
+            Dictionary<StructNode, List<Reflex>> blocks = new Dictionary<StructNode, List<Reflex>>();
 
             for (int i = 0; i < map.entReader.Nodes.Count; i++)
             {
@@ -186,6 +191,7 @@ namespace Dark
                 {
                     case NodeType.Reflexive:
                         StructNode structNode = map.entReader.Nodes[i] as StructNode;
+                        blocks[structNode] = new List<Reflex>();
 
                         if (structNode.Parent == null)
                         {
@@ -205,19 +211,20 @@ namespace Dark
                             // skipped entirely.
                             structNode.Enabled = structNode.translation >= 0;
                             rList.Add(r);
+                            if (structNode.Enabled) blocks[structNode].Add(r);
                         }
-                        else if (structNode.Parent.Enabled)
+                        else
                         {
                             // Child fields are read once per parent chunk. The address is the
                             // parent block's file offset plus o times the parent chunk size plus
                             // the field offset. With translation 1000, Size 16, o 2 and Offset 4,
                             // that is 1036.
-                            for (int o = 0; o < structNode.Parent.chunkCount; o++)
+                            foreach (Reflex p in blocks[structNode.Parent]) for (int o = 0; o < p.ChunkCount; o++)
                             {
                                 Reflex r = new Reflex();
                                 r.Description = structNode.Name + " [" + o + "]";
 
-                                entBrush.BaseStream.Position = structNode.Parent.translation + (o * structNode.Parent.Size) + structNode.Offset;
+                                entBrush.BaseStream.Position = p.Translation + (o * structNode.Parent.Size) + structNode.Offset;
                                 // Stored relative to the meta so later writes can add MetaOffset
                                 // back.
                                 r.Offset = entBrush.BaseStream.Position - map.tags.tagsList[map.tags.selectedIndex].MetaOffset;
@@ -229,6 +236,7 @@ namespace Dark
                                 r.Translation = structNode.translation -= StructNode.Magic(map, map.tags.tagsList[map.tags.selectedIndex]);
 
                                 rList.Add(r);
+                                if (r.Translation >= 0) blocks[structNode].Add(r);
                             }
                         }
 
@@ -251,14 +259,14 @@ namespace Dark
                             d.RefType = RefTypes.Dependency;
                             iList.Add(d);
                         }
-                        else if (tagNode.Parent.Enabled)
+                        else
                         {
-                            for (int o = 0; o < tagNode.Parent.chunkCount; o++)
+                            foreach (Reflex p in blocks[tagNode.Parent]) for (int o = 0; o < p.ChunkCount; o++)
                             {
                                 Ident d = new Ident();
                                 d.Description = tagNode.Name + " [" + o + "]";
 
-                                entBrush.BaseStream.Position = tagNode.Parent.translation + (o * tagNode.Parent.Size) + tagNode.Offset;
+                                entBrush.BaseStream.Position = p.Translation + (o * tagNode.Parent.Size) + tagNode.Offset;
                                 d.Offset = entBrush.BaseStream.Position - map.tags.tagsList[map.tags.selectedIndex].MetaOffset;
 
                                 d.Type = map.Reverse(new string(entBrush.ReadChars(4)));
@@ -291,14 +299,14 @@ namespace Dark
                             d.RefType = RefTypes.LoneID;
                             iList.Add(d);
                         }
-                        else if (idNode.Parent.Enabled)
+                        else
                         {
-                            for (int o = 0; o < idNode.Parent.chunkCount; o++)
+                            foreach (Reflex p in blocks[idNode.Parent]) for (int o = 0; o < p.ChunkCount; o++)
                             {
                                 Ident d = new Ident();
                                 d.Description = idNode.Name + " [" + o + "]";
 
-                                entBrush.BaseStream.Position = idNode.Parent.translation + (o * idNode.Parent.Size) + idNode.Offset;
+                                entBrush.BaseStream.Position = p.Translation + (o * idNode.Parent.Size) + idNode.Offset;
                                 d.Offset = entBrush.BaseStream.Position - map.tags.tagsList[map.tags.selectedIndex].MetaOffset;
 
                                 d.ID = entBrush.ReadInt32();
@@ -331,14 +339,14 @@ namespace Dark
                                 sList.Add(s);
                             }
                         }
-                        else if (stringIDNode.Parent.Enabled)
+                        else
                         {
-                            for (int o = 0; o < stringIDNode.Parent.chunkCount; o++)
+                            foreach (Reflex p in blocks[stringIDNode.Parent]) for (int o = 0; o < p.ChunkCount; o++)
                             {
                                 StringID s = new StringID();
                                 s.Description = stringIDNode.Name + " [" + o + "]";
 
-                                entBrush.BaseStream.Position = stringIDNode.Parent.translation + (o * stringIDNode.Parent.Size) + stringIDNode.Offset;
+                                entBrush.BaseStream.Position = p.Translation + (o * stringIDNode.Parent.Size) + stringIDNode.Offset;
                                 s.Offset = entBrush.BaseStream.Position - map.tags.tagsList[map.tags.selectedIndex].MetaOffset;
 
                                 s.Index = entBrush.ReadInt16();

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -140,6 +141,92 @@ namespace Dark.Tests
 			Call(f, "SwapButton_Click");
 			Assert.Equal(-1, ReadInt(path, t.Tags[0].MetaOffset + 756));
 			main.Dispose();
+		}
+
+		[Fact]
+		public void ManualScanSwapsLandInTheScannedTag()
+		{
+			TestMap t = new TestMap();
+			t.Strings.AddRange(new[] { "default", "rifle", "pistol" });
+			TestMap.Entry a = t.Add("bitm", "objects\\a", new byte[16]);
+			TestMap.Entry b = t.Add("bitm", "objects\\b", new byte[16]);
+			TestMap.Entry r = t.Add("tsr!", "test\\refs", new byte[32]);
+			t.Layout();
+			PutRef(r.Meta, 0, "bitm", a.Ident);
+			Put(r.Meta, 12, b.Ident);
+			PutString(r.Meta, 16, t, 1);
+			string path = t.Write();
+
+			using (Plugin("tsr!", ""))
+			{
+				Form1 main;
+				MapForm f = Open(path, out main);
+				f.TreeviewTagSelected(3);
+				Get<TD.SandDock.DockControl>(f, "dockControl5").Activate();
+				f.map.refs.ManualScan(3, -1);
+				ListView lv = Get<ListView>(f, "lv1");
+				ComboBox tbox = Get<ComboBox>(f, "tbox");
+				Call(f, "toolStripButton5_Click");
+				Focus(f, lv, 0);
+				tbox.SelectedItem = "objects\\b";
+				Call(f, "SwapButton_Click");
+				Focus(f, lv, 1);
+				tbox.SelectedItem = "objects\\a";
+				Call(f, "SwapButton_Click");
+				Assert.Equal(b.Ident, ReadInt(path, r.MetaOffset + 4));
+				Assert.Equal(a.Ident, ReadInt(path, r.MetaOffset + 12));
+
+				Call(f, "toolStripButton7_Click");
+				Call(f, "tbox_DropDown");
+				Focus(f, lv, 0);
+				tbox.SelectedIndex = 2;
+				Call(f, "SwapButton_Click");
+				Assert.Equal(2, ReadShort(path, r.MetaOffset + 16));
+				Assert.Equal(t.FileSize, new FileInfo(path).Length);
+				main.Dispose();
+			}
+		}
+
+		[Fact]
+		public void NestedStructsAreReadInEveryChunkOfTheirParent()
+		{
+			TestMap t = new TestMap();
+			TestMap.Entry x = t.Add("bitm", "objects\\x", new byte[16]);
+			TestMap.Entry y = t.Add("bitm", "objects\\y", new byte[16]);
+			TestMap.Entry r = t.Add("tsr!", "test\\refs", new byte[96]);
+			t.Layout();
+			// Outer: two 16-byte chunks at +16, each an Inner of one 16-byte chunk (at +48, +64)
+			// holding a tag reference and a Deep struct: none in the first, three in the second.
+			Put(r.Meta, 0, 2);
+			Put(r.Meta, 4, t.Pointer(r.MetaOffset + 16));
+			Put(r.Meta, 16, 1);
+			Put(r.Meta, 20, t.Pointer(r.MetaOffset + 48));
+			Put(r.Meta, 32, 1);
+			Put(r.Meta, 36, t.Pointer(r.MetaOffset + 64));
+			PutRef(r.Meta, 48, "bitm", x.Ident);
+			PutRef(r.Meta, 64, "bitm", y.Ident);
+			Put(r.Meta, 72, 3);
+			Put(r.Meta, 76, t.Pointer(r.MetaOffset + 80));
+			string path = t.Write();
+
+			using (Plugin("tsr!", "<struct name=\"Outer\" offset=\"0\" visible=\"true\" size=\"16\">\n<struct name=\"Inner\" offset=\"0\" visible=\"true\" size=\"16\">\n<tag name=\"Ref\" offset=\"0\" visible=\"true\" />\n<struct name=\"Deep\" offset=\"8\" visible=\"true\" size=\"4\" />\n</struct>\n</struct>"))
+			{
+				Form1 main;
+				MapForm f = Open(path, out main);
+				f.TreeviewTagSelected(3);
+				Get<TD.SandDock.DockControl>(f, "dockControl5").Activate();
+				Call(f, "toolStripButton5_Click");
+				ListView lv = Get<ListView>(f, "lv1");
+				Assert.Equal(2, lv.Items.Count);
+				Assert.Equal(new[] { "48", "objects\\x" }, new[] { Row(lv, 0)[1], Row(lv, 0)[3] });
+				Assert.Equal(new[] { "64", "objects\\y" }, new[] { Row(lv, 1)[1], Row(lv, 1)[3] });
+
+				// The cloner's tree puts each Deep under its own Inner chunk.
+				f.LoadReflexivesAndChunks();
+				TreeNode outer = Get<TreeView>(f, "tv3").Nodes[0].Nodes[0];
+				Assert.Equal(new[] { 0, 3 }, outer.Nodes.Cast<TreeNode>().Select(c => c.Nodes[0].Nodes[0].Nodes[0].Nodes.Count));
+				main.Dispose();
+			}
 		}
 
 		[Fact]
