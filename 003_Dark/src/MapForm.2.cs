@@ -68,7 +68,7 @@ namespace Dark
             map.StartProgress(1);
             map.UpdateProgress("Reading Meta...", 1);
 
-            BinaryReader r = new BinaryReader(new FileStream(map.path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite));
+            using BinaryReader r = new BinaryReader(new FileStream(map.path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite));
 
             string hex = "", ascii = "", temp = "";
             byte b;
@@ -94,7 +94,6 @@ namespace Dark
                 else ascii += ".";
             }
 
-            r.Close();
             richTextBox1.Text = hex;
             richTextBox2.Text = ascii;
             map.EndProgress();
@@ -108,7 +107,7 @@ namespace Dark
             map.StartProgress(1);
             map.UpdateProgress("Writing Meta...", 1);
 
-            BinaryWriter w = new BinaryWriter(new FileStream(map.path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite));
+            using BinaryWriter w = new BinaryWriter(new FileStream(map.path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite));
 
             if (parsedBtn.Checked)
             {
@@ -140,7 +139,6 @@ namespace Dark
                 }
             }
 
-            w.Close();
             map.EndProgress();
         }
 

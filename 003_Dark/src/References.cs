@@ -178,7 +178,7 @@ namespace Dark
             iList.Clear();
             sList.Clear();
 
-            BinaryReader entBrush = new BinaryReader(new FileStream(map.path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite));
+            using BinaryReader entBrush = new BinaryReader(new FileStream(map.path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite));
             map.StartProgress(map.entReader.Nodes.Count);
             // The blocks each struct was found at: one for a top-level struct, one per chunk of its
             // parent's blocks for a nested one, leaving out those at a negative file offset. A
@@ -364,7 +364,6 @@ namespace Dark
                 map.UpdateProgress("Reading " + map.tags.tagsList[map.tags.selectedIndex].Path + "...", i);
             }
 
-            entBrush.Close();
             Scanned = true;
 
             map.EndProgress();
