@@ -11,7 +11,7 @@ namespace Dark
         public BitmapData(Map map, int TagIndx)
             : base()
         {
-            BinaryReader br = new BinaryReader(new FileStream(map.path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite));
+            using BinaryReader br = new BinaryReader(new FileStream(map.path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite));
 
             // At meta offset 68 are the entry count and a pointer to the entry array.
             br.BaseStream.Position = map.tags.tagsList[TagIndx].MetaOffset + 68;
@@ -57,7 +57,6 @@ namespace Dark
                         // discarded and the load is aborted.
                         if (_rawTarget == null)
                         {
-                            br.Close();
                             rawChunks.Clear();
                             Loaded = false;
                             Globals.PerformExternalMapNotFoundError();
@@ -74,7 +73,6 @@ namespace Dark
                 }
             }
 
-            br.Close();
             Loaded = true;
         }
     }
