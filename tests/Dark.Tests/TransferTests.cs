@@ -94,7 +94,7 @@ namespace Dark.Tests
 		}
 
 		[Fact]
-		public void AnsweringNoLeavesTheMapAsItWas()
+		public void AnsweringNoOrDroppingARootNodeLeavesTheMapAsItWas()
 		{
 			TestMap st, dt; TestMap.Entry sb, db;
 			string source = TwoBitmaps("source", out st, out sb);
@@ -104,26 +104,12 @@ namespace Dark.Tests
 			MapForm from = main.OpenMap(source);
 			MapForm to = main.OpenMap(dest);
 
+			// The other map's root node names no tag: the drop is ignored.
+			Call(to, "tv1_DragDrop", Get<TreeView>(to, "tv1"), Drop(Get<TreeView>(from, "tv1").Nodes[0]));
 			Answer("No");
 			Call(to, "tv1_DragDrop", Get<TreeView>(to, "tv1"), Drop(Get<TreeView>(from, "tv1").Nodes[0].Nodes[0].Nodes[0]));
 			Assert.Equal(before, File.ReadAllBytes(dest));
 			Assert.Equal(3, to.map.tags.tagsList.Length);
-			main.Dispose();
-		}
-
-		[Fact]
-		public void DroppingAnotherMapsRootNodeDoesNothing()
-		{
-			TestMap st, dt; TestMap.Entry sb, db;
-			string source = TwoBitmaps("source", out st, out sb);
-			string dest = TwoBitmaps("dest", out dt, out db);
-			byte[] before = File.ReadAllBytes(dest);
-			Form1 main = Main();
-			MapForm from = main.OpenMap(source);
-			MapForm to = main.OpenMap(dest);
-
-			Call(to, "tv1_DragDrop", Get<TreeView>(to, "tv1"), Drop(Get<TreeView>(from, "tv1").Nodes[0]));
-			Assert.Equal(before, File.ReadAllBytes(dest));
 			main.Dispose();
 		}
 	}
