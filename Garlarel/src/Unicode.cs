@@ -224,19 +224,19 @@ namespace Garlarel
                 BinaryReader br = new BinaryReader(bw.BaseStream);
                 br.BaseStream.Position += langs[langIndx].UniStrings[strIndx].Length;
                 // The remainder of this language's table after the old string.
-                byte[] temp1 = br.ReadBytes((int)(langs[langIndx].tableOffset + langs[langIndx].tableSize - br.BaseStream.Position));
+                byte[] restOfStringBytes = br.ReadBytes((int)(langs[langIndx].tableOffset + langs[langIndx].tableSize - br.BaseStream.Position));
                 // Everything from the next language's index, or from the strange-strings block
                 // after the last language, to the end of the file is kept and written back after
                 // the repadded table.
-                int temp2loc = (langIndx == langs.Length - 1) ? Map.header.strangeFileStringsOffset : langs[langIndx + 1].indexOffset;
+                int nextChunkOffset = (langIndx == langs.Length - 1) ? Map.header.strangeFileStringsOffset : langs[langIndx + 1].indexOffset;
                 // The length of the old padding gap between the table end and that block.
-                int temp2off = temp2loc - (int)br.BaseStream.Position;
-                br.BaseStream.Position = temp2loc;
-                byte[] temp2 = br.ReadBytes((int)(br.BaseStream.Length - br.BaseStream.Position));
+                int oldPadding = nextChunkOffset - (int)br.BaseStream.Position;
+                br.BaseStream.Position = nextChunkOffset;
+                byte[] restOfMap = br.ReadBytes((int)(br.BaseStream.Length - br.BaseStream.Position));
 
                 bw.BaseStream.Position = off;
                 bw.Write(sBytes);
-                bw.Write(temp1);
+                bw.Write(restOfStringBytes);
 
                 long padTo = bw.BaseStream.Position;
 
@@ -256,23 +256,23 @@ namespace Garlarel
                 langs[langIndx].tableSize += diff;
                 // The table is zero-padded up to a multiple of 512. A size that is already aligned
                 // gets no padding.
-                int tempPad = 512 - (langs[langIndx].tableSize % 512);
+                int padding = 512 - (langs[langIndx].tableSize % 512);
                 bw.BaseStream.Position = padTo;
-                if (tempPad == 512)
+                if (padding == 512)
                 {
-                    tempPad = 0;
-                    bw.Write(temp2);
+                    padding = 0;
+                    bw.Write(restOfMap);
                 }
                 else
                 {
-                    byte[] paddedZeroes = new byte[tempPad];
+                    byte[] paddedZeroes = new byte[padding];
                     bw.Write(paddedZeroes);
-                    bw.Write(temp2);
+                    bw.Write(restOfMap);
                 }
 
                 // From here diff is the net shift of everything after the table: string delta plus
                 // new padding minus old padding.
-                diff += tempPad - temp2off;
+                diff += padding - oldPadding;
                 // The language records sit after the table, so their position is taken with the
                 // shift applied.
                 bw.BaseStream.Position = Map.tags.tagsList[0].MetaOffset + 400 + diff + (28 * langIndx) + 4;
@@ -316,14 +316,14 @@ namespace Garlarel
                     {
                         br.BaseStream.Position = Map.tags.tagsList[bitmTags[x]].MetaOffset + 0x44 + diff;
                         int bitmLen = br.ReadInt32();
-                        int temp = br.ReadInt32() - Map.index.secondaryMagic;
+                        int dataOffset = br.ReadInt32() - Map.index.secondaryMagic;
                         for (int i = 0; i < bitmLen; i++)
                         {
                             for (int j = 0; j < 6; j++)
                             {
                                 // Each bitmap entry is 0x74 bytes and holds up to six offsets
                                 // starting at 0x1C. A value of -1 ends the list.
-                                int cur = temp + (i * 0x74) + 0x1C + (j * 4);
+                                int cur = dataOffset + (i * 0x74) + 0x1C + (j * 4);
                                 br.BaseStream.Position = cur;
                                 int offset = br.ReadInt32();
                                 if (offset == -1) break;
@@ -344,16 +344,16 @@ namespace Garlarel
                     // Pads the file end with 0xCD bytes to a 512 boundary plus another 512, or
                     // 1024 when not already aligned, then truncates there. The new length goes
                     // into the header field at offset 8.
-                    tempPad = 512 - (int)(bw.BaseStream.Position % 512);
-                    tempPad += (tempPad == 512) ? 512 : 1024;
+                    padding = 512 - (int)(bw.BaseStream.Position % 512);
+                    padding += (padding == 512) ? 512 : 1024;
 
-                    int reOff = (int)bw.BaseStream.Position + tempPad;
-                    while (bw.BaseStream.Position < reOff)
+                    int length = (int)bw.BaseStream.Position + padding;
+                    while (bw.BaseStream.Position < length)
                         bw.Write((byte)0xCD);
-                    bw.BaseStream.SetLength(reOff);
+                    bw.BaseStream.SetLength(length);
 
                     bw.BaseStream.Position = 8;
-                    bw.Write(reOff);
+                    bw.Write(length);
                 }
 
                 br.Close();
