@@ -61,13 +61,13 @@ namespace Garlarel
 
         private void comboBox1_SelectedIndexChanged(object sender, EventArgs e)
         {
-            lv2.Items.Clear();
-            rtb3.Text = "";
+            stringsList.Items.Clear();
+            stringBox.Text = "";
             Lang l = unicode.langs[comboBox1.SelectedIndex];
             bool d = false;
             for (int x = 0; x < l.UniStrings.Length; x++)
             {
-                ListViewItem li = lv2.Items.Add(l.UniStrings[x].uString);
+                ListViewItem li = stringsList.Items.Add(l.UniStrings[x].uString);
                 li.SubItems.Add(l.UniStrings[x].Length.ToString());
                 li.SubItems.Add(l.UniStrings[x].Offset.ToString());
                 if (d) li.BackColor = Color.Gainsboro;
@@ -75,40 +75,40 @@ namespace Garlarel
             }
         }
 
-        private void lv2_SelectedIndexChanged(object sender, EventArgs e)
+        private void stringsList_SelectedIndexChanged(object sender, EventArgs e)
         {
             // The list shows line breaks as the marker " \r\n "; here they turn back into real
             // newlines for editing.
-            rtb3.Text = (lv2.SelectedItems.Count == 0 ? "" : lv2.SelectedItems[0].Text.Replace(" \\r\\n ", "\r\n"));
+            stringBox.Text = (stringsList.SelectedItems.Count == 0 ? "" : stringsList.SelectedItems[0].Text.Replace(" \\r\\n ", "\r\n"));
         }
 
-        private void rtb3_TextChanged(object sender, EventArgs e)
+        private void stringBox_TextChanged(object sender, EventArgs e)
         {
-            button7.Enabled = rtb3.TextLength != 0 && lv2.SelectedItems.Count != 0;
+            writeButton.Enabled = stringBox.TextLength != 0 && stringsList.SelectedItems.Count != 0;
         }
 
-        private void button7_Click(object sender, EventArgs e)
+        private void writeButton_Click(object sender, EventArgs e)
         {
-            ListViewItem li = lv2.SelectedItems[0];
+            ListViewItem li = stringsList.SelectedItems[0];
             // The stored strings use "\r\n" for a line break.
-            unicode.WriteString(comboBox1.SelectedIndex, li.Index, string.Join("\r\n", rtb3.Lines));
+            unicode.WriteString(comboBox1.SelectedIndex, li.Index, string.Join("\r\n", stringBox.Lines));
 
             // A write can change the string's length, so every row after it gets its offset shown
             // again.
             Lang l = unicode.langs[comboBox1.SelectedIndex];
-            li.Text = string.Join(" \\r\\n ", rtb3.Lines);
+            li.Text = string.Join(" \\r\\n ", stringBox.Lines);
             li.SubItems[1].Text = l.UniStrings[li.Index].Length.ToString();
-            for (int x = li.Index + 1; x < lv2.Items.Count; x++)
-                lv2.Items[x].SubItems[2].Text = l.UniStrings[x].Offset.ToString();
+            for (int x = li.Index + 1; x < stringsList.Items.Count; x++)
+                stringsList.Items[x].SubItems[2].Text = l.UniStrings[x].Offset.ToString();
         }
 
-        private void lv2_Resize(object sender, EventArgs e)
+        private void stringsList_Resize(object sender, EventArgs e)
         {
             // The string column takes three fifths of the width, less room for the scroll bar.
-            int nwid = lv2.Width / 5;
-            lv2.Columns[0].Width = nwid * 3 - SystemInformation.VerticalScrollBarWidth;
-            lv2.Columns[1].Width = nwid;
-            lv2.Columns[2].Width = nwid;
+            int nwid = stringsList.Width / 5;
+            stringsList.Columns[0].Width = nwid * 3 - SystemInformation.VerticalScrollBarWidth;
+            stringsList.Columns[1].Width = nwid;
+            stringsList.Columns[2].Width = nwid;
         }
 
         private void Form1_FormClosed(object sender, FormClosedEventArgs e)
