@@ -16,20 +16,20 @@ namespace Bunker
 			// file positions in the main map, while reflexive pointers are stored with the BSP's
 			// magic added, so each one has magic subtracted before seeking.
 			BinaryReader br = new BinaryReader(new FileStream(Map.mp[mapnum].mapLoc, FileMode.Open, FileAccess.Read, FileShare.Read));
-			int num = Map.mp[mapnum].bsp.FindIndexByTagID(Map.mp[mapnum].tags.tagsList[tagnumber].Ident);
+			int bspIndex = Map.mp[mapnum].bsp.FindIndexByTagID(Map.mp[mapnum].tags.tagsList[tagnumber].Ident);
 			br.BaseStream.Position = Map.mp[mapnum].tags.tagsList[tagnumber].MetaOffset + 0xAC;
-			int num2 = br.ReadInt32();
-			int num3 = br.ReadInt32() - Map.mp[mapnum].bsp.sbspInfoList[num].Magic;
-			int num4 = 0;
-			while (num4 < num2)
+			int entries = br.ReadInt32();
+			int reflexiveOffset = br.ReadInt32() - Map.mp[mapnum].bsp.sbspInfoList[bspIndex].Magic;
+			int i = 0;
+			while (i < entries)
 			{
 				RawDataChunk rdc = new RawDataChunk();
 				rdc.rawDataType = RawDataType.bsp1;
 				// pointerMetaOffset is kept relative to the tag's MetaOffset so the pointer can be
-				// relocated or rewritten later. Example: MetaOffset 1000, num3 5000, chunk 2 gives
-				// 5000 + 352 + 40 - 1000 = 4392.
-				rdc.pointerMetaOffset = (int)(num3 + (num4 * 176) + 40) - Map.mp[mapnum].tags.tagsList[tagnumber].MetaOffset;
-				br.BaseStream.Position = num3 + (num4 * 176) + 40;
+				// relocated or rewritten later. Example: MetaOffset 1000, reflexiveOffset 5000, chunk 2
+				// gives 5000 + 352 + 40 - 1000 = 4392.
+				rdc.pointerMetaOffset = (reflexiveOffset + (i * 176) + 40) - Map.mp[mapnum].tags.tagsList[tagnumber].MetaOffset;
+				br.BaseStream.Position = reflexiveOffset + (i * 176) + 40;
 				rdc.offset = br.ReadInt32();
 				rdc.size = br.ReadInt32();
 				// An offset of -1 marks an entry with no raw data; it is still added so chunk
@@ -54,18 +54,18 @@ namespace Bunker
 					}
 					rawChunks.Add(rdc);
 				}
-				num4++;
+				i++;
 			}
 			br.BaseStream.Position = Map.mp[mapnum].tags.tagsList[tagnumber].MetaOffset + 328;
-			num2 = br.ReadInt32();
-			num3 = br.ReadInt32() - Map.mp[mapnum].bsp.sbspInfoList[num].Magic;
-			num4 = 0;
-			while (num4 < num2)
+			entries = br.ReadInt32();
+			reflexiveOffset = br.ReadInt32() - Map.mp[mapnum].bsp.sbspInfoList[bspIndex].Magic;
+			i = 0;
+			while (i < entries)
 			{
 				RawDataChunk rdc = new RawDataChunk();
 				rdc.rawDataType = RawDataType.bsp2;
-				rdc.pointerMetaOffset = num3 + (num4 * 200) + 40 - Map.mp[mapnum].tags.tagsList[tagnumber].MetaOffset;
-				br.BaseStream.Position = num3 + (num4 * 200) + 40;
+				rdc.pointerMetaOffset = reflexiveOffset + (i * 200) + 40 - Map.mp[mapnum].tags.tagsList[tagnumber].MetaOffset;
+				br.BaseStream.Position = reflexiveOffset + (i * 200) + 40;
 				rdc.offset = br.ReadInt32();
 				rdc.size = br.ReadInt32();
 				if (rdc.offset == -1)
@@ -83,36 +83,36 @@ namespace Bunker
 					}
 					rawChunks.Add(rdc);
 				}
-				num4++;
+				i++;
 			}
 
 			// The lightmap block is read only when this BSP has a lightmap tag; the pointer at +8
 			// is then followed through two nested reflexives down to the 56-byte entries.
-			if (Map.mp[mapnum].bsp.sbspInfoList[num].lightmap.Ident != -1)
+			if (Map.mp[mapnum].bsp.sbspInfoList[bspIndex].lightmap.Ident != -1)
 			{
 				br.BaseStream.Position = Map.mp[mapnum].tags.tagsList[tagnumber].MetaOffset + 8;
-				num3 = br.ReadInt32();
+				reflexiveOffset = br.ReadInt32();
 				// A zero pointer means the block is absent and is skipped rather than having magic
 				// subtracted.
-				if (num3 != 0)
+				if (reflexiveOffset != 0)
 				{
-					num3 -= Map.mp[mapnum].bsp.sbspInfoList[num].Magic;
-					br.BaseStream.Position = num3 + 128;
+					reflexiveOffset -= Map.mp[mapnum].bsp.sbspInfoList[bspIndex].Magic;
+					br.BaseStream.Position = reflexiveOffset + 128;
 					// The count read here is overwritten before use; only the pointer is needed to
 					// reach the next level.
-					num2 = br.ReadInt32();
-					num3 = br.ReadInt32() - Map.mp[mapnum].bsp.sbspInfoList[num].Magic;
+					entries = br.ReadInt32();
+					reflexiveOffset = br.ReadInt32() - Map.mp[mapnum].bsp.sbspInfoList[bspIndex].Magic;
 
-					br.BaseStream.Position = num3 + 64;
-					num2 = br.ReadInt32();
-					num3 = br.ReadInt32() - Map.mp[mapnum].bsp.sbspInfoList[num].Magic;
-					num4 = 0;
-					while (num4 < num2)
+					br.BaseStream.Position = reflexiveOffset + 64;
+					entries = br.ReadInt32();
+					reflexiveOffset = br.ReadInt32() - Map.mp[mapnum].bsp.sbspInfoList[bspIndex].Magic;
+					i = 0;
+					while (i < entries)
 					{
 						RawDataChunk rdc = new RawDataChunk();
 						rdc.rawDataType = RawDataType.ltmp;
-						rdc.pointerMetaOffset = (num3 + (num4 * 56) + 12) - Map.mp[mapnum].tags.tagsList[tagnumber].MetaOffset;
-						br.BaseStream.Position = num3 + (num4 * 56) + 12;
+						rdc.pointerMetaOffset = (reflexiveOffset + (i * 56) + 12) - Map.mp[mapnum].tags.tagsList[tagnumber].MetaOffset;
+						br.BaseStream.Position = reflexiveOffset + (i * 56) + 12;
 						rdc.offset = br.ReadInt32();
 						rdc.size = br.ReadInt32();
 						if (rdc.offset == -1)
@@ -130,26 +130,26 @@ namespace Bunker
 							}
 							rawChunks.Add(rdc);
 						}
-						num4++;
+						i++;
 					}
 				}
 			}
 			// The reflexive at +580 is only a stepping stone; its count is discarded and the
 			// entries come from the reflexive at +16 inside it.
 			br.BaseStream.Position = Map.mp[mapnum].tags.tagsList[tagnumber].MetaOffset + 580;
-			num2 = br.ReadInt32();
-			num3 = br.ReadInt32() - Map.mp[mapnum].bsp.sbspInfoList[num].Magic;
+			entries = br.ReadInt32();
+			reflexiveOffset = br.ReadInt32() - Map.mp[mapnum].bsp.sbspInfoList[bspIndex].Magic;
 
-			br.BaseStream.Position = num3 + 16;
-			num2 = br.ReadInt32();
-			num3 = br.ReadInt32() - Map.mp[mapnum].bsp.sbspInfoList[num].Magic;
-			num4 = 0;
-			while (num4 < num2)
+			br.BaseStream.Position = reflexiveOffset + 16;
+			entries = br.ReadInt32();
+			reflexiveOffset = br.ReadInt32() - Map.mp[mapnum].bsp.sbspInfoList[bspIndex].Magic;
+			i = 0;
+			while (i < entries)
 			{
 				RawDataChunk rdc = new RawDataChunk();
 				rdc.rawDataType = RawDataType.bsp3;
-				rdc.pointerMetaOffset = (num3 + (num4 * 44)) - Map.mp[mapnum].tags.tagsList[tagnumber].MetaOffset;
-				br.BaseStream.Position = num3 + (num4 * 44);
+				rdc.pointerMetaOffset = (reflexiveOffset + (i * 44)) - Map.mp[mapnum].tags.tagsList[tagnumber].MetaOffset;
+				br.BaseStream.Position = reflexiveOffset + (i * 44);
 				rdc.offset = br.ReadInt32();
 				rdc.size = br.ReadInt32();
 				if (rdc.offset == -1)
@@ -167,18 +167,18 @@ namespace Bunker
 					}
 					rawChunks.Add(rdc);
 				}
-				num4++;
+				i++;
 			}
 			br.BaseStream.Position = Map.mp[mapnum].tags.tagsList[tagnumber].MetaOffset + 548;
-			num2 = br.ReadInt32();
-			num3 = br.ReadInt32() - Map.mp[mapnum].bsp.sbspInfoList[num].Magic;
-			num4 = 0;
-			while (num4 < num2)
+			entries = br.ReadInt32();
+			reflexiveOffset = br.ReadInt32() - Map.mp[mapnum].bsp.sbspInfoList[bspIndex].Magic;
+			i = 0;
+			while (i < entries)
 			{
 				RawDataChunk rdc = new RawDataChunk();
 				rdc.rawDataType = RawDataType.bsp4;
-				rdc.pointerMetaOffset = (num3 + (num4 * 172) + 16) - Map.mp[mapnum].tags.tagsList[tagnumber].MetaOffset;
-				br.BaseStream.Position = num3 + (num4 * 172) + 16;
+				rdc.pointerMetaOffset = (reflexiveOffset + (i * 172) + 16) - Map.mp[mapnum].tags.tagsList[tagnumber].MetaOffset;
+				br.BaseStream.Position = reflexiveOffset + (i * 172) + 16;
 				rdc.offset = br.ReadInt32();
 				// In this block, entries with offset -1 are not added, unlike the other blocks,
 				// and size is only read for real entries, so chunk indices here do not match
@@ -200,7 +200,7 @@ namespace Bunker
 					}
 					rawChunks.Add(rdc);
 				}
-				num4++;
+				i++;
 			}
 			br.Close();
 		}
@@ -218,25 +218,25 @@ namespace Bunker
         public override void Read(int tagnumber, bool dontreadraw, int mapnum)
         {
             BinaryReader br = new BinaryReader(new FileStream(Map.mp[mapnum].mapLoc, FileMode.Open, FileAccess.Read, FileShare.Read));
-            int num = Map.mp[mapnum].bsp.FindIndexByLightmapTagID(Map.mp[mapnum].tags.tagsList[tagnumber].Ident);
+            int bspIndex = Map.mp[mapnum].bsp.FindIndexByLightmapTagID(Map.mp[mapnum].tags.tagsList[tagnumber].Ident);
             // A lightmap that no BSP names yields an empty chunk list.
-            if (num != -1)
+            if (bspIndex != -1)
             {
-                int num3 = Map.mp[mapnum].tags.tagsList[tagnumber].MetaOffset;
-                br.BaseStream.Position = num3 + 128;
+                int reflexiveOffset = Map.mp[mapnum].tags.tagsList[tagnumber].MetaOffset;
+                br.BaseStream.Position = reflexiveOffset + 128;
                 int entries = br.ReadInt32();
-                num3 = br.ReadInt32() - Map.mp[mapnum].bsp.sbspInfoList[num].Magic;
+                reflexiveOffset = br.ReadInt32() - Map.mp[mapnum].bsp.sbspInfoList[bspIndex].Magic;
 
-                br.BaseStream.Position = num3 + 64;
+                br.BaseStream.Position = reflexiveOffset + 64;
                 entries = br.ReadInt32();
-                num3 = br.ReadInt32() - Map.mp[mapnum].bsp.sbspInfoList[num].Magic;
-                int num2 = 0;
-                while (num2 < entries)
+                reflexiveOffset = br.ReadInt32() - Map.mp[mapnum].bsp.sbspInfoList[bspIndex].Magic;
+                int i = 0;
+                while (i < entries)
                 {
                     RawDataChunk rdc = new RawDataChunk();
                     rdc.rawDataType = RawDataType.ltmp;
-                    rdc.pointerMetaOffset = (num3 + (num2 * 56) + 12) - Map.mp[mapnum].tags.tagsList[tagnumber].MetaOffset;
-                    br.BaseStream.Position = num3 + (num2 * 56) + 12;
+                    rdc.pointerMetaOffset = (reflexiveOffset + (i * 56) + 12) - Map.mp[mapnum].tags.tagsList[tagnumber].MetaOffset;
+                    br.BaseStream.Position = reflexiveOffset + (i * 56) + 12;
                     rdc.offset = br.ReadInt32();
                     rdc.size = br.ReadInt32();
                     if (rdc.offset == -1)
@@ -254,7 +254,7 @@ namespace Bunker
                         }
                         rawChunks.Add(rdc);
                     }
-                    num2++;
+                    i++;
                 }
             }
             br.Close();
