@@ -325,7 +325,7 @@ namespace Bunker
 				bw.Write(PitchOrLinearSize);
 				bw.Write(depth);
 				bw.Write(MipMapCount);
-				for (int i = 0; i < 11; i++) bw.Write((int)Reserved1[i]);
+				for (int i = 0; i < 11; i++) bw.Write(Reserved1[i]);
 				ddfPixelFormat.writeStruct(ref bw);
 				ddsCaps.writeStruct(ref bw);
 				bw.Write(Reserved2);
@@ -338,25 +338,19 @@ namespace Bunker
 			{
 				Reserved1 = new int[11];
 				size_of_structure = 124;
-				// DDSD_CAPS
-				flags += 0x00000001;
-				// DDSD_PIXELFORMAT
-				flags += 0x00001000;
-				// DDSD_HEIGHT
-				flags += 0x00000002;
-				// DDSD_WIDTH
-				flags += 0x00000004;
+				flags += (int)DDSEnum.DDSD_CAPS;
+				flags += (int)DDSEnum.DDSD_PIXELFORMAT;
+				flags += (int)DDSEnum.DDSD_HEIGHT;
+				flags += (int)DDSEnum.DDSD_WIDTH;
 				switch (b2.formatname)
 				{
 					case ParsedBitmap.BitmapType.BITM_FORMAT_DXT1:
 					case ParsedBitmap.BitmapType.BITM_FORMAT_DXT2AND3:
 					case ParsedBitmap.BitmapType.BITM_FORMAT_DXT4AND5:
-					// DDSD_LINEARSIZE
-						flags += 0x00080000;
+						flags += (int)DDSEnum.DDSD_LINEARSIZE;
 						break;
 					default:
-					// DDSD_PITCH
-						flags += 0x00000008;
+						flags += (int)DDSEnum.DDSD_PITCH;
 						break;
 				}
 				
@@ -387,8 +381,7 @@ namespace Bunker
 				
 				depth = 0;
 				MipMapCount = b2.mipMapCount;
-				// DDSD_MIPMAPCOUNT
-				if (MipMapCount > 0) flags += 0x00020000;
+				if (MipMapCount > 0) flags += (int)DDSEnum.DDSD_MIPMAPCOUNT;
 
 				ddfPixelFormat.generate(b2);
 				ddsCaps.generate(ref b2);
@@ -432,25 +425,24 @@ namespace Bunker
 				size = 32;
 				Flags = 0;
 				// The first switch picks compressed (FourCC) or uncompressed (RGB) layout; the
-				// second switch then adds the alpha bit for alpha-carrying formats by incrementing
-				// Flags.
-				switch ((int)b2.formatname)
+				// second switch then adds the alpha bit for alpha-carrying formats.
+				switch (b2.formatname)
 				{
-					case (int)ParsedBitmap.BitmapType.BITM_FORMAT_DXT1:
+					case ParsedBitmap.BitmapType.BITM_FORMAT_DXT1:
 						FourCC = "DXT1";
-						Flags += 0x00000004;
+						Flags += (int)DDSEnum.DDPF_FOURCC;
 						break;
-					case (int)ParsedBitmap.BitmapType.BITM_FORMAT_DXT2AND3:
+					case ParsedBitmap.BitmapType.BITM_FORMAT_DXT2AND3:
 						FourCC = "DXT3";
-						Flags += 0x00000004;
+						Flags += (int)DDSEnum.DDPF_FOURCC;
 						break;
-					case (int)ParsedBitmap.BitmapType.BITM_FORMAT_DXT4AND5:
+					case ParsedBitmap.BitmapType.BITM_FORMAT_DXT4AND5:
 						FourCC = "DXT5";
-						Flags += 0x00000004;
+						Flags += (int)DDSEnum.DDPF_FOURCC;
 						break;
 					default:
 						FourCC = "0000";
-						Flags += 0x00000040;
+						Flags += (int)DDSEnum.DDPF_RGB;
 						break;
 				}
 				switch (b2.formatname)
@@ -463,20 +455,17 @@ namespace Bunker
 						break;
 					case ParsedBitmap.BitmapType.BITM_FORMAT_A1R5G5B5:
 						RGBBitCount = 16;
-						// DDPF_ALPHAPIXELS
-						Flags++;
+						Flags += (int)DDSEnum.DDPF_ALPHAPIXELS;
 						break;
 					case ParsedBitmap.BitmapType.BITM_FORMAT_A4R4G4B4:
 						RGBBitCount = 16;
-						// DDPF_ALPHAPIXELS
-						Flags++;
+						Flags += (int)DDSEnum.DDPF_ALPHAPIXELS;
 						break;
 					case ParsedBitmap.BitmapType.BITM_FORMAT_X8R8G8B8:
 						RGBBitCount = 32;
 						break;
 					case ParsedBitmap.BitmapType.BITM_FORMAT_A8R8G8B8:
-						// DDPF_ALPHAPIXELS
-						Flags++;
+						Flags += (int)DDSEnum.DDPF_ALPHAPIXELS;
 						RGBBitCount = 32;
 						break;
 					default:
@@ -515,7 +504,7 @@ namespace Bunker
 						BBitMask = (0x000000FF);
 						// 0xFF000000 does not fit in int as a literal, so it is parsed from hex,
 						// which yields the same bit pattern as a negative int.
-						RGBAlphaBitMask = (int)(Convert.ToInt32("FF000000", 16));
+						RGBAlphaBitMask = Convert.ToInt32("FF000000", 16);
 						break;
 					default:
 						RBitMask = (0);
@@ -544,8 +533,8 @@ namespace Bunker
 				bw.Write(caps1);
 				bw.Write(caps2);
 				// The reserved fields are always written as zero regardless of what was read.
-				bw.Write((int)0);
-				bw.Write((int)0);
+				bw.Write(0);
+				bw.Write(0);
 			}
 			/// <summary>
 			/// The mipmap caps bit is added only when extra mip levels exist; the complex bit is
@@ -553,11 +542,9 @@ namespace Bunker
 			/// </summary>
 			public void generate(ref ParsedBitmap.BitmapInfo b2)
 			{
-				// DDSCAPS_TEXTURE
-				caps1 += 0x00001000;
-				if (b2.mipMapCount > 0) caps1 += 0x00400000;
-				// DDSCAPS_COMPLEX
-				caps1 += 0x00000008;
+				caps1 += (int)DDSEnum.DDSCAPS_TEXTURE;
+				if (b2.mipMapCount > 0) caps1 += (int)DDSEnum.DDSCAPS_MIPMAP;
+				caps1 += (int)DDSEnum.DDSCAPS_COMPLEX;
 				caps2 = 0;
 			}
 		};
@@ -596,22 +583,19 @@ namespace Bunker
 		{
 			DDS_HEADER_STRUCTURE dds = new DDS_HEADER_STRUCTURE();
 			byte[] fileData = m.raw.rawChunks[index].MS.ToArray();
-			byte[] fileData2;
 			int width = pm.Properties[index].width;
 			int height = pm.Properties[index].height;
 			
 			if (pm.Properties[index].formatname == ParsedBitmap.BitmapType.BITM_FORMAT_A8R8G8B8 ||
 				pm.Properties[index].formatname == ParsedBitmap.BitmapType.BITM_FORMAT_X8R8G8B8)
 			{
-				fileData2 = new Swizzler().Swizzle(fileData, width, height, -1, 32, true);
-				fileData = fileData2;
+				fileData = new Swizzler().Swizzle(fileData, width, height, -1, 32, true);
 			}
 			if (pm.Properties[index].formatname == ParsedBitmap.BitmapType.BITM_FORMAT_A1R5G5B5 ||
 				pm.Properties[index].formatname == ParsedBitmap.BitmapType.BITM_FORMAT_R5G6B5 ||
 				pm.Properties[index].formatname == ParsedBitmap.BitmapType.BITM_FORMAT_A4R4G4B4)
 			{
-				fileData2 = new Swizzler().Swizzle(fileData, width, height, -1, 16, true);
-				fileData = fileData2;
+				fileData = new Swizzler().Swizzle(fileData, width, height, -1, 16, true);
 			}
 			dds.generate(ref pm.Properties[index]);
 			// Resizing to 128 before writing clears any previous file contents past the header
@@ -642,11 +626,11 @@ namespace Bunker
 			// Export deswizzles; the pixels are swizzled back here.
 			if(pm.Properties[index].formatname == ParsedBitmap.BitmapType.BITM_FORMAT_A8R8G8B8 ||
 				pm.Properties[index].formatname == ParsedBitmap.BitmapType.BITM_FORMAT_X8R8G8B8)
-				pixelData = new Swizzler().Swizzle(pixelData, (int)pm.Properties[index].width, (int)pm.Properties[index].height, -1, 32, false);
+				pixelData = new Swizzler().Swizzle(pixelData, pm.Properties[index].width, pm.Properties[index].height, -1, 32, false);
 			if(pm.Properties[index].formatname == ParsedBitmap.BitmapType.BITM_FORMAT_A1R5G5B5 ||
 				pm.Properties[index].formatname == ParsedBitmap.BitmapType.BITM_FORMAT_R5G6B5 ||
 				pm.Properties[index].formatname == ParsedBitmap.BitmapType.BITM_FORMAT_A4R4G4B4)
-				pixelData = new Swizzler().Swizzle(pixelData, (int)pm.Properties[index].width, (int)pm.Properties[index].height, -1, 16, false);
+				pixelData = new Swizzler().Swizzle(pixelData, pm.Properties[index].width, pm.Properties[index].height, -1, 16, false);
 			BinaryWriter bw = new BinaryWriter(new FileStream(Map.mp[mapnum].GetMapFromType(m.raw.rawChunks[index].rawLocation), FileMode.Open, FileAccess.Write, FileShare.Read));
 			bw.BaseStream.Position = m.raw.rawChunks[index].offset;
 			bw.Write(pixelData);
@@ -658,7 +642,7 @@ namespace Bunker
 			// 0x18 is added to the chunk's pointerMetaOffset to reach the stored size field that
 			// is updated to the new pixel-data length.
 			bw2.BaseStream.Position = m.offset + m.raw.rawChunks[index].pointerMetaOffset + 0x18;
-			bw2.Write((int)newSize);
+			bw2.Write(newSize);
 			bw2.Close();
 		}
 	}
