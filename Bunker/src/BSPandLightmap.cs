@@ -282,10 +282,10 @@ namespace Bunker
 				BW.Write(magic.ToCharArray());
 				ddsd.writeStruct(ref BW);
 			}
-			public void generate(ref ParsedBitmap.BitmapInfo b2)
+			public void generate(ref ParsedBitmap.BitmapInfo bi)
 			{
 				magic = "DDS ";
-				ddsd.generate(ref b2);
+				ddsd.generate(ref bi);
 			}		
 		}
     	public struct DDSURFACEDESC2
@@ -334,7 +334,7 @@ namespace Bunker
 			/// flags and caps are built by adding bits, so generate assumes a freshly created
 			/// struct; calling it twice on the same instance would double the values.
 			/// </summary>
-			public void generate(ref ParsedBitmap.BitmapInfo b2)
+			public void generate(ref ParsedBitmap.BitmapInfo bi)
 			{
 				Reserved1 = new int[11];
 				size_of_structure = 124;
@@ -342,7 +342,7 @@ namespace Bunker
 				flags += (int)DDSEnum.DDSD_PIXELFORMAT;
 				flags += (int)DDSEnum.DDSD_HEIGHT;
 				flags += (int)DDSEnum.DDSD_WIDTH;
-				switch (b2.formatname)
+				switch (bi.formatname)
 				{
 					case ParsedBitmap.BitmapType.BITM_FORMAT_DXT1:
 					case ParsedBitmap.BitmapType.BITM_FORMAT_DXT2AND3:
@@ -354,10 +354,10 @@ namespace Bunker
 						break;
 				}
 				
-				height = b2.height;
-				width = b2.width;
+				height = bi.height;
+				width = bi.width;
 				int numBits = 0;
-				switch (b2.formatname)
+				switch (bi.formatname)
 				{
 					case ParsedBitmap.BitmapType.BITM_FORMAT_R5G6B5:
 						numBits = 16;
@@ -377,14 +377,14 @@ namespace Bunker
 				}
 				// For DXT and P8 formats numBits stays 0, so the pitch/linear size is written as
 				// 0. Example: a 256-wide A8R8G8B8 image gives 256 * 4 = 1024.
-				PitchOrLinearSize = (b2.width * (numBits / 8));
+				PitchOrLinearSize = (bi.width * (numBits / 8));
 				
 				depth = 0;
-				MipMapCount = b2.mipMapCount;
+				MipMapCount = bi.mipMapCount;
 				if (MipMapCount > 0) flags += (int)DDSEnum.DDSD_MIPMAPCOUNT;
 
-				ddfPixelFormat.generate(b2);
-				ddsCaps.generate(ref b2);
+				ddfPixelFormat.generate(bi);
+				ddsCaps.generate(ref bi);
 			}
 		};
 		public struct DDPIXELFORMAT
@@ -420,13 +420,13 @@ namespace Bunker
 				bw.Write(BBitMask);
 				bw.Write(RGBAlphaBitMask);
 			}
-			public void generate(ParsedBitmap.BitmapInfo b2)
+			public void generate(ParsedBitmap.BitmapInfo bi)
 			{
 				size = 32;
 				Flags = 0;
 				// The first switch picks compressed (FourCC) or uncompressed (RGB) layout; the
 				// second switch then adds the alpha bit for alpha-carrying formats.
-				switch (b2.formatname)
+				switch (bi.formatname)
 				{
 					case ParsedBitmap.BitmapType.BITM_FORMAT_DXT1:
 						FourCC = "DXT1";
@@ -445,7 +445,7 @@ namespace Bunker
 						Flags += (int)DDSEnum.DDPF_RGB;
 						break;
 				}
-				switch (b2.formatname)
+				switch (bi.formatname)
 				{
 					case ParsedBitmap.BitmapType.BITM_FORMAT_P8:
 						RGBBitCount = 8;
@@ -472,7 +472,7 @@ namespace Bunker
 						RGBBitCount = 0;
 						break;
 				}
-				switch (b2.formatname)
+				switch (bi.formatname)
 				{
 					case ParsedBitmap.BitmapType.BITM_FORMAT_R5G6B5:
 						RBitMask = (0xF800);
@@ -540,10 +540,10 @@ namespace Bunker
 			/// The mipmap caps bit is added only when extra mip levels exist; the complex bit is
 			/// added always.
 			/// </summary>
-			public void generate(ref ParsedBitmap.BitmapInfo b2)
+			public void generate(ref ParsedBitmap.BitmapInfo bi)
 			{
 				caps1 += (int)DDSEnum.DDSCAPS_TEXTURE;
-				if (b2.mipMapCount > 0) caps1 += (int)DDSEnum.DDSCAPS_MIPMAP;
+				if (bi.mipMapCount > 0) caps1 += (int)DDSEnum.DDSCAPS_MIPMAP;
 				caps1 += (int)DDSEnum.DDSCAPS_COMPLEX;
 				caps2 = 0;
 			}

@@ -201,7 +201,7 @@ namespace Bunker
             }
             
             /// <summary>
-            /// This function takes a path type as defined in the Preferences.MapPaths structure and returns the path. If the type is internal it returns the physical path of the map.
+            /// This function takes a map location as defined in the RawLocations enum and returns the path. If the type is internal it returns the physical path of the map.
             /// </summary>
             /// <param name="type">The type of path you want this fucntion to return.</param>
             /// <returns>The map path as requested.</returns>

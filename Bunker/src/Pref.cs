@@ -69,18 +69,18 @@ namespace Bunker
             if (File.Exists(BunkerPref))
             {
                 //Obtain a stream reader to process pref file data lines
-                using StreamReader sw = File.OpenText(BunkerPref);
+                using StreamReader sr = File.OpenText(BunkerPref);
 
                 //Read all Pre data to LoadMap on Start-up
-                mainmenuLoc = sw.ReadLine();
-                MPSharedLoc = sw.ReadLine();
-                SPSharedLoc = sw.ReadLine();
+                mainmenuLoc = sr.ReadLine();
+                MPSharedLoc = sr.ReadLine();
+                SPSharedLoc = sr.ReadLine();
                 // Convert.ToBoolean accepts only "True" or "False", ignoring case. A shorter or
                 // hand-edited file gives a null line, which reads as false; any other text throws
                 // a FormatException.
-                activateTagsTabOnSelection = Convert.ToBoolean(sw.ReadLine());
-                renderLightmap = Convert.ToBoolean(sw.ReadLine());
-                renderSkybox = Convert.ToBoolean(sw.ReadLine());
+                activateTagsTabOnSelection = Convert.ToBoolean(sr.ReadLine());
+                renderLightmap = Convert.ToBoolean(sr.ReadLine());
+                renderSkybox = Convert.ToBoolean(sr.ReadLine());
 
                 // Both loaders depend on one fixed line order: three map paths, then the three
                 // display flags. Adding, removing or reordering a setting must change the save and
