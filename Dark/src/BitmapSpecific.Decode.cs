@@ -47,7 +47,7 @@ namespace Dark
 
 		public Bitmap DecodeByteArrayAndReturnBitmap(byte[] byteArray, BitmapInfo bitmapInfo, int visChunkIndx, int ID)
 		{
-			int stride = (int)bitmapInfo.Width;
+			int stride = bitmapInfo.Width;
 
 
 			// Set appropriate pixel format
@@ -79,7 +79,7 @@ namespace Dark
 				case BitmapFormat.A8R8G8B8:
 					{
 						if (bitmapInfo.Swizzled)
-							byteArray = swizzler.Swizzle(byteArray, (int)bitmapInfo.Width, (int)bitmapInfo.Height, (int)bitmapInfo.Depth, 32, true);
+							byteArray = swizzler.Swizzle(byteArray, bitmapInfo.Width, bitmapInfo.Height, bitmapInfo.Depth, 32, true);
 
 						stride *= 4;
 						pf = System.Drawing.Imaging.PixelFormat.Format32bppArgb;
@@ -88,7 +88,7 @@ namespace Dark
 				case BitmapFormat.X8R8G8B8:
 					{
 						if (bitmapInfo.Swizzled)
-							byteArray = swizzler.Swizzle(byteArray, (int)bitmapInfo.Width, (int)bitmapInfo.Height, -1, 32, true);
+							byteArray = swizzler.Swizzle(byteArray, bitmapInfo.Width, bitmapInfo.Height, -1, 32, true);
 
 						stride *= 4;
 						pf = System.Drawing.Imaging.PixelFormat.Format32bppArgb;
@@ -97,7 +97,7 @@ namespace Dark
 				case BitmapFormat.A4R4G4B4:
 					{
 						if (bitmapInfo.Swizzled)
-							byteArray = swizzler.Swizzle(byteArray, (int)bitmapInfo.PixelOffset, (int)bitmapInfo.Width, (int)bitmapInfo.Height, -1, 16, true);
+							byteArray = swizzler.Swizzle(byteArray, bitmapInfo.PixelOffset, bitmapInfo.Width, bitmapInfo.Height, -1, 16, true);
 
 						stride *= 2;
 						pf = System.Drawing.Imaging.PixelFormat.Format16bppRgb565;
@@ -106,7 +106,7 @@ namespace Dark
 				case BitmapFormat.Unknown:
 					{
 						if (bitmapInfo.Swizzled)
-							byteArray = swizzler.Swizzle(byteArray, 0, (int)bitmapInfo.Width, (int)bitmapInfo.Height, -1, 16, true);
+							byteArray = swizzler.Swizzle(byteArray, 0, bitmapInfo.Width, bitmapInfo.Height, -1, 16, true);
 
 						stride *= 2;
 						pf = System.Drawing.Imaging.PixelFormat.Format32bppArgb;
@@ -129,7 +129,7 @@ namespace Dark
 				case BitmapFormat.A1R5G5B5:
 					{
 						if (bitmapInfo.Swizzled)
-							byteArray = swizzler.Swizzle(byteArray, (int)bitmapInfo.PixelOffset, (int)bitmapInfo.Width, (int)bitmapInfo.Height, -1, 16, true);
+							byteArray = swizzler.Swizzle(byteArray, bitmapInfo.PixelOffset, bitmapInfo.Width, bitmapInfo.Height, -1, 16, true);
 
 						stride *= 2;
 						pf = System.Drawing.Imaging.PixelFormat.Format16bppRgb555;
@@ -138,7 +138,7 @@ namespace Dark
 				case BitmapFormat.R5G6B5:
 					{
 						if (bitmapInfo.Swizzled)
-							byteArray = swizzler.Swizzle(byteArray, (int)bitmapInfo.PixelOffset, (int)bitmapInfo.Width, (int)bitmapInfo.Height, -1, 16, true);
+							byteArray = swizzler.Swizzle(byteArray, bitmapInfo.PixelOffset, bitmapInfo.Width, bitmapInfo.Height, -1, 16, true);
 
 						// Expanded to 32 bits a pixel (b, g, r, a): Mono's GDI+ cannot draw a 16-bit bitmap.
 						byte[] convertedArray = new byte[byteArray.Length * 2];
@@ -160,7 +160,7 @@ namespace Dark
 				case BitmapFormat.A8Y8:
 					{
 						if (bitmapInfo.Swizzled)
-							byteArray = swizzler.Swizzle(byteArray, (int)bitmapInfo.PixelOffset, (int)bitmapInfo.Width, (int)bitmapInfo.Height, (int)bitmapInfo.Depth, 16, true);
+							byteArray = swizzler.Swizzle(byteArray, bitmapInfo.PixelOffset, bitmapInfo.Width, bitmapInfo.Height, bitmapInfo.Depth, 16, true);
 
 						stride *= 4;
 						pf = System.Drawing.Imaging.PixelFormat.Format32bppArgb;
@@ -183,7 +183,7 @@ namespace Dark
 				case BitmapFormat.P8:
 					{
 						if (bitmapInfo.Swizzled)
-							byteArray = swizzler.Swizzle(byteArray, (int)bitmapInfo.PixelOffset, (int)bitmapInfo.Width, (int)bitmapInfo.Height, (int)bitmapInfo.Depth, 8, true);
+							byteArray = swizzler.Swizzle(byteArray, bitmapInfo.PixelOffset, bitmapInfo.Width, bitmapInfo.Height, bitmapInfo.Depth, 8, true);
 
 						stride *= 4;
 						pf = System.Drawing.Imaging.PixelFormat.Format32bppArgb;
@@ -209,7 +209,7 @@ namespace Dark
 				case BitmapFormat.Y8:
 					{
 						if (bitmapInfo.Swizzled)
-							byteArray = swizzler.Swizzle(byteArray, (int)bitmapInfo.PixelOffset, (int)bitmapInfo.Width, (int)bitmapInfo.Height, (int)bitmapInfo.Depth, 8, true);
+							byteArray = swizzler.Swizzle(byteArray, bitmapInfo.PixelOffset, bitmapInfo.Width, bitmapInfo.Height, bitmapInfo.Depth, 8, true);
 
 						stride *= 4;
 						pf = System.Drawing.Imaging.PixelFormat.Format32bppArgb;
@@ -242,7 +242,7 @@ namespace Dark
 				return null;
 
 			// Create the new bitmap object; it holds (and frees) its own pixels, copied in while locked.
-			Bitmap image = new Bitmap((int)bitmapInfo.Width, (int)bitmapInfo.Height, pf);
+			Bitmap image = new Bitmap(bitmapInfo.Width, bitmapInfo.Height, pf);
 			System.Drawing.Imaging.BitmapData pixels = image.LockBits(new Rectangle(0, 0, image.Width, image.Height), System.Drawing.Imaging.ImageLockMode.WriteOnly, pf);
 			RtlMoveMemory(pixels.Scan0, byteArray, pixels.Stride * image.Height);
 			image.UnlockBits(pixels);

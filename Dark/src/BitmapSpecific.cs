@@ -64,25 +64,25 @@ namespace Dark
 				case BitmapFormat.A8R8G8B8:
 					{
 						if (bitmapInfo.Swizzled)
-							byteArray = swizzler.Swizzle(byteArray, (int)bitmapInfo.Width, (int)bitmapInfo.Height, (int)bitmapInfo.Depth, 32, true);
+							byteArray = swizzler.Swizzle(byteArray, bitmapInfo.Width, bitmapInfo.Height, bitmapInfo.Depth, 32, true);
 						break;
 					}
 				case BitmapFormat.X8R8G8B8:
 					{
 						if (bitmapInfo.Swizzled)
-							byteArray = swizzler.Swizzle(byteArray, (int)bitmapInfo.Width, (int)bitmapInfo.Height, (int)bitmapInfo.Depth, 32, true);
+							byteArray = swizzler.Swizzle(byteArray, bitmapInfo.Width, bitmapInfo.Height, bitmapInfo.Depth, 32, true);
 						break;
 					}
 				case BitmapFormat.A4R4G4B4:
 					{
 						if (bitmapInfo.Swizzled)
-							byteArray = swizzler.Swizzle(byteArray, (int)bitmapInfo.PixelOffset, (int)bitmapInfo.Width, (int)bitmapInfo.Height, -1, 16, true);
+							byteArray = swizzler.Swizzle(byteArray, bitmapInfo.PixelOffset, bitmapInfo.Width, bitmapInfo.Height, -1, 16, true);
 						break;
 					}
 				case BitmapFormat.Unknown:
 					{
 						if (bitmapInfo.Swizzled)
-							byteArray = swizzler.Swizzle(byteArray, 0, (int)bitmapInfo.Width, (int)bitmapInfo.Height, -1, 16, true);
+							byteArray = swizzler.Swizzle(byteArray, 0, bitmapInfo.Width, bitmapInfo.Height, -1, 16, true);
 
 						int len = byteArray.Length / 2, temp;
 						byte[] tempArray = new byte[len * 4];
@@ -102,19 +102,19 @@ namespace Dark
 				case BitmapFormat.A1R5G5B5:
 					{
 						if (bitmapInfo.Swizzled)
-							byteArray = swizzler.Swizzle(byteArray, (int)bitmapInfo.PixelOffset, (int)bitmapInfo.Width, (int)bitmapInfo.Height, -1, 16, true);
+							byteArray = swizzler.Swizzle(byteArray, bitmapInfo.PixelOffset, bitmapInfo.Width, bitmapInfo.Height, -1, 16, true);
 						break;
 					}
 				case BitmapFormat.R5G6B5:
 					{
 						if (bitmapInfo.Swizzled)
-							byteArray = swizzler.Swizzle(byteArray, (int)bitmapInfo.PixelOffset, (int)bitmapInfo.Width, (int)bitmapInfo.Height, -1, 16, true);
+							byteArray = swizzler.Swizzle(byteArray, bitmapInfo.PixelOffset, bitmapInfo.Width, bitmapInfo.Height, -1, 16, true);
 						break;
 					}
 				case BitmapFormat.A8Y8:
 					{
 						if (bitmapInfo.Swizzled)
-							byteArray = swizzler.Swizzle(byteArray, (int)bitmapInfo.PixelOffset, (int)bitmapInfo.Width, (int)bitmapInfo.Height, (int)bitmapInfo.Depth, 16, true);
+							byteArray = swizzler.Swizzle(byteArray, bitmapInfo.PixelOffset, bitmapInfo.Width, bitmapInfo.Height, bitmapInfo.Depth, 16, true);
 
 						int len = byteArray.Length / 2, temp;
 						byte[] tempArray = new byte[len * 4];
@@ -134,7 +134,7 @@ namespace Dark
 				case BitmapFormat.P8:
 					{
 						if (bitmapInfo.Swizzled)
-							byteArray = swizzler.Swizzle(byteArray, (int)bitmapInfo.PixelOffset, (int)bitmapInfo.Width, (int)bitmapInfo.Height, (int)bitmapInfo.Depth, 8, true);
+							byteArray = swizzler.Swizzle(byteArray, bitmapInfo.PixelOffset, bitmapInfo.Width, bitmapInfo.Height, bitmapInfo.Depth, 8, true);
 
 						if (!H2PaletteLoaded)
 							LoadHalo2Palette();
@@ -145,10 +145,10 @@ namespace Dark
 						{
 							int temp = i * 4;
 
-							convertedArray[temp] = H2Palette[(int)byteArray[i]].r;
-							convertedArray[temp + 1] = H2Palette[(int)byteArray[i]].g;
-							convertedArray[temp + 2] = H2Palette[(int)byteArray[i]].b;
-							convertedArray[temp + 3] = H2Palette[(int)byteArray[i]].a;
+							convertedArray[temp] = H2Palette[byteArray[i]].r;
+							convertedArray[temp + 1] = H2Palette[byteArray[i]].g;
+							convertedArray[temp + 2] = H2Palette[byteArray[i]].b;
+							convertedArray[temp + 3] = H2Palette[byteArray[i]].a;
 						}
 
 						byteArray = convertedArray;
@@ -157,7 +157,7 @@ namespace Dark
 				case BitmapFormat.Y8:
 					{
 						if (bitmapInfo.Swizzled)
-							byteArray = swizzler.Swizzle(byteArray, (int)bitmapInfo.PixelOffset, (int)bitmapInfo.Width, (int)bitmapInfo.Height, (int)bitmapInfo.Depth, 8, true);
+							byteArray = swizzler.Swizzle(byteArray, bitmapInfo.PixelOffset, bitmapInfo.Width, bitmapInfo.Height, bitmapInfo.Depth, 8, true);
 
 						byte[] convertedArray = new byte[byteArray.Length * 4];
 						int temp;
@@ -186,19 +186,19 @@ namespace Dark
 				case BitmapFormat.A8R8G8B8:
 					{
 						if (bitmapInfo.Swizzled)
-							byteArray = swizzler.Swizzle(byteArray, (int)bitmapInfo.Width, (int)bitmapInfo.Height, (int)bitmapInfo.Depth, 32, false);
+							byteArray = swizzler.Swizzle(byteArray, bitmapInfo.Width, bitmapInfo.Height, bitmapInfo.Depth, 32, false);
 						break;
 					}
 				case BitmapFormat.X8R8G8B8:
 					{
 						if (bitmapInfo.Swizzled)
-							byteArray = swizzler.Swizzle(byteArray, (int)bitmapInfo.Width, (int)bitmapInfo.Height, (int)bitmapInfo.Depth, 32, false);
+							byteArray = swizzler.Swizzle(byteArray, bitmapInfo.Width, bitmapInfo.Height, bitmapInfo.Depth, 32, false);
 						break;
 					}
 				case BitmapFormat.A4R4G4B4:
 					{
 						if (bitmapInfo.Swizzled)
-							byteArray = swizzler.Swizzle(byteArray, (int)bitmapInfo.PixelOffset, (int)bitmapInfo.Width, (int)bitmapInfo.Height, -1, 16, false);
+							byteArray = swizzler.Swizzle(byteArray, bitmapInfo.PixelOffset, bitmapInfo.Width, bitmapInfo.Height, -1, 16, false);
 						break;
 					}
 				case BitmapFormat.Unknown:
@@ -218,19 +218,19 @@ namespace Dark
 						byteArray = tempArray;
 
 						if (bitmapInfo.Swizzled)
-							byteArray = swizzler.Swizzle(byteArray, 0, (int)bitmapInfo.Width, (int)bitmapInfo.Height, -1, 16, false);
+							byteArray = swizzler.Swizzle(byteArray, 0, bitmapInfo.Width, bitmapInfo.Height, -1, 16, false);
 						break;
 					}
 				case BitmapFormat.A1R5G5B5:
 					{
 						if (bitmapInfo.Swizzled)
-							byteArray = swizzler.Swizzle(byteArray, (int)bitmapInfo.PixelOffset, (int)bitmapInfo.Width, (int)bitmapInfo.Height, -1, 16, false);
+							byteArray = swizzler.Swizzle(byteArray, bitmapInfo.PixelOffset, bitmapInfo.Width, bitmapInfo.Height, -1, 16, false);
 						break;
 					}
 				case BitmapFormat.R5G6B5:
 					{
 						if (bitmapInfo.Swizzled)
-							byteArray = swizzler.Swizzle(byteArray, (int)bitmapInfo.PixelOffset, (int)bitmapInfo.Width, (int)bitmapInfo.Height, -1, 16, false);
+							byteArray = swizzler.Swizzle(byteArray, bitmapInfo.PixelOffset, bitmapInfo.Width, bitmapInfo.Height, -1, 16, false);
 						break;
 					}
 				case BitmapFormat.A8Y8:
@@ -250,7 +250,7 @@ namespace Dark
 						byteArray = tempArray;
 
 						if (bitmapInfo.Swizzled)
-							byteArray = swizzler.Swizzle(byteArray, (int)bitmapInfo.PixelOffset, (int)bitmapInfo.Width, (int)bitmapInfo.Height, (int)bitmapInfo.Depth, 16, false);
+							byteArray = swizzler.Swizzle(byteArray, bitmapInfo.PixelOffset, bitmapInfo.Width, bitmapInfo.Height, bitmapInfo.Depth, 16, false);
 						break;
 					}
 				case BitmapFormat.P8:
@@ -300,7 +300,7 @@ namespace Dark
 						byteArray = tempArray;
 
 						if (bitmapInfo.Swizzled)
-							byteArray = swizzler.Swizzle(byteArray, (int)bitmapInfo.PixelOffset, (int)bitmapInfo.Width, (int)bitmapInfo.Height, (int)bitmapInfo.Depth, 8, false);
+							byteArray = swizzler.Swizzle(byteArray, bitmapInfo.PixelOffset, bitmapInfo.Width, bitmapInfo.Height, bitmapInfo.Depth, 8, false);
 						break;
 					}
 				case BitmapFormat.Y8:
@@ -319,7 +319,7 @@ namespace Dark
 						byteArray = tempArray;
 
 						if (bitmapInfo.Swizzled)
-							byteArray = swizzler.Swizzle(byteArray, (int)bitmapInfo.PixelOffset, (int)bitmapInfo.Width, (int)bitmapInfo.Height, (int)bitmapInfo.Depth, 8, false);
+							byteArray = swizzler.Swizzle(byteArray, bitmapInfo.PixelOffset, bitmapInfo.Width, bitmapInfo.Height, bitmapInfo.Depth, 8, false);
 						break;
 					}
 			}
