@@ -16,10 +16,10 @@ namespace Dark
             // At meta offset 68 are the entry count and a pointer to the entry array.
             br.BaseStream.Position = map.tags.tagsList[TagIndx].MetaOffset + 68;
 
-            int sequenceCount = br.ReadInt32();
+            int bitmapCount = br.ReadInt32();
             int BitmapInfoOffset = br.ReadInt32() - map.index.secondaryMagic;
 
-            for (int i = 0; i < sequenceCount; i++)
+            for (int i = 0; i < bitmapCount; i++)
             {
                 for (int z = 0; z < 6; z++)
                 {

@@ -15,7 +15,7 @@ namespace Dark
 		public byte[] DecodeDXT1(int height, int width, byte[] SourceData)
 		{
 			ImageLib.RGBA_IntColor[] colorArray = new ImageLib.RGBA_IntColor[5];
-			ImageLib.RGBA_IntColor RGBValue, color0;
+			ImageLib.RGBA_IntColor RGBValue, transparent;
 			int color, color0_16, color1_16, counter = 0;
 			bool FourColor;
 			// Output is 4 bytes per pixel in B, G, R, A order, row-major.
@@ -48,9 +48,9 @@ namespace Dark
 				else
 				{
 					// Three-colour mode: index 3 is transparent black.
-					color0 = new ImageLib.RGBA_IntColor();
+					transparent = new ImageLib.RGBA_IntColor();
 					colorArray[2] = il.GradientColorsHalf(colorArray[0], colorArray[1]);
-					colorArray[3] = color0;
+					colorArray[3] = transparent;
 				}
 				// Sixteen 2-bit indices, lowest bits first; in a full block the pixel at row j,
 				// column k uses bits 2*(4*j+k).
@@ -59,12 +59,12 @@ namespace Dark
 					| (SourceData[counter + 6] << 16)
 					| (SourceData[counter + 7] << 24);
 				//copy4x4block:
-				int tempA = i / 16; //block#
-				long bx = tempA % blockWidth; //x-block
+				int block = i / 16;
+				long bx = block % blockWidth; //x-block
 				// Blocks run left to right, then down: width 16 gives blockWidth 4, so block 6 has
 				// bx 2, by 1 and starts at pixel row 4, column 8.
-				long by = (tempA - bx) / blockWidth; //y-block
-				long x, y, hold;
+				long by = (block - bx) / blockWidth; //y-block
+				long row, column, hold;
 
 				int jMax = height < 4 ? height : 4;
 				int iMax = width < 4 ? width : 4;
@@ -75,13 +75,11 @@ namespace Dark
 					{
 						RGBValue = colorArray[color & 3];
 						color >>= 2;
-						// x holds the pixel row and y the column; hold becomes the byte offset
-						// (row * width + column) * 4.
-						x = by * 4 + j;
-						y = bx * 4 + k;
-						hold = x * width + y;
+						// hold becomes the byte offset (row * width + column) * 4.
+						row = by * 4 + j;
+						column = bx * 4 + k;
+						hold = row * width + column;
 						hold *= 4;
-						long test = il.rgba_to_int(RGBValue);
 						destArray[hold] = Convert.ToByte(RGBValue.b);
 						destArray[hold + 1] = Convert.ToByte(RGBValue.g);
 						destArray[hold + 2] = Convert.ToByte(RGBValue.r);
@@ -127,10 +125,10 @@ namespace Dark
 				color = SourceData[i + 12] | SourceData[i + 13] << 8
 					| SourceData[i + 14] << 16 | SourceData[i + 15] << 24;
 				//copy4x4block:
-				int tempA = i / 16; //block#
-				long bx = tempA % blockWidth; //x-block
-				long by = (tempA - bx) / blockWidth; //y-block
-				long hold, x;
+				int block = i / 16;
+				long bx = block % blockWidth; //x-block
+				long by = (block - bx) / blockWidth; //y-block
+				long hold, row;
 				int alpha;
 
 				int jMax = height < 4 ? height : 4;
@@ -147,8 +145,8 @@ namespace Dark
 						// Scaling by 17 maps 15 to 255.
 						RGBValue.a = (alpha & 0x000F) * 17;
 						alpha >>= 4;
-						x = by * 4 + j;
-						hold = x * width + bx * 4 + k;
+						row = by * 4 + j;
+						hold = row * width + bx * 4 + k;
 						hold *= 4;
 						destArray[hold] = (byte)RGBValue.b;
 						destArray[hold + 1] = (byte)RGBValue.g;
@@ -220,9 +218,9 @@ namespace Dark
 				long alphaHold3 = alphaHold1 | (alphaHold2 << 16);
 
 				//copy4x4block:
-				int temp = i / 16; //block#
-				long bx = temp % blockWidth; //x-block
-				long by = (temp - bx) / blockWidth; //y-block
+				int block = i / 16;
+				long bx = block % blockWidth; //x-block
+				long by = (block - bx) / blockWidth; //y-block
 				long x;
 
 				//pixel#
