@@ -139,10 +139,10 @@ namespace Dark
 				dds_SurfaceDesc.ReadStruct(ref br);
 			}
 
-			public void WriteStruct(ref BinaryWriter br)
+			public void WriteStruct(ref BinaryWriter bw)
 			{
-				br.Write(this.Magic.ToCharArray());
-				dds_SurfaceDesc.WriteStruct(ref br);
+				bw.Write(this.Magic.ToCharArray());
+				dds_SurfaceDesc.WriteStruct(ref bw);
 			}
 
 			public void Generate(ref BitmapInfo bi)
@@ -406,12 +406,12 @@ namespace Dark
 				bw.Write(0);
 			}
 
-			public void Generate(ref BitmapInfo b2)
+			public void Generate(ref BitmapInfo bi)
 			{
 				// caps1 is added to, like flags, so it assumes a fresh struct; COMPLEX is set even
 				// when there are no mipmaps.
 				caps1 = caps1 + (int)DDSEnum.DDSCAPS_TEXTURE;
-				if (b2.MipMapCount > 0)
+				if (bi.MipMapCount > 0)
 					caps1 = caps1 + (int)DDSEnum.DDSCAPS_MIPMAP;
 
 				caps1 = caps1 + (int)DDSEnum.DDSCAPS_COMPLEX;

@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Drawing.Imaging;
-using Micros = Microsoft.DirectX.Direct3D;
 
 namespace Dark
 {
