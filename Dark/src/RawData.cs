@@ -68,7 +68,7 @@ namespace Dark
         /// </summary>
         public void ParseUPointer(ref uint Pointer, ref RawLocations mType)
         {
-            long locCode = (uint)Pointer & 0xC0000000;
+            long locCode = Pointer & 0xC0000000;
             Pointer = Pointer & 0x3FFFFFFF;
             switch (locCode)
             {

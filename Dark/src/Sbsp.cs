@@ -62,9 +62,9 @@ namespace Dark {
         /// is not found, sbspInfoList stays null.
         /// </summary>
         public Sbsp(BinaryReader br, Tag[] tagsList, int scnrID, int secondaryMagic) {
-            int sbspIndex = FindTagIndexByID(tagsList, scnrID);
-            if (sbspIndex == -1) return;
-            int metaOffset = tagsList[sbspIndex].MetaOffset;
+            int scnrIndex = FindTagIndexByID(tagsList, scnrID);
+            if (scnrIndex == -1) return;
+            int metaOffset = tagsList[scnrIndex].MetaOffset;
 
             // The bsp reflexive (count, pointer) sits 528 bytes into the scenario meta.
             br.BaseStream.Position = metaOffset + 528;

@@ -12,32 +12,32 @@ namespace Dark
 		{
 			this.map = map;
 
-			using BinaryReader memory = new BinaryReader(new FileStream(map.path, System.IO.FileMode.Open, System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite));
+			using BinaryReader br = new BinaryReader(new FileStream(map.path, System.IO.FileMode.Open, System.IO.FileAccess.ReadWrite, System.IO.FileShare.ReadWrite));
 			int UStrPtr = map.tags.tagsList[0].MetaOffset + 400;
 
 
 			for (int q = 0; q < 8; q++)
 			{
-				memory.BaseStream.Position = UStrPtr + (28 * q);
+				br.BaseStream.Position = UStrPtr + (28 * q);
 				langs[q].language = (Language)q;
-				langs[q].stringCount = memory.ReadInt32();
-				langs[q].tableSize = memory.ReadInt32();
-				langs[q].indexPointerOffset = memory.BaseStream.Position;
-				langs[q].indexOffset = memory.ReadInt32();
-				langs[q].tableOffset = memory.ReadInt32();
+				langs[q].stringCount = br.ReadInt32();
+				langs[q].tableSize = br.ReadInt32();
+				langs[q].indexPointerOffset = br.BaseStream.Position;
+				langs[q].indexOffset = br.ReadInt32();
+				langs[q].tableOffset = br.ReadInt32();
 				langs[q].IDSizes = new IDSize[langs[q].stringCount];
 				langs[q].UniStrings = new UniString[langs[q].stringCount];
 
 
 				//go the index to read id's and relative string offsets
-				memory.BaseStream.Position = langs[q].indexOffset;
+				br.BaseStream.Position = langs[q].indexOffset;
 				for (int v = 0; v < langs[q].stringCount; v++)
 				{
-					langs[q].IDSizes[v] = new IDSize(memory.ReadInt16(), memory.ReadByte(), memory.ReadByte());
-					langs[q].UniStrings[v] = new UniString(memory.ReadInt32());
+					langs[q].IDSizes[v] = new IDSize(br.ReadInt16(), br.ReadByte(), br.ReadByte());
+					langs[q].UniStrings[v] = new UniString(br.ReadInt32());
 				}
 
-				memory.BaseStream.Position = langs[q].tableOffset;//goto the beginning of the table to read the actual string
+				br.BaseStream.Position = langs[q].tableOffset;//goto the beginning of the table to read the actual string
 
 				for (int w = 0; w < langs[q].stringCount; w++)
 				{
@@ -49,13 +49,13 @@ namespace Dark
 
 					for (int x = 0; x < langs[q].UniStrings[w].Length; x++)
 					{
-						byte tempChar = memory.ReadByte();
+						byte tempChar = br.ReadByte();
 
 						switch (tempChar)
 						{
 							case 0xEE:
 								{
-									short num = memory.ReadInt16();
+									short num = br.ReadInt16();
 									x += 2;
 									int index = Array.IndexOf(Globals.uniDwords, num);
 
@@ -67,7 +67,7 @@ namespace Dark
 								}
 							case 0x0D:
 								{
-									memory.BaseStream.Position += 1;
+									br.BaseStream.Position += 1;
 									x++;
 									langs[q].UniStrings[w].uString += " \\r\\n ";
 									break;
@@ -80,7 +80,7 @@ namespace Dark
 						}
 					}
 
-					memory.BaseStream.Position += 1;
+					br.BaseStream.Position += 1;
 				}
 			}
 

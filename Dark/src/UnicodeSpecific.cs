@@ -23,7 +23,7 @@ namespace Dark
             MemoryStream newStringBytes = new MemoryStream(); 
             //Parse string for unicode letters and write the string bytes to a memorystream
             for (int i = 0; i < newText.Length; i++) {
-                bool noFind = false;
+                bool found = false;
                 for (int ii = 0; ii < Globals.uniTranslations.Length; ii++) {
                     // Skips tokens longer than the remaining text so Substring stays in range.
                     if (Globals.uniTranslations[ii].Length > newText.Length - i) continue;
@@ -32,12 +32,12 @@ namespace Dark
                         // A matched token becomes 0xEE followed by the low two bytes of its
                         // uniDwords value. Other characters are written as their low byte only.
                         newStringBytes.Write(BitConverter.GetBytes(Globals.uniDwords[ii]), 0, 2);
-                        noFind = true;
+                        found = true;
                         // Skips the rest of the token, minus one for the loop's own increment.
                         i += Globals.uniTranslations[ii].Length - 1;
                         break;
                     } 
-                } if (!noFind) newStringBytes.WriteByte((byte)newText[i]);
+                } if (!found) newStringBytes.WriteByte((byte)newText[i]);
             }
             byte[] StringBytes = newStringBytes.ToArray(); 
 
@@ -56,12 +56,12 @@ namespace Dark
                 //Read in the rest of the lang table after the string
                 restOfStringBytes = binRead.ReadBytes(uniData.langs[langIndx].tableOffset + uniData.langs[langIndx].tableSize - (int)binRead.BaseStream.Position);
                 //The next chunk is the index of the next lang, or the strange file strings if this is the last lang
-                int nextChunkLength = langIndx == uniData.langs.Length - 1 ? map.header.strangeFileStringsOffset : uniData.langs[langIndx + 1].indexOffset;
+                int nextChunkOffset = langIndx == uniData.langs.Length - 1 ? map.header.strangeFileStringsOffset : uniData.langs[langIndx + 1].indexOffset;
                 
                 // The old gap between the end of this table and the next chunk, i.e. the old
                 // padding.
-                int difference = nextChunkLength - (int)binRead.BaseStream.Position;
-                binRead.BaseStream.Position = nextChunkLength;
+                int oldPadding = nextChunkOffset - (int)binRead.BaseStream.Position;
+                binRead.BaseStream.Position = nextChunkOffset;
                 //Read the rest of the map
                 restOfMap = binRead.ReadBytes((int)(binRead.BaseStream.Length - binRead.BaseStream.Position));
 
@@ -104,7 +104,7 @@ namespace Dark
                 // diff becomes the net shift of everything after the table: string change + new
                 // padding - old padding. For example, an old 1000-byte table (padding 24) that
                 // grows by 10 gives 10 + 14 - 24 = 0. Growing by 30 gives 30 + 506 - 24 = 512.
-                diff += padding - difference;
+                diff += padding - oldPadding;
 
                 // Language entries are 28 bytes at 0x190 into tag 0's meta, with the table size at
                 // +4. The +diff is needed because tagsList offsets are only shifted further down.
