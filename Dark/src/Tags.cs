@@ -125,17 +125,15 @@ namespace Dark
 
                                 for (int i = 1; i < name.Length - 1; i++) // creates the parent folder hierarchy
                                 {
-                                    bool isNew = false;
+                                    bool found = false;
                                     foreach (TreeNode t in parent.Nodes)
                                         if (t.Text == name[i])
                                         {
                                             parent = t;
-                                            // The flag is true when an existing folder was found,
-                                            // so a new folder is added only when the search fails.
-                                            isNew = true;
+                                            found = true;
                                             break;
                                         }
-                                    if (!isNew)
+                                    if (!found)
                                         parent = parent.Nodes.Add(string.Empty, name[i], (int)TreeViewIconProviderIndices.CLOSED_TAG_GROUP, (int)TreeViewIconProviderIndices.CLOSED_TAG_GROUP);
                                 }
                                 parent.Nodes.Add(string.Empty, name[name.Length - 1] + "." + tagsList[x].Type, (int)TreeViewIconProviderIndices.CLOSED_TAG, (int)TreeViewIconProviderIndices.CLOSED_TAG);
@@ -211,7 +209,7 @@ namespace Dark
                 byte[] fileTable = br.ReadBytes(map.header.fileTableOffset + map.header.fileTableSize - (int)br.BaseStream.Position);
                 // This is the gap (padding) between the end of the file table and the path-offset
                 // index. It is taken off again once the new padding is known.
-                int offsetDiff = map.header.fileTableIndexOffset - (int)br.BaseStream.Position;
+                int oldPadding = map.header.fileTableIndexOffset - (int)br.BaseStream.Position;
                 br.BaseStream.Position = map.header.fileTableIndexOffset;
                 byte[] indexTable = br.ReadBytes((int)(br.BaseStream.Length - br.BaseStream.Position));
                 bw.BaseStream.Position = tagsList[selectedIndex].PathOffset;
@@ -226,17 +224,17 @@ namespace Dark
                 bw.Write(map.header.fileTableSize += fileDiff); // file table size
                 // The path-offset index starts on a 512-byte boundary. For example, a size of 1000
                 // needs 24 bytes of padding, while 1024 needs none.
-                int tempAmount = (512 - (map.header.fileTableSize % 512));
+                int padding = (512 - (map.header.fileTableSize % 512));
                 bw.BaseStream.Position = map.header.fileTableOffset + map.header.fileTableSize;
-                if (tempAmount == 512)
+                if (padding == 512)
                 {
                     map.header.fileTableIndexOffset = (int)bw.BaseStream.Position;
-                    tempAmount = 0;
+                    padding = 0;
                     bw.Write(indexTable);
                 }
                 else
                 {
-                    byte[] nulls = new byte[tempAmount];
+                    byte[] nulls = new byte[padding];
                     bw.Write(nulls); // nulls
                     map.header.fileTableIndexOffset = (int)bw.BaseStream.Position;
                     bw.Write(indexTable);
@@ -244,7 +242,7 @@ namespace Dark
 
                 // fileDiff becomes the net shift of everything after the file table: the path
                 // length change plus the new padding minus the old padding.
-                fileDiff += tempAmount - offsetDiff;
+                fileDiff += padding - oldPadding;
                 bw.BaseStream.Position = 0x2CC;
                 bw.Write(map.header.fileTableIndexOffset);
 
@@ -348,9 +346,9 @@ namespace Dark
                     // Padding runs to the next 512-byte boundary plus another 512 bytes; a full
                     // 1024 is added when already aligned. The new length is also written to the
                     // header at offset 8.
-                    tempAmount = 512 - ((int)bw.BaseStream.Position % 512);
-                    tempAmount += tempAmount == 512 ? 512 : 1024;
-                    int resultant = (int)bw.BaseStream.Position + tempAmount;
+                    padding = 512 - ((int)bw.BaseStream.Position % 512);
+                    padding += padding == 512 ? 512 : 1024;
+                    int resultant = (int)bw.BaseStream.Position + padding;
                     while (bw.BaseStream.Position < resultant) // pads the end of the file
                         bw.Write((byte)205);
                     bw.BaseStream.SetLength(resultant);
@@ -385,8 +383,8 @@ namespace Dark
             BinaryReader br = new BinaryReader(fs);
             BinaryWriter bw = new BinaryWriter(fs);
 
-            // tempAmount is the index of the last tag, which is moved after the copy.
-            int tempAmount = tagsList.Length - 1;
+            // The last tag is moved after the copy.
+            int lastIndex = tagsList.Length - 1;
             Tag newTag = new Tag();
 
             br.BaseStream.Position = oldTag.MetaOffset;
@@ -399,13 +397,13 @@ namespace Dark
             int distToStrings = br.ReadInt32();
 
             br.BaseStream.Position = map.header.fileTableIndexOffset;
-            int Tempboi = (int)br.BaseStream.Position;
+            int tailStart = (int)br.BaseStream.Position;
             // Keeps all bytes from the path-offset index to the end of the file, because they are
             // written back at new positions.
-            byte[] MetaOldBuff = br.ReadBytes((int)br.BaseStream.Length - Tempboi);
+            byte[] tail = br.ReadBytes((int)br.BaseStream.Length - tailStart);
 
-            int offset = map.header.fileTableIndexOffset - (tagsList[tempAmount].PathOffset + tagsList[tempAmount].PathLength + 1);
-            bw.BaseStream.Position = tagsList[tempAmount].PathOffset;
+            int offset = map.header.fileTableIndexOffset - (tagsList[lastIndex].PathOffset + tagsList[lastIndex].PathLength + 1);
+            bw.BaseStream.Position = tagsList[lastIndex].PathOffset;
 
             newTag.Type = oldTag.Type;
             newTag.Path = oldTag.Path;
@@ -422,8 +420,8 @@ namespace Dark
 
             // The new path takes the place of the last tag's path, and that path is written again
             // right after it.
-            tagsList[tempAmount].PathOffset = (int)bw.BaseStream.Position;
-            bw.Write(tagsList[tempAmount].Path.ToCharArray());
+            tagsList[lastIndex].PathOffset = (int)bw.BaseStream.Position;
+            bw.Write(tagsList[lastIndex].Path.ToCharArray());
             bw.Write('\0');
 
             int fileAmount = newTag.PathLength + 1;
@@ -446,8 +444,8 @@ namespace Dark
             map.header.fileTableIndexOffset = (int)bw.BaseStream.Position;
 
             int tempStart = 0, tempEnd = tagsList.Length * 4;
-            bw.Write(MetaOldBuff, tempStart, tempEnd);
-            offset = distToStrings - (Tempboi + tempEnd);
+            bw.Write(tail, tempStart, tempEnd);
+            offset = distToStrings - (tailStart + tempEnd);
 
             // Appends the offset of the last tag's moved path, measured from the start of the file
             // table, after the existing entries.
@@ -469,42 +467,42 @@ namespace Dark
             int fileDiff = fileAmount;
 
             tempStart += tempEnd + offset;
-            tempEnd = map.header.strangeFileStringsOffset - (Tempboi + tempStart);
+            tempEnd = map.header.strangeFileStringsOffset - (tailStart + tempStart);
 
-            bw.Write(MetaOldBuff, tempStart, tempEnd);
+            bw.Write(tail, tempStart, tempEnd);
             map.header.strangeFileStringsOffset = (int)bw.BaseStream.Position;
 
             tempStart += tempEnd;
-            tempEnd = map.header.indexOffset - (Tempboi + tempStart);
+            tempEnd = map.header.indexOffset - (tailStart + tempStart);
 
-            bw.Write(MetaOldBuff, tempStart, tempEnd);
+            bw.Write(tail, tempStart, tempEnd);
             map.header.indexOffset = (int)bw.BaseStream.Position;
 
             tempStart += tempEnd;
-            tempEnd = map.index.offsetOfObjectIndex - (Tempboi + tempStart);
+            tempEnd = map.index.offsetOfObjectIndex - (tailStart + tempStart);
 
-            bw.Write(MetaOldBuff, tempStart, tempEnd);
+            bw.Write(tail, tempStart, tempEnd);
             map.index.offsetOfObjectIndex = (int)bw.BaseStream.Position;
 
             tempStart += tempEnd;
             tempEnd = (map.tags.tagsList.Length - 1) * 16;
 
-            bw.Write(MetaOldBuff, tempStart, tempEnd);
+            bw.Write(tail, tempStart, tempEnd);
 
             bw.Write(map.Reverse(newTag.Type).ToCharArray());
             // The copy takes the last tag's ident and meta slot. The last tag is moved after it
             // with its ident raised by 65537 and its meta shifted by the copy's size.
-            bw.Write(newTag.Ident = tagsList[tempAmount].Ident);
-            bw.Write(newTag.RawMetaOffset = tagsList[tempAmount].RawMetaOffset);
-            newTag.MetaOffset = tagsList[tempAmount].MetaOffset;
+            bw.Write(newTag.Ident = tagsList[lastIndex].Ident);
+            bw.Write(newTag.RawMetaOffset = tagsList[lastIndex].RawMetaOffset);
+            newTag.MetaOffset = tagsList[lastIndex].MetaOffset;
             bw.Write(newTag.MetaSize);
             fileAmount += 16;
 
-            bw.Write(map.Reverse(tagsList[tempAmount].Type).ToCharArray());
-            bw.Write(tagsList[tempAmount].Ident + 65537);
-            bw.Write(tagsList[tempAmount].RawMetaOffset += newTag.MetaSize);
-            tagsList[tempAmount].MetaOffset += newTag.MetaSize;
-            bw.Write(tagsList[tempAmount].MetaSize);
+            bw.Write(map.Reverse(tagsList[lastIndex].Type).ToCharArray());
+            bw.Write(tagsList[lastIndex].Ident + 65537);
+            bw.Write(tagsList[lastIndex].RawMetaOffset += newTag.MetaSize);
+            tagsList[lastIndex].MetaOffset += newTag.MetaSize;
+            bw.Write(tagsList[lastIndex].MetaSize);
 
             int resultant = (int)bw.BaseStream.Position - map.header.indexOffset;
             // If the index still fits in indexSize, the 16-byte growth does not shift the meta.
@@ -516,13 +514,13 @@ namespace Dark
 
             map.header.metaStart += fileAmount;
 
-            tempEnd = newTag.MetaOffset - (Tempboi + tempStart);
-            bw.Write(MetaOldBuff, tempStart, tempEnd);
+            tempEnd = newTag.MetaOffset - (tailStart + tempStart);
+            bw.Write(tail, tempStart, tempEnd);
             bw.Write(oldMeta);
 
             tempStart += tempEnd;
-            tempEnd = tagsList[tempAmount].MetaSize;
-            bw.Write(MetaOldBuff, tempStart, tempEnd);
+            tempEnd = tagsList[lastIndex].MetaSize;
+            bw.Write(tail, tempStart, tempEnd);
 
             // File-end padding and header length as in WriteSelectedTag. The meta and non-raw
             // sizes take in the same length change.
@@ -552,14 +550,14 @@ namespace Dark
             bw.BaseStream.Position = map.header.indexOffset + 24;
             bw.Write(map.index.objectCount += 1);
 
-            br.BaseStream.Position = tagsList[tempAmount].MetaOffset + fileAmount + 4;
+            br.BaseStream.Position = tagsList[lastIndex].MetaOffset + fileAmount + 4;
             // Pointers inside the moved last tag that point into its own meta are moved by the
             // copy size. Matching words are skipped by 8 bytes.
-            for (int x = 4; x < tagsList[tempAmount].MetaSize; x += 4)
+            for (int x = 4; x < tagsList[lastIndex].MetaSize; x += 4)
             {
                 int tempBuff = br.ReadInt32();
                 int tempTrim = tempBuff - map.index.secondaryMagic;
-                if (tempTrim >= newTag.MetaOffset && tempTrim <= newTag.MetaOffset + tagsList[tempAmount].MetaSize)
+                if (tempTrim >= newTag.MetaOffset && tempTrim <= newTag.MetaOffset + tagsList[lastIndex].MetaSize)
                 {
                     bw.BaseStream.Position -= 4;
                     bw.Write(tempBuff + newTag.MetaSize);
@@ -635,11 +633,11 @@ namespace Dark
             }
             if (fileDiff != 0)
             {
-                int thinga = tagsList[0].MetaOffset + 400;
+                int locOfResourceData = tagsList[0].MetaOffset + 400;
                 Lang[] langInfo = new Lang[8];
                 for (int x = 0; x < 8; x++) // FIRST LANGE BIT
                 {
-                    br.BaseStream.Position = thinga + (28 * x) + 8;
+                    br.BaseStream.Position = locOfResourceData + (28 * x) + 8;
                     langInfo[x].indexPointerOffset = br.BaseStream.Position;
                     langInfo[x].indexOffset = br.ReadInt32() + fileDiff;
                     langInfo[x].tableOffset = br.ReadInt32() + fileDiff;
@@ -706,26 +704,26 @@ namespace Dark
                 bw.Write(newTag.RawMetaOffset += fileDiff);
                 // and the moved last tag's entry after it
                 bw.BaseStream.Position += 12;
-                bw.Write(tagsList[tempAmount].RawMetaOffset += fileDiff);
+                bw.Write(tagsList[lastIndex].RawMetaOffset += fileDiff);
             }
 
             // The moved last tag takes the new ident. It is written at +756 in the first tag's
             // meta and replaces every matching word in the tag's own meta.
-            int dingle = tagsList[tempAmount].Ident + 65537;
+            int newIdent = tagsList[lastIndex].Ident + 65537;
             bw.BaseStream.Position = tagsList[0].MetaOffset + 756;
-            bw.Write(dingle);
+            bw.Write(newIdent);
 
-            br.BaseStream.Position = tagsList[tempAmount].MetaOffset;
-            for (int x = 0; x < tagsList[tempAmount].MetaSize; x += 4)
+            br.BaseStream.Position = tagsList[lastIndex].MetaOffset;
+            for (int x = 0; x < tagsList[lastIndex].MetaSize; x += 4)
             {
-                if (br.ReadInt32() == tagsList[tempAmount].Ident)
+                if (br.ReadInt32() == tagsList[lastIndex].Ident)
                 {
                     bw.BaseStream.Position -= 4;
-                    bw.Write(dingle);
+                    bw.Write(newIdent);
                 }
             }
 
-            tagsList[tempAmount].Ident = dingle;
+            tagsList[lastIndex].Ident = newIdent;
 
             bw.Close();
             br.Close();
@@ -733,8 +731,8 @@ namespace Dark
             // The in-memory list mirrors the file: the copy sits second to last and the old last
             // tag moves to the end.
             Array.Resize(ref tagsList, tagsList.Length + 1);
-            tagsList[tagsList.Length - 1] = tagsList[tempAmount];
-            tagsList[tempAmount] = newTag;
+            tagsList[tagsList.Length - 1] = tagsList[lastIndex];
+            tagsList[lastIndex] = newTag;
 
             return newTag;
         }
