@@ -178,7 +178,7 @@ namespace Dark
             iList.Clear();
             sList.Clear();
 
-            using BinaryReader entBrush = new BinaryReader(new FileStream(map.path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite));
+            using BinaryReader br = new BinaryReader(new FileStream(map.path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite));
             map.StartProgress(map.entReader.Nodes.Count);
             // The blocks each struct was found at: one for a top-level struct, one per chunk of its
             // parent's blocks for a nested one, leaving out those at a negative file offset. A
@@ -200,9 +200,9 @@ namespace Dark
                             r.Offset = structNode.Offset;
 
                             // Top-level node offsets are relative to the selected tag's meta.
-                            entBrush.BaseStream.Position = map.tags.tagsList[map.tags.selectedIndex].MetaOffset + r.Offset;
-                            r.ChunkCount = structNode.chunkCount = entBrush.ReadInt32();
-                            structNode.translation = entBrush.ReadInt32();
+                            br.BaseStream.Position = map.tags.tagsList[map.tags.selectedIndex].MetaOffset + r.Offset;
+                            r.ChunkCount = structNode.chunkCount = br.ReadInt32();
+                            structNode.translation = br.ReadInt32();
                             // Subtracting the magic turns the stored pointer into a file offset.
                             // sbsp and ltmp tags use the magic of their bsp, as the cloner does.
                             r.Translation = structNode.translation -= StructNode.Magic(map, map.tags.tagsList[map.tags.selectedIndex]);
@@ -224,15 +224,15 @@ namespace Dark
                                 Reflex r = new Reflex();
                                 r.Description = structNode.Name + " [" + o + "]";
 
-                                entBrush.BaseStream.Position = p.Translation + (o * structNode.Parent.Size) + structNode.Offset;
+                                br.BaseStream.Position = p.Translation + (o * structNode.Parent.Size) + structNode.Offset;
                                 // Stored relative to the meta so later writes can add MetaOffset
                                 // back.
-                                r.Offset = entBrush.BaseStream.Position - map.tags.tagsList[map.tags.selectedIndex].MetaOffset;
+                                r.Offset = br.BaseStream.Position - map.tags.tagsList[map.tags.selectedIndex].MetaOffset;
 
-                                r.ChunkCount = structNode.chunkCount = entBrush.ReadInt32();
+                                r.ChunkCount = structNode.chunkCount = br.ReadInt32();
                                 // This overwrites the node's translation for each chunk, so after
                                 // the loop it holds the last chunk's value.
-                                structNode.translation = entBrush.ReadInt32();
+                                structNode.translation = br.ReadInt32();
                                 r.Translation = structNode.translation -= StructNode.Magic(map, map.tags.tagsList[map.tags.selectedIndex]);
 
                                 rList.Add(r);
@@ -250,9 +250,9 @@ namespace Dark
                             d.Description = tagNode.Name;
 
                             d.Offset = tagNode.Offset;
-                            entBrush.BaseStream.Position = map.tags.tagsList[map.tags.selectedIndex].MetaOffset + d.Offset;
-                            d.Type = map.Reverse(new string(entBrush.ReadChars(4)));
-                            d.ID = entBrush.ReadInt32();
+                            br.BaseStream.Position = map.tags.tagsList[map.tags.selectedIndex].MetaOffset + d.Offset;
+                            d.Type = map.Reverse(new string(br.ReadChars(4)));
+                            d.ID = br.ReadInt32();
                             int TempIndex = map.tags.FindTagIndexByID(d.ID);
                             // An ident that matches no tag is listed as "Nulled Out".
                             d.Path = (TempIndex == -1) ? "Nulled Out" : map.tags.tagsList[TempIndex].Path;
@@ -266,11 +266,11 @@ namespace Dark
                                 Ident d = new Ident();
                                 d.Description = tagNode.Name + " [" + o + "]";
 
-                                entBrush.BaseStream.Position = p.Translation + (o * tagNode.Parent.Size) + tagNode.Offset;
-                                d.Offset = entBrush.BaseStream.Position - map.tags.tagsList[map.tags.selectedIndex].MetaOffset;
+                                br.BaseStream.Position = p.Translation + (o * tagNode.Parent.Size) + tagNode.Offset;
+                                d.Offset = br.BaseStream.Position - map.tags.tagsList[map.tags.selectedIndex].MetaOffset;
 
-                                d.Type = map.Reverse(new string(entBrush.ReadChars(4)));
-                                d.ID = entBrush.ReadInt32();
+                                d.Type = map.Reverse(new string(br.ReadChars(4)));
+                                d.ID = br.ReadInt32();
                                 int TempIndex = map.tags.FindTagIndexByID(d.ID);
                                 d.Path = (TempIndex == -1) ? "Nulled Out" : map.tags.tagsList[TempIndex].Path;
                                 d.RefType = RefTypes.Dependency;
@@ -289,8 +289,8 @@ namespace Dark
                             d.Description = idNode.Name;
 
                             d.Offset = idNode.Offset;
-                            entBrush.BaseStream.Position = map.tags.tagsList[map.tags.selectedIndex].MetaOffset + d.Offset;
-                            d.ID = entBrush.ReadInt32();
+                            br.BaseStream.Position = map.tags.tagsList[map.tags.selectedIndex].MetaOffset + d.Offset;
+                            d.ID = br.ReadInt32();
                             int TempIndex = map.tags.FindTagIndexByID(d.ID);
                             // A lone ident has no type code in the file, so its type comes from
                             // the matching tag, or is empty if none matches.
@@ -306,10 +306,10 @@ namespace Dark
                                 Ident d = new Ident();
                                 d.Description = idNode.Name + " [" + o + "]";
 
-                                entBrush.BaseStream.Position = p.Translation + (o * idNode.Parent.Size) + idNode.Offset;
-                                d.Offset = entBrush.BaseStream.Position - map.tags.tagsList[map.tags.selectedIndex].MetaOffset;
+                                br.BaseStream.Position = p.Translation + (o * idNode.Parent.Size) + idNode.Offset;
+                                d.Offset = br.BaseStream.Position - map.tags.tagsList[map.tags.selectedIndex].MetaOffset;
 
-                                d.ID = entBrush.ReadInt32();
+                                d.ID = br.ReadInt32();
                                 int TempIndex = map.tags.FindTagIndexByID(d.ID);
                                 d.Type = (TempIndex == -1) ? "" : map.tags.tagsList[TempIndex].Type;
                                 d.Path = (TempIndex == -1) ? "Nulled Out" : map.tags.tagsList[TempIndex].Path;
@@ -329,10 +329,10 @@ namespace Dark
                             s.Description = stringIDNode.Name;
 
                             s.Offset = stringIDNode.Offset;
-                            entBrush.BaseStream.Position = map.tags.tagsList[map.tags.selectedIndex].MetaOffset + s.Offset;
+                            br.BaseStream.Position = map.tags.tagsList[map.tags.selectedIndex].MetaOffset + s.Offset;
                             // Only the 16-bit index is read here. Indexes outside the string table
                             // are dropped from the list, not shown.
-                            s.Index = entBrush.ReadInt16();
+                            s.Index = br.ReadInt16();
                             if (s.Index >= 0 && s.Index < map.strings.stringsList.Length)
                             {
                                 s.Name = map.strings.stringsList[s.Index];
@@ -346,10 +346,10 @@ namespace Dark
                                 StringID s = new StringID();
                                 s.Description = stringIDNode.Name + " [" + o + "]";
 
-                                entBrush.BaseStream.Position = p.Translation + (o * stringIDNode.Parent.Size) + stringIDNode.Offset;
-                                s.Offset = entBrush.BaseStream.Position - map.tags.tagsList[map.tags.selectedIndex].MetaOffset;
+                                br.BaseStream.Position = p.Translation + (o * stringIDNode.Parent.Size) + stringIDNode.Offset;
+                                s.Offset = br.BaseStream.Position - map.tags.tagsList[map.tags.selectedIndex].MetaOffset;
 
-                                s.Index = entBrush.ReadInt16();
+                                s.Index = br.ReadInt16();
                                 if (s.Index >= 0 && s.Index < map.strings.stringsList.Length)
                                 {
                                     s.Name = map.strings.stringsList[s.Index];
@@ -405,8 +405,7 @@ namespace Dark
                     break;
             }
 
-            ListViewItem[] newLVIs = lvis.ToArray();
-            return newLVIs;
+            return lvis.ToArray();
         }
 
         /// <summary>
