@@ -75,7 +75,7 @@ namespace Dark
                                 // a normal node.
                                 if (atmBitmask != null)
                                 {
-                                    BaseNode n = ReadLine(); 
+                                    BaseNode n = ReadNode(); 
                                     if (n.NodeType == NodeType.Option)
                                         atmBitmask.Nodes.Add((OptionNode)n);
                                     else
@@ -87,7 +87,7 @@ namespace Dark
                                 }
                                 else if (atmEnum != null)
                                 {
-                                    BaseNode n = ReadLine();
+                                    BaseNode n = ReadNode();
                                     if (n.NodeType == NodeType.Option)
                                         atmEnum.Nodes.Add((OptionNode)n);
                                     else
@@ -98,14 +98,14 @@ namespace Dark
                                 }
                                 else if (TagJustRead)
                                 {
-                                    BaseNode n = ReadLine();
+                                    BaseNode n = ReadNode();
                                     if (n.NodeType != NodeType.ID)
                                         Nodes.Add(n);
                                     TagJustRead = false;
                                     break;
                                 }
                                 else
-                                    Nodes.Add(ReadLine());
+                                    Nodes.Add(ReadNode());
                                 break;
                         }
                         break;
@@ -145,7 +145,7 @@ namespace Dark
         /// struct as parent. Struct, bitmask and enum nodes also become the open container. Unknown
         /// names produce a plain BaseNode.
         /// </summary>
-        BaseNode ReadLine()
+        BaseNode ReadNode()
         {
             switch (Reader.Name.ToLower())
             {

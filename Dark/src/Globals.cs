@@ -91,31 +91,20 @@ namespace Dark
             if (File.Exists(sav))
             {
                 using StreamReader read = File.OpenText(sav);
-                string Text;
-                Text = read.ReadLine();
-                mainMenuLoc = Text;
-                Text = read.ReadLine();
-                sharedLoc = Text;
-                Text = read.ReadLine();
-                singlePlayerSharedLoc = Text;
+                mainMenuLoc = read.ReadLine();
+                sharedLoc = read.ReadLine();
+                singlePlayerSharedLoc = read.ReadLine();
                 // A file written with fewer or more flag lines than the array length misaligns
                 // everything after it; bool.Parse or int.Parse then throws on a missing or foreign
                 // line.
                 for (int x = 0; x < MetaEditorShownItems.Length; x++)
-                {
-                    Text = read.ReadLine();
-                    MetaEditorShownItems[x] = bool.Parse(Text);
-                }
-                Text = read.ReadLine();
+                    MetaEditorShownItems[x] = bool.Parse(read.ReadLine());
                 // The colour is stored as a signed ARGB integer, so negative values are normal;
                 // -7951188 is the default.
-                ReflexiveStartingColor = Color.FromArgb(int.Parse(Text));
-                Text = read.ReadLine();
-                rShift = int.Parse(Text);
-                Text = read.ReadLine();
-                gShift = int.Parse(Text);
-                Text = read.ReadLine();
-                bShift = int.Parse(Text);
+                ReflexiveStartingColor = Color.FromArgb(int.Parse(read.ReadLine()));
+                rShift = int.Parse(read.ReadLine());
+                gShift = int.Parse(read.ReadLine());
+                bShift = int.Parse(read.ReadLine());
             }
             else
             {
