@@ -12,8 +12,8 @@ namespace Dark
         Label label, label2;
         ComboBox combobox;
         int val;
-        // The name read from the file when the index is outside map.strings; it is written back
-        // unchanged.
+        // The field's four bytes as read, kept when the index is outside map.strings; they are
+        // written back unchanged.
         byte[] raw;
 
         public StringIDNode(Map map, StructNode Parent, string Name, string Offset, string Visible)

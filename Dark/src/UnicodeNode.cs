@@ -65,9 +65,8 @@ namespace Dark
         public override void ReadValue(System.IO.BinaryReader br, int seekOffset)
         {
             br.BaseStream.Position = (seekOffset == -1 ? map.tags.tagsList[map.tags.selectedIndex].MetaOffset : seekOffset) + Offset;
-            Encoding unicode = Encoding.Unicode;
             // The whole field is read at once, and the text is cut at the first null character.
-            sUnicode = unicode.GetString(br.ReadBytes(Size));
+            sUnicode = Encoding.Unicode.GetString(br.ReadBytes(Size));
             int end = sUnicode.IndexOf('\0');
             if (end >= 0)
                 sUnicode = sUnicode.Remove(end);
@@ -79,8 +78,7 @@ namespace Dark
         public override void SaveChanges(System.IO.BinaryWriter bw, int seekOffset)
         {
             bw.BaseStream.Position = (seekOffset == -1 ? map.tags.tagsList[map.tags.selectedIndex].MetaOffset : seekOffset) + Offset;
-            Encoding unicode = Encoding.Unicode;
-            byte[] Outputbytes = unicode.GetBytes(sUnicode);
+            byte[] Outputbytes = Encoding.Unicode.GetBytes(sUnicode);
             bw.Write(Outputbytes);
 
             // Zero padding fills the field up to exactly Size bytes after the encoded text.
