@@ -40,7 +40,7 @@ namespace Dark
             // From here on, ypos and xpos are relative to the group box, not the panel.
             ypos = 20;
             xpos = 6;
-            bool makeItNew = false;
+            bool inSecondColumn = false;
             string sCheckname;
             int longestWidth = 0;
             // rowSize is the number of boxes in the first column. For example, with all bits shown
@@ -61,7 +61,7 @@ namespace Dark
                     groupbox.Controls.Add(checkboxes[i]);
                     // Only the first column sets the box height and width. Once it is full, later
                     // boxes fill a second column from the top.
-                    if (!makeItNew)
+                    if (!inSecondColumn)
                     {
                         groupbox.Height = ypos;
                         longestWidth = (checkboxes[i].Width > longestWidth) ? checkboxes[i].Width : longestWidth;
@@ -70,7 +70,7 @@ namespace Dark
                         {
                             ypos = 20;
                             xpos += longestWidth + 6;
-                            makeItNew = true;
+                            inSecondColumn = true;
                         }
                     }
                 }

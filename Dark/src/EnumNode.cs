@@ -49,7 +49,7 @@ namespace Dark
             groupbox.Width = pnl.Width - 24;
             ypos = 20;
             xpos = 6;
-            bool makeItNew = false;
+            bool inSecondColumn = false;
             int longestWidth = 0;
             // rowMid is the index of the last button in the first column. For example, 5 options
             // gives 3 - 1 = 2.
@@ -62,7 +62,7 @@ namespace Dark
                 radiobuttons[i].Top = ypos;
                 ypos += radiobuttons[i].Height;
                 groupbox.Controls.Add(radiobuttons[i]);
-                if (!makeItNew)
+                if (!inSecondColumn)
                 {
                     longestWidth = (radiobuttons[i].Width > longestWidth) ? radiobuttons[i].Width : longestWidth;
                     if (i == rowMid)
@@ -70,7 +70,7 @@ namespace Dark
                         groupbox.Height = ypos;
                         ypos = 20;
                         xpos += longestWidth + 6;
-                        makeItNew = true;
+                        inSecondColumn = true;
                     }
                 }
             }

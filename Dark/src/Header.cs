@@ -4,15 +4,12 @@ using System.IO;
 namespace Dark
 {
 	/// <summary>
-	/// Header class.
+	/// Header class. Fields mirror fixed byte offsets in the map header. The constructor reads
+	/// them and WriteHeader writes them back at the same offsets, so a new field needs the same
+	/// position in both.
 	/// </summary>
 	public class Header
 	{
-		/// <summary>
-		/// Fields mirror fixed byte offsets in the map header. The constructor reads them and
-		/// WriteHeader writes them back at the same offsets, so a new field needs the same position
-		/// in both.
-		/// </summary>
 		public Map map;
 
 		public string head;
