@@ -194,8 +194,7 @@ namespace Dark
         {
             tv3.SuspendLayout();
             tv3.Nodes.Clear();
-            string m = map.tags.tagsList[map.tags.selectedIndex].Path;
-            string[] p = m.Split('\\');
+            string[] p = map.tags.tagsList[map.tags.selectedIndex].Path.Split('\\');
             tv3.Nodes.Add(p[p.Length - 1]);
 
             BinaryReader r = new BinaryReader(new FileStream(map.path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite));
@@ -237,8 +236,7 @@ namespace Dark
                                 r.BaseStream.Position = b.Value + sn.Offset + y * sn.Parent.Size;
                                 sn.chunkCount = r.ReadInt32();
                                 sn.translation = r.ReadInt32() - bspMagic;
-                                // Tree text embeds the chunk size after " CS=", which other tree
-                                // code may parse.
+                                // The node text is the struct's name and its chunk size after " CS=".
                                 TreeNode o = b.Key.Nodes[y].Nodes.Add(sn.Name + " CS=" + sn.Size.ToString());
                                 for (int z = 0; z < sn.chunkCount; z++) o.Nodes.Add("Chunk " + z.ToString());
                                 if (sn.translation >= 0) blocks[sn].Add(new KeyValuePair<TreeNode, int>(o, sn.translation));
@@ -451,7 +449,7 @@ namespace Dark
         }
         #endregion
 
-        #region MemoryCalcs
+        #region RawDataPanels
         /// <summary>
         /// Checks visiblity of section, and initializes and reads data if able
         /// </summary>
@@ -679,12 +677,11 @@ namespace Dark
             lv2.Items.Clear();
             rtb3.Text = "";
             Lang l = (map.rawData.rdh as UnicodeData).langs[comboBox1.SelectedIndex];
-            int i = l.UniStrings.Length;
             map.StartProgress(1);
             map.UpdateProgress("Populating list...", 1);
             
             bool d = false;
-            for (int x = 0; x < i; x++)
+            for (int x = 0; x < l.UniStrings.Length; x++)
             {
                 ListViewItem li = lv2.Items.Add(l.UniStrings[x].uString);
                 li.Tag = x;
@@ -701,10 +698,9 @@ namespace Dark
             lv2.Items.Clear();
             rtb3.Text = "";
             Lang l = (map.rawData.rdh as UnicodeData).langs[comboBox1.SelectedIndex];
-            int j = l.UniStrings.Length;
             string s = textBox9.Text;
             bool c = false;
-            for (int i = 0; i < j; i++)
+            for (int i = 0; i < l.UniStrings.Length; i++)
             {
                 // Typing again raises this handler anew, so an older pass stops once the text has
                 // changed.
@@ -732,9 +728,8 @@ namespace Dark
         {
             if (rtb3.TextLength != 0)
             {
-                // SelectionLength is kept as end and restored with the start, so highlighting does
-                // not move the caret.
-                int start = rtb3.SelectionStart, end = rtb3.SelectionLength;
+                // The selection is kept and restored, so highlighting does not move the caret.
+                int start = rtb3.SelectionStart, length = rtb3.SelectionLength;
 
                 rtb3.SelectAll();
                 rtb3.SelectionBackColor = rtb3.BackColor;
@@ -742,7 +737,7 @@ namespace Dark
                     SearchText(Globals.uniTranslations[x], 0);
 
                 rtb3.SelectionStart = start;
-                rtb3.SelectionLength = end;
+                rtb3.SelectionLength = length;
                 button7.Enabled = true;
             }
             else

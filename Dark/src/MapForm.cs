@@ -170,7 +170,7 @@ namespace Dark
                     {
                         // The node key is the tag index, which tv2_AfterSelect parses back. The
                         // header count is taken from the index of the node just added, plus 1.
-                        tv2.Nodes[0].Text = "Search Results (" + (tv2.Nodes[0].Nodes.Add(i.ToString(), map.tags.tagsList[i].Path, 2, 2).Index + 1).ToString() + ")";
+                        tv2.Nodes[0].Text = "Search Results (" + (tv2.Nodes[0].Nodes.Add(i.ToString(), map.tags.tagsList[i].Path, (int)TreeViewIconProviderIndices.CLOSED_TAG, (int)TreeViewIconProviderIndices.CLOSED_TAG).Index + 1).ToString() + ")";
                         Application.DoEvents();
                     }
                 }
@@ -446,12 +446,12 @@ namespace Dark
                 y.Write(data);
                 y.Write(restoftags);
                 // Pads the new end of the meta area out to a 512-byte boundary plus one extra
-                // 512-byte block. Example: position 0x10100 gives x1 = 256 + 1024, so the length
+                // 512-byte block. Example: position 0x10100 gives padding 256 + 1024, so the length
                 // is 0x10600. An already-aligned position gives 512 + 512, so one full 1024 bytes
                 // of fill is always added.
-                uint x1 = 512 - (uint)y.BaseStream.Position % 512;
-                if (x1 == 512) x1 += 512; else x1 += 1024;
-                int length = (int)y.BaseStream.Position + (int)x1;
+                uint padding = 512 - (uint)y.BaseStream.Position % 512;
+                if (padding == 512) padding += 512; else padding += 1024;
+                int length = (int)y.BaseStream.Position + (int)padding;
                 while (y.BaseStream.Position < length) y.Write((byte)205);
                 y.BaseStream.SetLength(length);
                 // The file length is written as an int at header offset 8. The +12 skip then puts
@@ -498,7 +498,7 @@ namespace Dark
                 }
 
                 // Each object index entry is 16 bytes. The selected tag's meta size sits at +12 in
-                // its entry. After writing it, stepping 8 bytes lands on the +4 meta offset field
+                // its entry. After writing it, stepping 8 bytes lands on the +8 meta offset field
                 // of the next entry.
                 y.BaseStream.Position = map.index.offsetOfObjectIndex + map.tags.selectedIndex * 16 + 12;
                 y.Write(map.tags.tagsList[map.tags.selectedIndex].MetaSize += sizechange);
