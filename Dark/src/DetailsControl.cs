@@ -64,8 +64,8 @@ namespace Dark
         public override TypeConverter.StandardValuesCollection GetStandardValues(ITypeDescriptorContext context)
         {
             DetailsControl dc = (context.Instance as DetailsControl);
-            String[] colourNames = dc.MapTagTypes;
-            return new TypeConverter.StandardValuesCollection(colourNames);
+            String[] tagTypes = dc.MapTagTypes;
+            return new TypeConverter.StandardValuesCollection(tagTypes);
         }
         public override Boolean GetStandardValuesSupported(ITypeDescriptorContext context)
         {

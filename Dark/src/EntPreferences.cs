@@ -67,7 +67,7 @@ namespace Dark
             Controls.Add(colorButton);
             string[] shiftNames = { "Red shift", "Green shift", "Blue shift" };
             NumericUpDown[] shifts = { rShiftUD, gShiftUD, bShiftUD };
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < shifts.Length; i++)
             {
                 Label l = new Label();
                 l.AutoSize = true;

@@ -10,8 +10,9 @@ namespace Dark
 	public class IndexControl : System.ComponentModel.Component
 	{
 		/// <summary>
-		/// Exposes map.index to a property grid. Only the two constant setters recompute the
-		/// derived values; PrimaryMagic, SecondaryMagic and OffsetOfObjectIndex have no setters.
+		/// Exposes map.index to a property grid. The two constant setters and ObjectIndexPointer's
+		/// recompute the derived values; PrimaryMagic, SecondaryMagic and OffsetOfObjectIndex have
+		/// no setters.
 		/// </summary>
 		private Map map;
 
