@@ -208,22 +208,22 @@ namespace Dark
         /// </summary>
         public static FileStream returnStreamFromType(RawLocations loc)
         {
-            string Path = "";
+            string path = "";
             switch (loc)
             {
                 case RawLocations.MainMenu:
-                    Path = mainMenuLoc;
+                    path = mainMenuLoc;
                     break;
                 case RawLocations.Shared:
-                    Path = sharedLoc;
+                    path = sharedLoc;
                     break;
                 case RawLocations.Single_Player_Shared:
-                    Path = singlePlayerSharedLoc;
+                    path = singlePlayerSharedLoc;
                     break;
             }
 
-            if (File.Exists(Path))
-                return new FileStream(Path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
+            if (File.Exists(path))
+                return new FileStream(path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
             else
                 return null;
         }

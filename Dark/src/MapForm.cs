@@ -134,17 +134,17 @@ namespace Dark
         /// <summary>
         /// Returns the MD5 of the file at the given path as 32 hex characters, two per byte.
         /// </summary>
-        public string GetMd5SumFromStream(string str)
+        public string GetMd5SumFromStream(string path)
         {
             System.Security.Cryptography.MD5 md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
             md5.Initialize();
 
-            FileStream stream = new FileStream(str, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
-            byte[] tagHash = md5.ComputeHash(stream);
+            FileStream stream = new FileStream(path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
+            byte[] hash = md5.ComputeHash(stream);
             stream.Close();
 
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
-            for (int c = 0; c < tagHash.Length; c++) sb.Append(tagHash[c].ToString("X2"));
+            for (int c = 0; c < hash.Length; c++) sb.Append(hash[c].ToString("X2"));
             return sb.ToString();
         }
 
