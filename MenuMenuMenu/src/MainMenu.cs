@@ -79,19 +79,19 @@ namespace Menu_Menu_Menu
             mapslot.TagID = br.ReadInt32();
 
             int index = 0;
-            System.Text.Encoding m = System.Text.Encoding.Unicode;
+            System.Text.Encoding unicode = System.Text.Encoding.Unicode;
             mapslot.Names = new string[8];
             //Name (8)            
             for (index = 0; index < mapslot.Names.Length; index++)
-                mapslot.Names[index] = (m.GetString(br.ReadBytes(64)).Split('\0')[0]);
-            mapslot.mapName = (m.GetString(br.ReadBytes(64)).Split('\0')[0]);
+                mapslot.Names[index] = (unicode.GetString(br.ReadBytes(64)).Split('\0')[0]);
+            mapslot.mapName = (unicode.GetString(br.ReadBytes(64)).Split('\0')[0]);
 
             //Desc (8)
             mapslot.Descriptions = new string[8];            
             for (index = 0; index < mapslot.Descriptions.Length; index++)
-                mapslot.Descriptions[index] = (m.GetString(br.ReadBytes(256)).Split('\0')[0]);
+                mapslot.Descriptions[index] = (unicode.GetString(br.ReadBytes(256)).Split('\0')[0]);
 
-            mapslot.mapDescription = (m.GetString(br.ReadBytes(256)).Split('\0')[0]);
+            mapslot.mapDescription = (unicode.GetString(br.ReadBytes(256)).Split('\0')[0]);
 
             if (mapFilter == 1)
             {
@@ -148,41 +148,41 @@ namespace Menu_Menu_Menu
             bw.Write(mapSlots[MapSlotIndx].Start);
             bw.Write(mapSlots[MapSlotIndx].bitmTag);
             bw.Write(mapSlots[MapSlotIndx].TagID);
-            System.Text.Encoding m = System.Text.Encoding.Unicode;
-            byte[] mf;
-            byte[] mt;
+            System.Text.Encoding unicode = System.Text.Encoding.Unicode;
+            byte[] fieldBytes;
+            byte[] fieldPadding;
             //Name (8)
             for (int i = 0; i < mapSlots[MapSlotIndx].Names.Length; i++)
             {
-                mf = m.GetBytes(mapSlots[MapSlotIndx].Names[i]);
-                bw.Write(mf);
-                mt = new byte[64 - mf.Length];
-                bw.Write(mt);
+                fieldBytes = unicode.GetBytes(mapSlots[MapSlotIndx].Names[i]);
+                bw.Write(fieldBytes);
+                fieldPadding = new byte[64 - fieldBytes.Length];
+                bw.Write(fieldPadding);
             }
-            mf = m.GetBytes(mapSlots[MapSlotIndx].mapName);
-            bw.Write(mf);
-            mt = new byte[64 - mf.Length];
-            bw.Write(mt);
+            fieldBytes = unicode.GetBytes(mapSlots[MapSlotIndx].mapName);
+            bw.Write(fieldBytes);
+            fieldPadding = new byte[64 - fieldBytes.Length];
+            bw.Write(fieldPadding);
 
             //Desc (8)
             for (int i = 0; i < mapSlots[MapSlotIndx].Descriptions.Length; i++)
             {
-                mf = m.GetBytes(mapSlots[MapSlotIndx].Descriptions[i]);
-                bw.Write(mf);
-                mt = new byte[256 - mf.Length];
-                bw.Write(mt);
+                fieldBytes = unicode.GetBytes(mapSlots[MapSlotIndx].Descriptions[i]);
+                bw.Write(fieldBytes);
+                fieldPadding = new byte[256 - fieldBytes.Length];
+                bw.Write(fieldPadding);
             }
-            mf = m.GetBytes(mapSlots[MapSlotIndx].mapDescription);
-            bw.Write(mf);
-            mt = new byte[256 - mf.Length];
-            bw.Write(mt);
+            fieldBytes = unicode.GetBytes(mapSlots[MapSlotIndx].mapDescription);
+            bw.Write(fieldBytes);
+            fieldPadding = new byte[256 - fieldBytes.Length];
+            bw.Write(fieldPadding);
 
             if (mapFilter == 1)
             {
                 //Scenario
                 bw.Write(mapSlots[MapSlotIndx].Scenario.ToCharArray());
-                mt = new byte[256 - mapSlots[MapSlotIndx].Scenario.Length];
-                bw.Write(mt);
+                fieldPadding = new byte[256 - mapSlots[MapSlotIndx].Scenario.Length];
+                bw.Write(fieldPadding);
 
                 //End
                 bw.Write(mapSlots[MapSlotIndx].End);
@@ -212,41 +212,41 @@ namespace Menu_Menu_Menu
                 bw.Write(mapSlots[MapSlotIndx].Start);
                 bw.Write(mapSlots[MapSlotIndx].bitmTag);
                 bw.Write(mapSlots[MapSlotIndx].TagID);
-                System.Text.Encoding m = System.Text.Encoding.Unicode;
-                byte[] mf;
-                byte[] mt;
+                System.Text.Encoding unicode = System.Text.Encoding.Unicode;
+                byte[] fieldBytes;
+                byte[] fieldPadding;
                 //Name (8)
                 for (int i = 0; i < mapSlots[MapSlotIndx].Names.Length; i++)
                 {
-                    mf = m.GetBytes(mapSlots[MapSlotIndx].Names[i]);
-                    bw.Write(mf);
-                    mt = new byte[64 - mf.Length];
-                    bw.Write(mt);
+                    fieldBytes = unicode.GetBytes(mapSlots[MapSlotIndx].Names[i]);
+                    bw.Write(fieldBytes);
+                    fieldPadding = new byte[64 - fieldBytes.Length];
+                    bw.Write(fieldPadding);
                 }
-                mf = m.GetBytes(mapSlots[MapSlotIndx].mapName);
-                bw.Write(mf);
-                mt = new byte[64 - mf.Length];
-                bw.Write(mt);
+                fieldBytes = unicode.GetBytes(mapSlots[MapSlotIndx].mapName);
+                bw.Write(fieldBytes);
+                fieldPadding = new byte[64 - fieldBytes.Length];
+                bw.Write(fieldPadding);
 
                 //Desc (8)
                 for (int i = 0; i < mapSlots[MapSlotIndx].Descriptions.Length; i++)
                 {
-                    mf = m.GetBytes(mapSlots[MapSlotIndx].Descriptions[i]);
-                    bw.Write(mf);
-                    mt = new byte[256 - mf.Length];
-                    bw.Write(mt);
+                    fieldBytes = unicode.GetBytes(mapSlots[MapSlotIndx].Descriptions[i]);
+                    bw.Write(fieldBytes);
+                    fieldPadding = new byte[256 - fieldBytes.Length];
+                    bw.Write(fieldPadding);
                 }
-                mf = m.GetBytes(mapSlots[MapSlotIndx].mapDescription);
-                bw.Write(mf);
-                mt = new byte[256 - mf.Length];
-                bw.Write(mt);
+                fieldBytes = unicode.GetBytes(mapSlots[MapSlotIndx].mapDescription);
+                bw.Write(fieldBytes);
+                fieldPadding = new byte[256 - fieldBytes.Length];
+                bw.Write(fieldPadding);
 
                 if (mapFilter == 1)
                 {
                     //Scenario
                     bw.Write(mapSlots[MapSlotIndx].Scenario.ToCharArray());
-                    mt = new byte[256 - mapSlots[MapSlotIndx].Scenario.Length];
-                    bw.Write(mt);
+                    fieldPadding = new byte[256 - mapSlots[MapSlotIndx].Scenario.Length];
+                    bw.Write(fieldPadding);
 
                     //End
                     bw.Write(mapSlots[MapSlotIndx].End);
@@ -339,27 +339,27 @@ namespace Menu_Menu_Menu
                     bw.BaseStream.Position += 12;
                 }
             //Ends
-            int newSize;
+            int padding;
             bw.BaseStream.Position = map.tags.tagsList[map.tags.tagsList.Length - 1].MetaOffset + map.tags.tagsList[map.tags.tagsList.Length - 1].MetaSize;
 
             // Pads from the end of the last tag's meta to a 512-byte boundary plus extra space.
             // Example: end at 1000 gives 24+3072, so metaEnd is 4096; end at 1024 gives 512+2560.
-            newSize = 512 - (int)bw.BaseStream.Position % 512;
-            newSize += newSize == 512 ? 2560 : 3072;
-            int metaEnd = (int)bw.BaseStream.Position + newSize;
+            padding = 512 - (int)bw.BaseStream.Position % 512;
+            padding += padding == 512 ? 2560 : 3072;
+            int metaEnd = (int)bw.BaseStream.Position + padding;
             while (bw.BaseStream.Position < metaEnd)
                 bw.Write((byte)0xCD);
             bw.BaseStream.SetLength(metaEnd);
             bw.BaseStream.Position = 8;
-            // File size goes at offset 8; the metaSize and nonRawSize writes follow it at 12 and
-            // 16.
+            // File size goes at offset 8; moving the shared stream through br puts the metaSize
+            // and nonRawSize writes at 24 and 28.
             bw.Write(metaEnd);//update file size
             br.BaseStream.Position = 12 + 12;
             // Works out how much the meta grew relative to the header values held in memory.
-            int nummm = metaEnd - map.header.metaStart - map.header.metaSize;
+            int metaGrowth = metaEnd - map.header.metaStart - map.header.metaSize;
 
-            bw.Write(map.header.metaSize += nummm);//update meta size
-            bw.Write(map.header.nonRawSize += nummm);//update non Raw size
+            bw.Write(map.header.metaSize += metaGrowth);//update meta size
+            bw.Write(map.header.nonRawSize += metaGrowth);//update non Raw size
 
 
             br.Close();
@@ -433,22 +433,22 @@ namespace Menu_Menu_Menu
                     bw.BaseStream.Position += 12;
                 }
             //Ends
-            int newSize;
+            int padding;
             bw.BaseStream.Position = map.tags.tagsList[map.tags.tagsList.Length - 1].MetaOffset + map.tags.tagsList[map.tags.tagsList.Length - 1].MetaSize;
 
-            newSize = 512 - (int)bw.BaseStream.Position % 512;
-            newSize += newSize == 512 ? 2560 : 3072;
-            int metaEnd = (int)bw.BaseStream.Position + newSize;
+            padding = 512 - (int)bw.BaseStream.Position % 512;
+            padding += padding == 512 ? 2560 : 3072;
+            int metaEnd = (int)bw.BaseStream.Position + padding;
             while (bw.BaseStream.Position < metaEnd)
                 bw.Write((byte)0xCD);
             bw.BaseStream.SetLength(metaEnd);
             bw.BaseStream.Position = 8;
             bw.Write(metaEnd);//update file size
             br.BaseStream.Position = 12 + 12;
-            int nummm = metaEnd - map.header.metaStart - map.header.metaSize;
+            int metaGrowth = metaEnd - map.header.metaStart - map.header.metaSize;
 
-            bw.Write(map.header.metaSize += nummm);//update meta size
-            bw.Write(map.header.nonRawSize += nummm);//update non Raw size
+            bw.Write(map.header.metaSize += metaGrowth);//update meta size
+            bw.Write(map.header.nonRawSize += metaGrowth);//update non Raw size
 
 
             br.Close();
