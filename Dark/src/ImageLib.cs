@@ -62,13 +62,5 @@ namespace Dark
 			c.a = 255;
 			return c;
 		}
-
-		/// <summary>
-		/// Packs a colour into an int, r in the high byte and a in the low byte
-		/// </summary>
-		public int rgba_to_int(RGBA_IntColor c)
-		{
-			return (c.r << 24) | (c.g << 16) | (c.b << 8) | c.a;
-		}
 	}
 }

@@ -14,11 +14,10 @@ namespace Menu_Menu_Menu
         {
             ImageLib.RGBA_IntColor[] rgba = new ImageLib.RGBA_IntColor[5];
             ImageLib.RGBA_IntColor linecolor;
-            // ms = most significant
-            int ms;
-            int temp, temp2;
+            int color;
+            int color0_16, color1_16;
             int MainPosition = 0;
-            bool ms_over;
+            bool threeColor;
             byte[] output = new byte[width * height * 4]; //all = 4 vs rgb = 3
             int numxBlocks = (width / 4);
             if (numxBlocks == 0) numxBlocks = 1;
@@ -26,17 +25,17 @@ namespace Menu_Menu_Menu
             int i, j;
             for (xtimesy = 0; xtimesy < width * height; xtimesy += 16)
             {
-                temp = (SourceData[MainPosition + 1] << 8 | SourceData[MainPosition + 0]);
-                temp2 = (SourceData[MainPosition + 3] << 8 | SourceData[MainPosition + 2]);
+                color0_16 = (SourceData[MainPosition + 1] << 8 | SourceData[MainPosition + 0]);
+                color1_16 = (SourceData[MainPosition + 3] << 8 | SourceData[MainPosition + 2]);
 
                 //
                 //find color varients
                 //
-                ms_over = (temp <= temp2);
-                rgba[0] = il.short_to_rgba(temp);
-                rgba[1] = il.short_to_rgba(temp2);
+                threeColor = (color0_16 <= color1_16);
+                rgba[0] = il.short_to_rgba(color0_16);
+                rgba[1] = il.short_to_rgba(color1_16);
 
-                if (!ms_over)
+                if (!threeColor)
                 {
                     rgba[2] = il.GradientColors(rgba[0], rgba[1]);
                     rgba[3] = il.GradientColors(rgba[1], rgba[0]);
@@ -49,14 +48,14 @@ namespace Menu_Menu_Menu
                     rgba[3] = linecolor;
                 }
 
-                ms = SourceData[MainPosition + 4] |
+                color = SourceData[MainPosition + 4] |
                 SourceData[MainPosition + 5] << 8 |
                 SourceData[MainPosition + 6] << 16 |
                 SourceData[MainPosition + 7] << 24;
 
 
-                long test = (xtimesy / 16) % numxBlocks;
-                long floory = ((xtimesy / 16) - test) / numxBlocks;
+                long bx = (xtimesy / 16) % numxBlocks;
+                long by = ((xtimesy / 16) - bx) / numxBlocks;
 
                 int tempHeight = height < 4 ? height : 4;
                 int tempWidth = width < 4 ? width : 4;
@@ -64,19 +63,18 @@ namespace Menu_Menu_Menu
                 {
                     for (i = 0; i < tempWidth; i++)
                     {
-                        linecolor = rgba[ms & 3];
-                        ms >>= 2;
+                        linecolor = rgba[color & 3];
+                        color >>= 2;
 
-                        long k = (((floory * 4) + j) * width + ((test * 4) + i)) * 4;
-                        long temp3 = il.rgba_to_int(linecolor);
-
+                        long k = (((by * 4) + j) * width + ((bx * 4) + i)) * 4;
+        
                         output[k] = Convert.ToByte(linecolor.b);
                         output[k + 1] = Convert.ToByte(linecolor.g);
                         output[k + 2] = Convert.ToByte(linecolor.r);
                         output[k + 3] = Convert.ToByte(linecolor.a);
                     }
                     // A row of a block always holds four indices, also when fewer pixels are decoded.
-                    ms >>= 2 * (4 - tempWidth);
+                    color >>= 2 * (4 - tempWidth);
                 }
                 MainPosition += 8;
             }
@@ -90,8 +88,7 @@ namespace Menu_Menu_Menu
         {
             ImageLib.RGBA_IntColor[] rgba = new ImageLib.RGBA_IntColor[5];
             ImageLib.RGBA_IntColor finalcolor, color_0, color_1, color_2, color_3;
-            // ms = most significant
-            int ms;
+            int color;
             byte[] output = new byte[width * height * 4]; //all = 4 vs rgb = 3
             int numxBlocks = (width / 4);
             if (numxBlocks == 0) numxBlocks = 1;
@@ -109,13 +106,13 @@ namespace Menu_Menu_Menu
                 rgba[2] = color_2;
                 rgba[3] = color_3;
 
-                ms = SourceData[xtimesy + 12] |
+                color = SourceData[xtimesy + 12] |
                 SourceData[xtimesy + 13] << 8 |
                 SourceData[xtimesy + 14] << 16 |
                 SourceData[xtimesy + 15] << 24;
 
-                long test = (xtimesy / 16) % numxBlocks;
-                long floory = ((xtimesy / 16) - test) / numxBlocks;
+                long bx = (xtimesy / 16) % numxBlocks;
+                long by = ((xtimesy / 16) - bx) / numxBlocks;
 
                 int tempHeight = height < 4 ? height : 4;
                 int tempWidth = width < 4 ? width : 4;
@@ -124,20 +121,20 @@ namespace Menu_Menu_Menu
                     int Alpha = SourceData[xtimesy + (2 * j)] | SourceData[xtimesy + (2 * j) + 1] << 8;
                     for (i = 0; i < tempWidth; i++)
                     {
-                        finalcolor = rgba[ms & 3];
-                        ms >>= 2;
+                        finalcolor = rgba[color & 3];
+                        color >>= 2;
 
                         finalcolor.a = (Alpha & 0xf) * 0x11;
                         Alpha >>= 4;
 
-                        k = (int)((((floory * 4) + j) * width + ((test * 4) + i)) * 4);
+                        k = (int)((((by * 4) + j) * width + ((bx * 4) + i)) * 4);
 
                         output[k] = (Byte)finalcolor.b;
                         output[k + 1] = (Byte)finalcolor.g;
                         output[k + 2] = (Byte)finalcolor.r;
                         output[k + 3] = (Byte)finalcolor.a;
                     }
-                    ms >>= 2 * (4 - tempWidth);
+                    color >>= 2 * (4 - tempWidth);
                 }
             }
             return output;
@@ -150,8 +147,7 @@ namespace Menu_Menu_Menu
         {
             ImageLib.RGBA_IntColor[] rgba = new ImageLib.RGBA_IntColor[4];
             ImageLib.RGBA_IntColor finalcolor;
-            // ms = most significant
-            int ms;
+            int color;
             byte[] output = new byte[width * height * 4]; //all = 4 vs rgb = 3
             int numxBlocks = (width / 4);
             if (numxBlocks == 0) numxBlocks = 1;
@@ -164,7 +160,7 @@ namespace Menu_Menu_Menu
                 rgba[2] = il.GradientColors(rgba[0], rgba[1]);
                 rgba[3] = il.GradientColors(rgba[1], rgba[0]);
 
-                ms = SourceData[xtimesy + 12] |
+                color = SourceData[xtimesy + 12] |
                 SourceData[xtimesy + 13] << 8 |
                 SourceData[xtimesy + 14] << 16 |
                 SourceData[xtimesy + 15] << 24;
@@ -197,8 +193,8 @@ namespace Menu_Menu_Menu
                 long high = SourceData[xtimesy + 4] | SourceData[xtimesy + 5] << 8 | SourceData[xtimesy + 6] << 16 | SourceData[xtimesy + 7] << 24;
                 long texturedata = low | (high << 16);
 
-                long test = (xtimesy / 16) % numxBlocks;
-                long floory = ((xtimesy / 16) - test) / numxBlocks;
+                long bx = (xtimesy / 16) % numxBlocks;
+                long by = ((xtimesy / 16) - bx) / numxBlocks;
 
                 int tempHeight = height < 4 ? height : 4;
                 int tempWidth = width < 4 ? width : 4;
@@ -206,20 +202,20 @@ namespace Menu_Menu_Menu
                 {
                     for (i = 0; i < tempWidth; i++)
                     {
-                        finalcolor = rgba[ms & 3];
-                        ms >>= 2;
+                        finalcolor = rgba[color & 3];
+                        color >>= 2;
 
                         finalcolor.a = alphas[texturedata & 0x07];
                         texturedata >>= 3;
 
-                        long k = (int)((((floory * 4) + j) * width + ((test * 4) + i)) * 4);
+                        long k = (((by * 4) + j) * width + ((bx * 4) + i)) * 4;
 
                         output[k] = (Byte)finalcolor.b;
                         output[k + 1] = (Byte)finalcolor.g;
                         output[k + 2] = (Byte)finalcolor.r;
                         output[k + 3] = (Byte)finalcolor.a;
                     }
-                    ms >>= 2 * (4 - tempWidth);
+                    color >>= 2 * (4 - tempWidth);
                     texturedata >>= 3 * (4 - tempWidth);
                 }
             }
