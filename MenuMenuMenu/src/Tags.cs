@@ -58,8 +58,8 @@ namespace Menu_Menu_Menu
             {
                 tagsList[a].PathOffset = (int)br.BaseStream.Position;
                 tagsList[a].Path = "";
-                char temp;
-                while ((temp = br.ReadChar()) != 0x00) tagsList[a].Path += new string(temp, 1);
+                char c;
+                while ((c = br.ReadChar()) != 0x00) tagsList[a].Path += new string(c, 1);
                 tagsList[a].PathLength = tagsList[a].Path.Length;
             }
             #endregion
