@@ -22,8 +22,9 @@ namespace Bunker.Tests
             Pref.renderLightmap = true;
             map1 = TestMap.Write(dir, "test.map");
             shared = TestMap.WriteShared(dir);
-            Pref.MPSharedLoc = shared;
             form = new MainForm();
+            // after the form, which loads any saved preferences over it
+            Pref.MPSharedLoc = shared;
         }
 
         public void Dispose()
