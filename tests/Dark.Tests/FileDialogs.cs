@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 
 namespace Dark.Tests
@@ -19,7 +18,7 @@ namespace Dark.Tests
 			{
 				Control places = dialog.Controls.Cast<Control>().First(c => c.GetType().Name == "PopupButtonPanel");
 				Control personal = places.Controls.Cast<Control>().First(c => c.Text == "Personal");
-				typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(personal, new object[] { EventArgs.Empty });
+				MetaDriver.Call(personal, "OnClick", EventArgs.Empty);
 				dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle != ComboBoxStyle.DropDownList).Text = path;
 				dialog.Controls.OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
 			});
